@@ -1,0 +1,12 @@
+namespace GooglePlayGames.BasicApi
+{
+	/// <summary>
+	/// Daily is 1, Weekly 2 and AllTime 3. Zero matches no member.
+	/// </summary>
+	public enum LeaderboardTimeSpan
+	{
+		Daily = 1,
+		Weekly,
+		AllTime
+	}
+}
