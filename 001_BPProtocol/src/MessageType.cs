@@ -433,9 +433,13 @@ namespace BPProtocol
     kCash                          = 2,
     kLife                          = 3,
     kUnlimitedLife                 = 4,
+    kUnit                          = 5,
+    kCatCoin                       = 6,
+    kEventCurrency                 = 7,
 
     kItem                          = 11,
     kItemGacha                     = 12,
+    kJam                           = 13,
 
     kCharacter                     = 21,
     kCharacterGacha                = 22,
@@ -464,6 +468,8 @@ namespace BPProtocol
     kCharcterID                    = 5,
 
     kCoupon                        = 6,
+
+    kEvent3                        = 7,
   }
 
   /// <summary>
