@@ -125,12 +125,12 @@ namespace BPProtocol
   {
     public int SendCount { get; set; }
     public DateTime LastResetTime { get; set; }
-    public List<LifeSendFriendInfo> FriendInfos { get; set; }
+    public List<LifeSendFriendInfo> LifeSendFriendInfos { get; set; }
   }
 
   public class LifeSendFriendInfo
   {
-    public string PlatformUID { get; set; }
+    public string UID { get; set; }
     public int SendCount { get; set; }
     public DateTime LastSendTime { get; set; }
   }

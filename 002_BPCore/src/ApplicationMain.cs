@@ -43,9 +43,9 @@ public class ApplicationMain: MonoBehaviour
     IEnumerator Start()
     {
         if (Application.platform == RuntimePlatform.IPhonePlayer)
-            Platform = DevicePlatformType.IOS;
+            Platform = DevicePlatformType.kApple;
         else
-            Platform = DevicePlatformType.ADR;
+            Platform = DevicePlatformType.kAndroid;
 
         Input.multiTouchEnabled = false;
         DG.Tweening.DOTween.Init(true, true, DG.Tweening.LogBehaviour.Default).SetCapacity(200, 1);
@@ -103,7 +103,7 @@ public class ApplicationMain: MonoBehaviour
             }
         }
 
-        TMonoSingleton<SceneManager>.Instance.ChangeScene(SceneType.kLogin, sceneTransitionAnimationType: SceneTransitionAnimationType.kBasic, useTransitionIn: true);
+        TMonoSingleton<SceneManager>.Instance.ChangeScene(SceneType.kLogin, animationType: SceneTransitionAnimationType.kBasic);
     }
 
     void Awake()

@@ -244,7 +244,7 @@ public class AttendanceManager : TMonoSingleton<AttendanceManager>
 	/// </summary>
 	public bool IsSpecialRewardForDV(AttendanceDayData lastDayData)
 	{
-		if (lastDayData.reward.RewardType == (int)ItemType.kItemResource && lastDayData.reward.RewardId == 6002)
+		if (lastDayData.reward.RewardType == (int)BPProtocol.RewardType.kItem && lastDayData.reward.RewardId == 6002)
 		{
 			return true;
 		}

@@ -1,5 +1,3 @@
-using BPCore.BattleDefine;
-using BPCore.Unity.Utility;
 using PelbeLor.Library;
 using UnityEngine;
 

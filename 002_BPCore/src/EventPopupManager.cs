@@ -1,5 +1,4 @@
 using BPCore.Data;
-using BPCrossPromotion;
 using ProtoBuf;
 using PelbeLor.Library;
 using System;
@@ -162,7 +161,7 @@ public class EventPopupManager : TMonoSingleton<EventPopupManager>
         // bonus-stage shortcut once a bonus stage has been cleared.
         if (ClientDataManager.Instance.LastClearedStage + 1 < data.level)
         {
-            if (data.shortcut == (int)ShortcutType.BonusStage && ClientDataManager.Instance.hasStageClearInfo(BPProtocol.PlayType.kBonus))
+            if (data.shortcut == (int)ShortCutType.kBonusStage && ClientDataManager.Instance.hasStageClearInfo(BPProtocol.PlayType.kBonus))
             {
             }
             else

@@ -272,7 +272,7 @@ public partial class GameManager : TMonoSingleton<GameManager>
 
 			SingletonInstance<SoundManager>.Instance.PlayFX(SoundType.UISkillUsed);
 			// TileRandom relies on ActivateForAll's return value instead of the lists.
-			StartCoroutine(SkillMatchProcess(skill.IsDestroySkill(), tileList, tileWrapperList, tileUnderlayList, 1.0f));
+			StartCoroutine(tileList != null ? SkillMatchProcess(skill, tileList, 1.0f) : SkillMatchProcess(skill, tileWrapperList ?? new List<TileWrapper>(), 1.0f));
 		}
 
 		// Counts only skills that actually ran. Every failure path returns before this line.
@@ -367,7 +367,7 @@ public partial class GameManager : TMonoSingleton<GameManager>
 			}
 
 			SingletonInstance<SoundManager>.Instance.PlayFX(SoundType.UISkillUsed);
-			StartCoroutine(SkillMatchProcess(currentSkill.IsDestroySkill(), tileList, wrapperList, underlayList, 1.0f));
+			StartCoroutine(tileList != null ? SkillMatchProcess(currentSkill, tileList, 1.0f) : SkillMatchProcess(currentSkill, wrapperList ?? new List<TileWrapper>(), 1.0f));
 		}
 
 		m_currentSkillUseCountForServer++;
@@ -389,15 +389,15 @@ public partial class GameManager : TMonoSingleton<GameManager>
 	public void InitializeData(PlayType stageType, int stageNum)
 	{
 		// 스테이지 로드
-		if (stageType == PlayType.Stage)
+		if (stageType == PlayType.kNormal)
 		{
 			m_currentStageSpec = SingletonInstance<StageManager>.Instance.GetStageSpec(stageNum);
 		}
-		else if (stageType == PlayType.BonusStage)
+		else if (stageType == PlayType.kBonus)
 		{
 			m_currentStageSpec = SingletonInstance<BonusStageManager>.Instance.GetStageSpec(stageNum);
 		}
-		else if (stageType == PlayType.DailyEvent || stageType == PlayType.EventEvent)
+		else if (stageType == PlayType.kEvent || stageType == PlayType.kRanking)
 		{
 			m_currentStageSpec = SingletonInstance<EventStageManager>.Instance.GetStageSpec(stageNum);
 		}
@@ -714,7 +714,7 @@ public partial class GameManager : TMonoSingleton<GameManager>
 			var goal = ui == null? Vector3.zero : ui.GetGoalImagePosition(magicBoxTile);
 
 			var waypoint = TileUtility.GetRandomWaypoint(magicBoxTile.m_linkedGameObject.transform.position, goal);
-			effect.transform.DOPath(new Vector3[] { waypoint, goal }, 0.7f, PathType.CatmullRom, PathMode.Full3D, 10)
+			if (effect != null) effect.transform.DOPath(new Vector3[] { waypoint, goal }, 0.7f, PathType.CatmullRom, PathMode.Full3D, 10)
 				.SetEase(Ease.InOutQuart)
 				.OnComplete(() =>
 				{

@@ -322,7 +322,7 @@ public partial class GameManager : TMonoSingleton<GameManager>
                 var randomWaypointPosition = TileUtility.GetRandomWaypoint(selectedTilePosition, targetPosition);
                 // The goal UI refreshes only when the trail reaches the goal, so the count changes
                 // as the particle lands.
-                effect.transform.DOPath(new Vector3[] { randomWaypointPosition, targetPosition }, 0.7f, PathType.CatmullRom, PathMode.TopDown2D, 10)
+                if (effect != null) effect.transform.DOPath(new Vector3[] { randomWaypointPosition, targetPosition }, 0.7f, PathType.CatmullRom, PathMode.TopDown2D, 10)
                     .SetEase(Ease.InQuad)
                     .OnComplete(() =>
                     {
@@ -628,7 +628,7 @@ public partial class GameManager : TMonoSingleton<GameManager>
     /// A skill on tiles does not call MoveForward and does not raise the server move count, so it
     /// does not use up a move. Ice, honey, switches, generators and bombs do not run after it.
     /// </summary>
-    protected IEnumerator SkillMatchProcess(Skill currentSkill, List<Tile> matchedTiles, float preDelay, int destroySequence)
+    protected IEnumerator SkillMatchProcess(Skill currentSkill, List<Tile> matchedTiles, float preDelay, int destroySequence = 0)
     {
         var matchedUnderlayTiles = new List<TileUnderlay>();
         m_inputable = false;
@@ -760,7 +760,7 @@ public partial class GameManager : TMonoSingleton<GameManager>
     /// This overload is for a skill aimed at wrappers. Only destroy skills remove them, and the
     /// board is never refilled because no tiles leave.
     /// </summary>
-    protected IEnumerator SkillMatchProcess(Skill skill, List<TileWrapper> matchedTileWrappers, float preDelay, int destroySequence)
+    protected IEnumerator SkillMatchProcess(Skill skill, List<TileWrapper> matchedTileWrappers, float preDelay, int destroySequence = 0)
     {
         m_inputable = false;
         m_gameState = global::GameState.SkillProcessing;

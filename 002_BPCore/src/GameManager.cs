@@ -82,7 +82,7 @@ public partial class GameManager : TMonoSingleton<GameManager>
     public bool m_useStartItemMissile = false;
     public bool m_useStartItemBomb = false;
     public bool m_useStartItemColorCube = false;
-    public IngameItemType m_currentIngameItem = IngameItemType.None;
+    public IngameItemType m_currentIngameItem = IngameItemType.none;
 
     private ObscuredInt m_currentScore = 0;
 

@@ -94,6 +94,7 @@ public enum ShortCutType
     kEventMap,
     kUnitGacha,
     kUrl,
+    kBonusStage,
 }
 
 public enum NoticeType
@@ -144,6 +145,7 @@ public enum MessageXButtonType
     kOk,
     kCancel,
     kNo,
+    kNone,
 }
 
 /// <summary>

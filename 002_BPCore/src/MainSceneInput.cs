@@ -87,7 +87,7 @@ public class MainSceneInput : MonoBehaviour
                 {
                     // The stage number must not exceed TotalStages, or the warning popup is shown
                     // instead.
-                    StageManager.Instance.SetCurrentStageNum(PlayType.kSingleStory, m_currentStageNum);
+                    StageManager.Instance.SetCurrentStageNum(PlayType.kNormal, m_currentStageNum);
 
                     //editor용
                     ClientDataManager.Instance.CurrentPlayingStage = m_currentStageNum;

@@ -132,7 +132,7 @@ public class SceneMaster : MonoBehaviour
 		AssetBundleDownLoader downloader = TMonoSingleton<AssetBundleDownLoader>.Create();
 		downloader.ClearLoadedBundles();
 
-		if (EditorSettingScript.BundleOption == EBundleOption.kNone)
+		if (EditorSettingScript.BundleOption == EditorSettingScript.AssetBundle.Server)
 		{
 			downloader.SetURL(NetworkConfig.AssetBundleDownloadPath, NetworkConfig.AssetBundleDownloadSecondPath);
 		}

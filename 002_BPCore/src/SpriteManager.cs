@@ -557,28 +557,28 @@ public class SpriteManager : TMonoSingleton<SpriteManager>
 		Sprite result = null;
 		switch(rType)
 		{
-		case RewardType.INGAME_GOLD:
+		case RewardType.kGold:
 			if (needLargeIcon)
 				result = RewardGoldLarge;
 			else
 				result = RewardGold;
 			break;
-		case RewardType.INGAME_GEM:
+		case RewardType.kCash:
 			if (needLargeIcon)
 				result = RewardCashLarge;
 			else
 				result = RewardCash;
 			break;
-		case RewardType.INGAME_APPLE:
+		case RewardType.kLife:
 			result = Life;
 			break;
-		case RewardType.INGAME_ITEM:
+		case RewardType.kItem:
 			if(!m_inGameItemSpriteDict.TryGetValue((IngameItemType)typeId, out result))
 			{
 				result = NoSkillIcon;
 			}
 			break;
-		case RewardType.CHARACTER:
+		case RewardType.kCharacter:
 			result = GetCharacterSprite(typeId);
 			break;
 		default:
@@ -598,28 +598,28 @@ public class SpriteManager : TMonoSingleton<SpriteManager>
 		Sprite result = null;
 		switch (rType)
 		{
-		case RewardType.INGAME_GOLD:
+		case RewardType.kGold:
 			result = DailyRewardItemGold;
 			break;
-		case RewardType.INGAME_GEM:
+		case RewardType.kCash:
 			result = DailyRewardItemDiamond;
 			break;
-		case RewardType.INGAME_APPLE:
+		case RewardType.kLife:
 			result = DailyRewardItemApple;
 			break;
-		case RewardType.INGAME_ITEM:
+		case RewardType.kItem:
 			if (!m_inGameItemSpriteDict.TryGetValue((IngameItemType)typeId, out result))
 			{
 				result = NoSkillIcon;
 			}
 			break;
-		case RewardType.CHARACTER:
+		case RewardType.kCharacter:
 			result = GetCharacterSprite(typeId);
 			break;
-		case RewardType.INGAME_INFINITIVE_APPLE:
+		case RewardType.kUnlimitedLife:
 			result = RewardUnlimitedLife;
 			break;
-		case RewardType.PACKAGE:
+		case RewardType.kPackage:
 			result = RewardPackage;
 			break;
 		default:
@@ -649,7 +649,7 @@ public class SpriteManager : TMonoSingleton<SpriteManager>
 	/// </summary>
 	public Sprite GetCurrency(CurrencyType cType, bool needLargeIcon  = false)
 	{
-		if(cType == CurrencyType.GOLD)
+		if(cType == CurrencyType.kGold)
 		{
 			if (needLargeIcon)
 				return RewardGoldLarge;
@@ -727,7 +727,7 @@ public class SpriteManager : TMonoSingleton<SpriteManager>
 	/// start and turn both count as passive skills. Any other invoke type gets the no-skill
 	/// background.
 	/// </summary>
-	public Sprite GetSkillBGSprite(InvokeType type, bool needLarge)
+	public Sprite GetSkillBGSprite(InvokeType type, bool needLarge = true)
 	{		
 		switch (type)
 		{

@@ -230,7 +230,7 @@ public class TopCharacterSlot : MonoBehaviour
             slotNum == SlotNum.Leader ? true : false);
     }
 
-    public Transform GetSlotTransform(SlotNum slotNum)
+    public Transform GetSlotTransform(SlotNum slotNum = SlotNum.Leader)
     {
         switch (slotNum)
         {

@@ -125,7 +125,7 @@ public class TutorialMananger : TMonoSingleton<TutorialMananger>
 
         if ((cType == Tutorial.CheckType.kGameStart) || (cType == Tutorial.CheckType.kGameClear))
         {
-            if (StageManager.Instance.CurrentStageType != PlayType.Story) return false;
+            if (StageManager.Instance.CurrentStageType != PlayType.kNormal) return false;
         }
 
         m_currentTutorialData = null;
@@ -161,7 +161,7 @@ public class TutorialMananger : TMonoSingleton<TutorialMananger>
         {
             for (int i = 0; i < m_kMaxItemCount; i++)
             {
-                if (m_kMaxItemCount > ClientDataManager.Instance.GetItemCount((IngameItemType)(i + (int)IngameItemType.StartItem1)))
+                if (m_kMaxItemCount > ClientDataManager.Instance.GetItemCount((IngameItemType)(i + (int)IngameItemType.missile)))
                 {
                     return false;
                 }
@@ -174,7 +174,7 @@ public class TutorialMananger : TMonoSingleton<TutorialMananger>
 		{
 			if( stageNum == m_itemTutorialStages [i] )
 			{
-				if( m_kMaxItemCount > ClientDataManager.Instance.GetItemCount( (IngameItemType)(i + (int)IngameItemType.Item1) ) )
+				if( m_kMaxItemCount > ClientDataManager.Instance.GetItemCount( (IngameItemType)(i + (int)IngameItemType.hammer) ) )
 				{
 					return false;
 				}
@@ -211,11 +211,11 @@ public class TutorialMananger : TMonoSingleton<TutorialMananger>
                 // record or while their target is missing or inactive.
                 if (m_currentTutorialData.StageNum == kEventTutorialStage || m_currentTutorialData.StageNum == kWeeklyTutorialStage)
                 {
-                    if (m_currentTutorialData.StageNum == kEventTutorialStage && ClientDataManager.Instance.hasStageClearInfo(PlayType.Event))
+                    if (m_currentTutorialData.StageNum == kEventTutorialStage && ClientDataManager.Instance.hasStageClearInfo(PlayType.kEvent))
                     {
                         return false;
                     }
-                    if (m_currentTutorialData.StageNum == kWeeklyTutorialStage && ClientDataManager.Instance.hasStageClearInfo(PlayType.PVP))
+                    if (m_currentTutorialData.StageNum == kWeeklyTutorialStage && ClientDataManager.Instance.hasStageClearInfo(PlayType.kRanking))
                     {
                         return false;
                     }

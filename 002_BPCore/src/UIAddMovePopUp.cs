@@ -122,7 +122,7 @@ public class UIAddMovePopUp : UIPopupBase {
             if (ClientDataManager.Instance.Cash < m_continuePrice) {
                 // Store_Click
                 UIShopPopup shopPopup = (UIShopPopup)PelbeLor.Library.TMonoSingleton<UIManager>.Instance.Open(UIType.kShopPopup);
-                shopPopup.OpenOrderToggle(CurrencyType.Cash);
+                shopPopup.OpenOrderToggle(CurrencyType.kCash);
                 return;
             }
 
@@ -142,7 +142,7 @@ public class UIAddMovePopUp : UIPopupBase {
 
                 ((UICurrency)PelbeLor.Library.TMonoSingleton<UIManager>.Instance.GetUI(UIType.kCurrency)).UpdateCurrency(true);
                 // Local cash is deducted only after the server has accepted the continue.
-                ClientDataManager.Instance.DecreaseCurrency(CurrencyType.Cash, m_continuePrice);
+                ClientDataManager.Instance.DecreaseCurrency(CurrencyType.kCash, m_continuePrice);
 
                 // The loading overlay stays on for the whole delay and is turned off just before
                 // the move callback.

@@ -204,7 +204,7 @@ public class UIAttendanceEventPopup : UIPopupBase
         foreach (var iter in aData.dayData)
         {
             // Hearts get an "h" suffix, so 30 shows as "30h". Items show no amount.
-            string aAmountText = iter.Value.reward.RewardType == (int)RewardType.kHeart ? string.Format("{0}h", iter.Value.reward.RewardAmount) : iter.Value.reward.RewardAmount.ToString();
+            string aAmountText = iter.Value.reward.RewardType == (int)RewardType.kUnlimitedLife ? string.Format("{0}h", iter.Value.reward.RewardAmount) : iter.Value.reward.RewardAmount.ToString();
 
             bool aIsItem = false;
             if (iter.Value.reward.RewardType == (int)RewardType.kItem)

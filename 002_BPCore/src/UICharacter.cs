@@ -667,7 +667,7 @@ public class UICharacter : UIBase
         var cData = TMonoSingleton<LogicDataManager>.Instance.CharacterDataStorage.GetCharacterData(m_currentEvoCharacter.m_id);
         // Gold is checked on the client before the combine request is sent, and the cost comes
         // from the base character's data.
-        if (!ClientDataManager.Instance.CheckBuyAbleCurrency(CurrencyType.Gold, cData.gold))
+        if (!ClientDataManager.Instance.CheckBuyAbleCurrency(CurrencyType.kGold, cData.gold))
         {
             TMonoSingleton<UIManager>.Instance.ShowToastMessage("골드가 부족합니다.");
             return;

@@ -59,7 +59,7 @@ public class UICharacterCollectionItem : PooledScrollRectElement<CharacterCollec
         m_textTitle.text = LogicDataManager.Instance.StringBagStorage.GetString(m_collectionData.title);
         m_textRewardValue.text = m_collectionData.rewardData.RewardAmount.ToString();
         // Both crystal reward types are passed as crystal to the sprite lookup.
-        bool isCrystal = m_collectionData.rewardData.RewardType == (int)RewardType.RewardTypeCrystal || m_collectionData.rewardData.RewardType == (int)RewardType.RewardTypeCrystal2;
+        bool isCrystal = m_collectionData.rewardData.RewardType == (int)RewardType.kCash || m_collectionData.rewardData.RewardType == (int)RewardType.kCash;
 
         m_imageReward.sprite = SpriteManager.Instance.GetRewardSprite((RewardType)m_collectionData.rewardData.RewardType, m_collectionData.rewardData.RewardId, isCrystal);
 
@@ -136,7 +136,7 @@ public class UICharacterCollectionItem : PooledScrollRectElement<CharacterCollec
         {
             TMonoSingleton<UIManager>.Instance.OpenErrorMessage("Fail!", errorType.ToString());
             // The server already holds the claim, so the row is shown as claimed to match it.
-            if (errorType == RequestErrorType.ErrorCharacterCollectionAlreadyComplete)
+            if (errorType == RequestErrorType.kCharacterCollectionAlreadyComplete)
             {
                 m_rewardCompleteGo.SetActive(true);
                 m_rewardLayoutGroupGo.SetActive(false);

@@ -9,7 +9,6 @@ using BPCore.Logic;
 using BPCore.Data;
 using System.Collections;
 using BPProtocol;
-using BPUtillity;
 using TMPro;
 
 /// <summary>
@@ -252,7 +251,7 @@ public class UICharacterGachaPopup : UIPopupBase
         m_charcterGo = TMonoSingleton<SpriteManager>.Instance.GetCharacterPrefab(cData.ID);
         m_charcterGo.transform.SetParent(m_characterPivot, false);
         // The character is given its own sorting layer so it renders over the result panel's UI.
-        BPUtillity.BPUtillity.SetSortingLayer(m_charcterGo, SortingLayer.NameToID("OverCharacterUI"));
+        BPUtillity.SetSortingLayer(m_charcterGo, SortingLayer.NameToID("OverCharacterUI"));
         m_textCharacterName.text = TMonoSingleton<LogicDataManager>.Instance.StringBagStorage.GetString(cData.name);
         m_textBonusValue.text = string.Format(
             TMonoSingleton<LogicDataManager>.Instance

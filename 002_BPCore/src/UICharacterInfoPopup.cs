@@ -402,7 +402,7 @@ public class UICharacterInfoPopup : UIPopupBase {
             PelbeLor.Library.TMonoSingleton<BPNetworkManager>.Instance.SendCharacterLevelUpByGold(m_character, () => {
                 ClientDataManager.Instance.DecreaseCurrency(CurrencyType.kGold, levelupGold);
                 UICurrency currencyUI = (UICurrency)PelbeLor.Library.TMonoSingleton<UIManager>.Instance.GetUI(UIType.kCurrency);
-                currencyUI.UpdateCurrency(isAnimation: true);
+                currencyUI.UpdateCurrency(isInit: false);
 
                 // Always ends at lData.exp, so the check below always passes and a paid level up
                 // raises exactly one level.

@@ -6,7 +6,6 @@ using PelbeLor.Library;
 using UnityEngine;
 using UnityEngine.UI;
 using BPCore.Data;
-using BPUtillity;
 using Packet;
 
 /// <summary>

@@ -207,7 +207,7 @@ public class UIDailyReward : UIPopupBase
             ClientDataManager.Instance.CheckBuyAbleCurrency((CurrencyType)LogicDataManager.Instance.GameConstantsDataStorage.GameConstantsData.DailyRewardRefreshPriceType, LogicDataManager.Instance.GameConstantsDataStorage.GameConstantsData.DailyRewardRefreshPrice) == false)
         {
             UIShopPopup shopPopup = UIManager.Instance.Open(UIType.kShopPopup) as UIShopPopup;
-            shopPopup.OpenOrderToggle(CurrencyType.kDiamond);
+            shopPopup.OpenOrderToggle(CurrencyType.kCash);
             return;
         }
 

@@ -171,7 +171,7 @@ public class UIEventPopup : UIPopupBase
             if (int.Parse(ss[ss.Length - 1]) < m_data.version)
             {
                 UIMessagePopUp messageUI = UIManager.Instance.Open(UIType.kMessagePopUp) as UIMessagePopUp;
-                messageUI.SetMassegePopUp(BPProtocol.BPMessageType.kOk,
+                messageUI.SetMassegePopUp(BPMessageType.kOk,
                     LogicDataManager.Instance.StringBagStorage.GetString("common.stage.bonus.notice")
                     , LogicDataManager.Instance.StringBagStorage.GetString("error.message.update.02"), LogicDataManager.Instance.StringBagStorage.GetString("error.message.update.button"), "Cancel", "No", false,
                     // 앱스토어로 가서 업데이트하기
@@ -180,7 +180,7 @@ public class UIEventPopup : UIPopupBase
                     },
                     null,
                     null,
-                    BPProtocol.MessageXButtonType.kOk
+                    MessageXButtonType.kOk
                     , false
                     , () => { return; }
                 );

@@ -101,7 +101,7 @@ public class UIFriendInfo : UIPopupBase
     /// A non-null fInfo wins over uInfo. score and rank are only used in user mode. If both are
     /// null, the popup keeps whatever it showed last.
     /// </summary>
-    public void SetUserInfo(FriendInfo fInfo, UserInfo uInfo, int score = 0, int rank = 0)
+    public void SetUserInfo(FriendInfo fInfo, UserInfo uInfo = null, int score = 0, int rank = 0)
     {
         LCharacterData leaderCharacterData = null;
         List<LCharacterData> characterDataList = new List<LCharacterData>();

@@ -340,7 +340,7 @@ public class UIGachaPanel : MonoBehaviour
 		bool isReadyAD = true;
 
 		// The button is ready only when the client allows another ad request of this type.
-		if (ClientDataManager.Instance.CanRequestAD(ADType.GachaChakceAD) == false)
+		if (ClientDataManager.Instance.CanRequestAD(ADType.kGachaTicketAd) == false)
 		{
 			isReadyAD = false;
 		}

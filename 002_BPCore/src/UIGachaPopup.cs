@@ -256,10 +256,10 @@ public class UIGachaPopup : UIPopupBase
 		if (ClientDataManager.Instance.MaxPlayAbleStage == 11 && TMonoSingleton<SceneManager>.Instance.CurrentScene == SceneType.kMain && TMonoSingleton<TutorialMananger>.Instance.IsShowGachaTutorial && TMonoSingleton<TutorialMananger>.Instance.CheckTutorial(ClientDataManager.Instance.MaxPlayAbleStage, Tutorial.CheckType.kCloseGachaPopup))
 		{
 			TMonoSingleton<TutorialMananger>.Instance.IsShowGachaTutorial = false;
-			TMonoSingleton<TutorialMananger>.Instance.ShowTutorial(show: false);
+			TMonoSingleton<TutorialMananger>.Instance.ShowTutorial(false);
 		}
 		base.gameObject.SetActive(value: false);
-		ClosePopUp();
+		ClosePopUp(null);
 		if (m_needRefreshMail)
 		{
 			UIMainState uIMainState = (UIMainState)TMonoSingleton<UIManager>.Instance.GetUI(UIType.kMainState);
@@ -390,7 +390,7 @@ public class UIGachaPopup : UIPopupBase
 			}
 			SetOneMoreButton((IngameItemType)gData.couponID);
 		}
-		((UICurrency)TMonoSingleton<UIManager>.Instance.GetUI(UIType.kCurrency)).UpdateCurrency(immediateUpdate: true);
+		((UICurrency)TMonoSingleton<UIManager>.Instance.GetUI(UIType.kCurrency)).UpdateCurrency(isInit: true);
 		yield return Yielders.WaitForSeconds(waitTime);
 		TMonoSingleton<SoundManager>.Instance.PlayFX(SoundType.UIGachaEggDisappearCharacterPop);
 		((UICurrency)TMonoSingleton<UIManager>.Instance.GetUI(UIType.kCurrency)).SetLastSibling(base.transform);
@@ -630,7 +630,7 @@ public class UIGachaPopup : UIPopupBase
 				}
 				SetOneMoreButton((IngameItemType)gData.couponID, isTen: true);
 			}
-			((UICurrency)TMonoSingleton<UIManager>.Instance.GetUI(UIType.kCurrency)).UpdateCurrency(immediateUpdate: true);
+			((UICurrency)TMonoSingleton<UIManager>.Instance.GetUI(UIType.kCurrency)).UpdateCurrency(isInit: true);
 			// Keeps the skip button above the start effects that are instantiated as later
 			// children of this popup.
 			m_skipButton.GetComponent<RectTransform>().SetAsLastSibling();

@@ -362,7 +362,7 @@ public class UIGame : UIBase
     /// </summary>
     private void setInitInfo()
     {
-        if(StageManager.Instance.CurrentStageType == PlayType.Normal)
+        if(StageManager.Instance.CurrentStageType == PlayType.kNormal)
         {
             int chapterId = LogicDataManager.Instance.ChapterDataStorage.GetChapterID(StageManager.Instance.CurrentStageNum);
             StageMapData currentMapData;
@@ -381,11 +381,11 @@ public class UIGame : UIBase
                 setNormalStageBG((CharacterType) currentMapData.BgType);
             }
         }
-        else if (StageManager.Instance.CurrentStageType == PlayType.Event)
+        else if (StageManager.Instance.CurrentStageType == PlayType.kEvent)
         {
             m_imageIngameBackground.sprite = m_backgroundSpriteEvent;
         }
-        else if (StageManager.Instance.CurrentStageType == PlayType.Ranking)
+        else if (StageManager.Instance.CurrentStageType == PlayType.kRanking)
         {
             // Ranking stages use the season's bonus character element for the background. If no
             // season matches the server time, the bonus sprite is used.
@@ -843,7 +843,7 @@ public class UIGame : UIBase
 
                 if (itemBuyPopUp != null)
                 {
-                    itemBuyPopUp.SetItemInfo(RewardType.Item, 1 + index);
+                    itemBuyPopUp.SetItemInfo(RewardType.kItem, 1 + index);
                 }
 
                 m_inGameItemToggles[index].isOn = false;

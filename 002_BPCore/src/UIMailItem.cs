@@ -59,7 +59,7 @@ public class UIMailItem : MonoBehaviour
 
         switch (m_postInfo.TitleType)
         {
-            case StringType.kLocalization:
+            case StringType.kStringBag:
                 if(string.IsNullOrEmpty(m_postInfo.Title))
                 {
                     // Writes the fallback key back into the shared PostInfo, so later readers see
@@ -68,7 +68,7 @@ public class UIMailItem : MonoBehaviour
                 }
                 m_textTitle.text = TMonoSingleton<LogicDataManager>.Instance.StringBagStorage.GetString(m_postInfo.Title);
                 break;
-            case StringType.kNickName:
+            case StringType.kUserID:
                 m_textTitle.gameObject.SetActive(false);
                 m_textUserName.gameObject.SetActive(true);
                 // For a nickname title, Title holds the friend key and not display text.
@@ -81,10 +81,10 @@ public class UIMailItem : MonoBehaviour
 
         switch (m_postInfo.DescriptionType)
         {
-            case StringType.kLocalization:
+            case StringType.kStringBag:
                 m_textDescription.text = TMonoSingleton<LogicDataManager>.Instance.StringBagStorage.GetString(m_postInfo.Description);
                 break;
-            case StringType.kCharacterName:
+            case StringType.kCharcterID:
                 int characterID = 0;
                 // If the description does not parse as an id, the description text keeps its
                 // previous value.
@@ -94,10 +94,10 @@ public class UIMailItem : MonoBehaviour
                     m_textDescription.text = TMonoSingleton<LogicDataManager>.Instance.StringBagStorage.GetString(characterData.name);
                 }
                 break;
-            case StringType.kWeeklyMedalRanking:
+            case StringType.kRanking:
                 m_textDescription.text = string.Format(TMonoSingleton<LogicDataManager>.Instance.StringBagStorage.GetString("main.ui.sidepanel.mailbox.weeklyranking.reward.contents"), m_postInfo.Description);
                 break;
-            case StringType.kCouponCopy:
+            case StringType.kCoupon:
                 m_textDescription.text = m_postInfo.Description;
                 m_textButton.text = TMonoSingleton<LogicDataManager>.Instance.StringBagStorage.GetString("ui.mail.copy");
                 break;
@@ -111,12 +111,12 @@ public class UIMailItem : MonoBehaviour
         m_senderImage.texture = m_postInfo.PostType == PostType.kFriend ?
             ClientDataManager.Instance.GetFriendPostTexture(m_postInfo.Title) : npcImage;
 
-        if (m_postInfo.Reward.RewardType == RewardType.kHeartTime)
+        if (m_postInfo.Reward.RewardType == RewardType.kUnlimitedLife)
         {
             // Heart time amounts are in hours. For example, 3 shows as "3h".
             m_textItemValue.text = string.Format("{0}h", m_postInfo.Reward.Amount);
         }
-        else if (m_postInfo.Reward.RewardType == RewardType.kCharacter || m_postInfo.Reward.RewardType == RewardType.kCrossDBCoupon)
+        else if (m_postInfo.Reward.RewardType == RewardType.kCharacter || m_postInfo.Reward.RewardType == RewardType.kCoupon)
         {
             m_textItemValue.text = String.Empty;
         }
@@ -128,7 +128,7 @@ public class UIMailItem : MonoBehaviour
         m_itemImage.sprite = TMonoSingleton<SpriteManager>.Instance.GetRouletteRewardSprite(m_postInfo.Reward.RewardType, m_postInfo.Reward.TypeID);
         if (m_postInfo.Reward.RewardType != RewardType.kCharacter)
         {
-            if (m_postInfo.Reward.RewardType == RewardType.kCrossDBCoupon)
+            if (m_postInfo.Reward.RewardType == RewardType.kCoupon)
             {
                 // The sprite picked above is replaced for cross DB coupons.
                 m_itemImage.sprite = TMonoSingleton<SpriteManager>.Instance.CrossDBCoupon;
@@ -266,7 +266,7 @@ public class UIMailItem : MonoBehaviour
 
             // Coupon mail copies the text already shown to the clipboard. No network request is
             // made and the mail stays.
-            if (m_postInfo.DescriptionType == StringType.kCouponCopy)
+            if (m_postInfo.DescriptionType == StringType.kCoupon)
             {
                 UniClipboard.SetText(m_textDescription.text);
                 TMonoSingleton<UIManager>.Instance.ShowToastMessage(TMonoSingleton<LogicDataManager>.Instance.StringBagStorage.GetString("message_clipboardcopied"));

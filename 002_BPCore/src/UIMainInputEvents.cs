@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using PelbeLor;
-using PelbeLor.Extension;
 using PelbeLor.Library;
 using UnityEngine;
 using UnityEngine.EventSystems;

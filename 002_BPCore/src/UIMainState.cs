@@ -6,7 +6,6 @@ using TMPro;
 using System;
 using System.Collections;
 using PelbeLor.Library;
-using BPCore.Data.Set;
 using BPCore.Logic;
 using BPProtocol;
 using System.Linq;
@@ -235,7 +234,7 @@ public class UIMainState : UIBase
 			// at least 29.
 			m_eventMapIcon.SetActive (EventStageManager.Instance.CurrentEventMapData != null && ClientDataManager.Instance.LastClearedStage + 1 >= 29 ); //이벤트 아이콘 갱신
 		}
-		if (ClientDataManager.Instance.hasStageClearInfo (PlayType.kRank)) {
+		if (ClientDataManager.Instance.hasStageClearInfo (PlayType.kRanking)) {
 			m_rankSceneButtonGo.SetActive (true);
 		} else {
 			// With no rank clear record, the weekly rank button needs an active season and a next
@@ -250,7 +249,7 @@ public class UIMainState : UIBase
 		// 크로스 프로모션 턴오프 인자가 없거나 0일시 개별적으로 작동, 그 외에는 비활성화
 		if (PlayerPrefs.GetInt(kCrossEventEnd, 0) == 0)
 		{
-			m_crossButton.SetActive (EventPopupManager.Instance.IsTypePopupAvailable (EventPopupType.kCross) && AttendanceManager.Instance.IsCrossAttendaceEventIconShow ());
+			m_crossButton.SetActive (EventPopupManager.Instance.IsTypePopupAvailable ((int)HudPopupType.kEventNotice) && AttendanceManager.Instance.IsCrossAttendaceEventIconShow ());
 		}
 		else
 		{
@@ -303,7 +302,7 @@ public class UIMainState : UIBase
 				newUIMsgPopup.SetMassegePopUp (BPMessageType.kOk, LogicDataManager.Instance.StringBagStorage.GetString ("uipausepopup.quit"),
 					LogicDataManager.Instance.StringBagStorage.GetString ("uipausepopup.message"), LogicDataManager.Instance.StringBagStorage.GetString ("uipausepopup.quit"), null, null, false,
 					() => { Application.Quit (); },
-					() => { UIManager.Instance.CloseLastPopUp (); }, cancelXColorType : MessageXButtonType.kCancel);
+					() => { UIManager.Instance.CloseLastPopUp (); }, xType : MessageXButtonType.kCancel);
 			}
 		}
 		return true;
@@ -464,7 +463,7 @@ public class UIMainState : UIBase
 					continue;
 				}
 			}
-            else if (mailList[i].Reward.RewardType == RewardType.kGachaTicket)
+            else if (mailList[i].Reward.RewardType == RewardType.kCharacterGacha)
             {
                 if (remainSlotCount <= 0)
                 {
@@ -857,9 +856,9 @@ public class UIMainState : UIBase
 		// The timestamp is set before the request, so a repeat open within a minute does not fetch
 		// again even while this request is still in flight.
 		m_resetMailDateTime = BPCore.Data.TimeUtility.ServerBaseUtcNow;
-		UIManager.Instance.OnLoadingActive (true, doDeactivate: false);
+		UIManager.Instance.OnLoadingActive (true);
 		BPNetworkManager.Instance.GetPostData (() => {
-			UIManager.Instance.OnLoadingActive (false, doDeactivate: false);
+			UIManager.Instance.OnLoadingActive (false);
 			UpdateMailState();
 			if(successAction != null){
 				successAction();
@@ -952,7 +951,7 @@ public class UIMainState : UIBase
 		else
 			m_achievementAlarm.SetActive (false);
 		// 무료 보상
-		m_dailyAlarm.SetActive (ClientDataManager.Instance.IsDailyRewardFree() || isTurnOff == ClientDataManager.Instance.CanRequestAD (ADType.kDailyRewardAd));
+		m_dailyAlarm.SetActive (ClientDataManager.Instance.IsDailyRewardFree() || isTurnOff == ClientDataManager.Instance.CanRequestAD (ADType.kDailyReward));
 		// 뽑기 쿠폰
 		m_gachaAlarm.SetActive (ClientDataManager.Instance.HasFreeGachaCoupon () || isTurnOff == ClientDataManager.Instance.CanRequestAD (ADType.kGachaTicketAd));
 		// 새로 얻은 캐릭터
@@ -1035,7 +1034,7 @@ public class UIMainState : UIBase
 	public void OnClickShop() {
 		SoundManager.Instance.PlayFX (SoundType.UIButtonTouched);
 		var shopPopup = (UIShopPopup)UIManager.Instance.Open(UIType.kShopPopup);
-		shopPopup.OpenOrderToggle (CurrencyType.kJewel);
+		shopPopup.OpenOrderToggle (CurrencyType.kCash);
 	}
 
 	public void OnClickMe() {
@@ -1086,7 +1085,7 @@ public class UIMainState : UIBase
 
 	public void OnClickCrossButton()
 	{
-		List<EventPopupData> crossDataList = EventPopupManager.Instance.GetTypePopupList (EventPopupType.kCross);
+		List<EventPopupData> crossDataList = EventPopupManager.Instance.GetTypePopupList ((int)HudPopupType.kEventNotice);
 		if (crossDataList.Count > 0)
 		{
 			EventPopupManager.Instance.ShowTypePopup (crossDataList [0]);

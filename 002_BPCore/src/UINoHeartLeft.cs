@@ -52,7 +52,7 @@ public class UINoHeartLeft : global::UIPopupBase
 
 		// Picks the first store entry that rewards exactly one life; when none exists the field
 		// stays null and the price widgets keep their prefab values.
-		m_storeStockData = TMonoSingleton<LogicDataManager>.Instance.StoreStockDataStorage.StoreStockDataDict.Where(x => x.Value.reward.RewardType == (int)RewardType.LifeType && x.Value.reward.RewardId == (int)LifeRewardType.OneLife).FirstOrDefault().Value;
+		m_storeStockData = TMonoSingleton<LogicDataManager>.Instance.StoreStockDataStorage.StoreStockDataDict.Where(x => x.Value.reward.RewardType == (int)RewardType.kLife && x.Value.reward.RewardId == 1).FirstOrDefault().Value;
 		if (m_storeStockData != null)
 		{
 			CurrencyType currencyType = (CurrencyType)m_storeStockData.priceType;
@@ -195,7 +195,7 @@ public class UINoHeartLeft : global::UIPopupBase
 			UIBuyItemPopUp itemPopUp = (UIBuyItemPopUp)TMonoSingleton<UIManager>.Instance.GetUI(UIType.kBuyItemPopUp);
 			if (itemPopUp != null)
 			{
-				itemPopUp.SetItemInfo(RewardType.LifeType, 1, UIType.kNoHeartLeft);
+				itemPopUp.SetItemInfo(RewardType.kLife, 1, UIType.kNoHeartLeft);
 				itemPopUp.OnClickBuytem(1);
 			}
 		}
@@ -221,14 +221,14 @@ public class UINoHeartLeft : global::UIPopupBase
 		}
 
 		TMonoSingleton<SoundManager>.Instance.PlayFX(SoundType.UIButtonTouched);
-		((UIShopPopup)TMonoSingleton<UIManager>.Instance.Open(UIType.kShopPopup)).OpenOrderToggle(CurrencyType.Apple);
+		((UIShopPopup)TMonoSingleton<UIManager>.Instance.Open(UIType.kShopPopup)).OpenOrderToggle(CurrencyType.kLife);
 	}
 
 	public void SetADButton(bool isEnable)
 	{
 		// The ad button stays disabled when the ad limit is reached or lives are already at five,
 		// whatever the caller asks.
-		if (ClientDataManager.Instance.CanRequestAD(ADType.ForHeart) == false)
+		if (ClientDataManager.Instance.CanRequestAD(ADType.kHeart) == false)
 			isEnable = false;
 
 		if (ClientDataManager.Instance.LifeInfo.Value >= 5)
@@ -252,11 +252,11 @@ public class UINoHeartLeft : global::UIPopupBase
 		TMonoSingleton<ADManager>.Instance.ShowRewardBasedVideoAd("Life"
 			, () =>
 			  {
-				  TMonoSingleton<BPNetworkManager>.Instance.SendRequestAD(ADType.ForHeart, requestResult =>
+				  TMonoSingleton<BPNetworkManager>.Instance.SendRequestAD(ADType.kHeart, requestResult =>
 					  {
 						  // The ad use is recorded and the life granted only after the server
 						  // confirms; the button state is then refreshed from the new counts.
-						  ClientDataManager.Instance.AddAdRequestInfo(BPProtocol.ADType.ForHeart);
+						  ClientDataManager.Instance.AddAdRequestInfo(BPProtocol.ADType.kHeart);
 						  ClientDataManager.Instance.GiveReward(requestResult.RewardResult, false);
 						  SetADButton(true);
 					  }

@@ -2,6 +2,7 @@ using UnityEngine;
 using PelbeLor.Library;
 using BPCore.Data;
 using System;
+using BPProtocol;
 
 public class UIPausePopUp : UIPopupBase
 {
@@ -137,11 +138,11 @@ public class UIPausePopUp : UIPopupBase
 
 					// Returns to the scene the stage was entered from; weekly rank first loads its
 					// map data before the scene change.
-					if (TMonoSingleton<StageManager>.Instance.CurrentStageType == PlayType.Event)
+					if (TMonoSingleton<StageManager>.Instance.CurrentStageType == PlayType.kEvent)
 					{
 						TMonoSingleton<SceneManager>.Instance.ChangeScene(SceneType.kEventStage, null, false, SceneTransitionAnimationType.kFadeInOut);
 					}
-					else if (TMonoSingleton<StageManager>.Instance.CurrentStageType == PlayType.WeeklyRank)
+					else if (TMonoSingleton<StageManager>.Instance.CurrentStageType == PlayType.kRanking)
 					{
 						TMonoSingleton<BPNetworkManager>.Instance.GetRankingMapData(() =>
 						{

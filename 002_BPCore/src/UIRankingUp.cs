@@ -288,7 +288,7 @@ public class UIRankingUp : UIBase
 
         m_textMyRank.text = string.Format("{0}", myRanking);
 
-        m_textMyScore.text = string.Format("{0:N0}", ClientDataManager.Instance.GetBestScore(PlayType.Tournament, stageNum));
+        m_textMyScore.text = string.Format("{0:N0}", ClientDataManager.Instance.GetBestScore(PlayType.kRanking, stageNum));
 
         m_textRankMyName.text = LogicDataManager.Instance.StringBagStorage.GetString("ui.me");
 
@@ -494,7 +494,7 @@ public class UIRankingUp : UIBase
             }
 
             // Both branches give STAGE_RANKINGUP.
-            PlatformMessageType pType = m_isCurrentRankinupPanel == true ? PlatformMessageType.STAGE_RANKINGUP: PlatformMessageType.STAGE_RANKINGUP;
+            PlatformMessageType pType = m_isCurrentRankinupPanel == true ? PlatformMessageType.kScoreFriend: PlatformMessageType.kScoreFriend;
 
             TMonoSingleton<SPASSNSManager>.Instance.FeedShare(title, content, destUserInfo, () =>
             {

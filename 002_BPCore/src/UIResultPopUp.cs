@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System;
 using System.Text;
 using BPProtocol;
-using BPNetwork;
 using BPCore.Logic;
 using DanielLochner.Assets.SimpleScrollSnap;
 
@@ -82,7 +81,7 @@ public class UIResultPopUp : UIPopupBase
                 }
             }
         }
-        else if (PelbeLor.Library.TMonoSingleton<StageManager>.Instance.CurrentStageType == PlayType.kReward)
+        else if (PelbeLor.Library.TMonoSingleton<StageManager>.Instance.CurrentStageType == PlayType.kBonus)
         {
             var ui_reward = (UIReward)PelbeLor.Library.TMonoSingleton<UIManager>.Instance.Open(UIType.kReward);
             if(ui_reward != null)
@@ -244,7 +243,7 @@ public class UIResultPopUp : UIPopupBase
             {
                 playStageIndex = EventStageManager.Instance.GetEventStageIndex(stageNum) + 1;
             }
-            else if (pType == PlayType.kWeeklyRank)
+            else if (pType == PlayType.kRanking)
             {
                 playStageIndex = WeeklyRankManager.Instance.GetStageIndex(stageNum) + 1;
             }
@@ -379,7 +378,7 @@ public class UIResultPopUp : UIPopupBase
                 {
                     PelbeLor.Library.TMonoSingleton<SceneManager>.Instance.ChangeScene(SceneType.kEventStage, null, false);
                 }
-                else if (PelbeLor.Library.TMonoSingleton<StageManager>.Instance.CurrentStageType == PlayType.kWeeklyRank)
+                else if (PelbeLor.Library.TMonoSingleton<StageManager>.Instance.CurrentStageType == PlayType.kRanking)
                 {
                     // The weekly-rank scene is loaded only from the callback, after the ranking
                     // map data has arrived.
@@ -400,7 +399,7 @@ public class UIResultPopUp : UIPopupBase
                 {
                     PelbeLor.Library.TMonoSingleton<SceneManager>.Instance.ChangeScene(SceneType.kEventStage, null, false);
                 }
-                else if (PelbeLor.Library.TMonoSingleton<StageManager>.Instance.CurrentStageType == PlayType.kWeeklyRank)
+                else if (PelbeLor.Library.TMonoSingleton<StageManager>.Instance.CurrentStageType == PlayType.kRanking)
                 {
                     PelbeLor.Library.TMonoSingleton<BPNetworkManager>.Instance.GetRankingMapData(() =>
                     {

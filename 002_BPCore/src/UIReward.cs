@@ -35,7 +35,7 @@ public class UIReward : UIBase
             // the previous one.
             m_rewardItems[i-1].SetCompleteOverlay(false);
         }
-        var starCount = ClientDataManager.Instance.GetStarTier(PlayType.Bonus, bonusStageNum);
+        var starCount = ClientDataManager.Instance.GetStarTier(PlayType.kBonus, bonusStageNum);
         // A star tier of N marks the first N ranks as earned; tier 0 leaves all clear.
         for(int i = 0; i < starCount; i++)
         {

@@ -5,23 +5,12 @@ using BPProtocol;
 using UnityEngine.UI;
 using BPCore.Logic;
 using FBfacebook.Unity;
-using BPUnity;
 using Cyan;
 using BPClient.Logic;
-using BPClient.UIController;
 using Definitions;
 using Spocky.Cutscenes;
-using BPClient.Scene;
-using BPClient.Logic.BuildData;
-using BPServer.GMController;
 using AppsFlyerSDK;
-using PelbeLor.Managing;
-using BPClient.Protocols;
-using BPClient.Communication;
 using PelbeLor.Library;
-using PelbeLor.Ext.UI;
-using PelbeLor.Ext;
-using PelbeLor.Ext.Scene;
 using DG.Tweening;
 
 public class UIStageMap : UIBase
@@ -141,13 +130,13 @@ public class UIStageMap : UIBase
 		{
 			// For a special bonus stage the stage number is used directly as the chapter index,
 			// with no division.
-			tCurrentStageArrayIndex = StageManager.Instance.CurrentStageType == BPProtocol.PlayType.SpecialBonusStage ? StageManager.Instance.CurrentStageNum:StageManager.Instance.CurrentStageNum/kStageMaxValue+1; 
+			tCurrentStageArrayIndex = StageManager.Instance.CurrentStageType == BPProtocol.PlayType.kBonus ? StageManager.Instance.CurrentStageNum:StageManager.Instance.CurrentStageNum/kStageMaxValue+1; 
 
 			// A normal stage number that is a multiple of 15 is the last stage of its chapter, so
 			// integer division overshoots by one. For example, stage 30 gives 30/15+1 = 3, and
 			// this step brings it back to 2.
 			if( StageManager.Instance.CurrentStageNum!=0 && StageManager.Instance.CurrentStageNum%kStageMaxValue == 0
-				&& StageManager.Instance.CurrentStageType == BPProtocol.PlayType.Normal)
+				&& StageManager.Instance.CurrentStageType == BPProtocol.PlayType.kNormal)
 			{
 				--tCurrentStageArrayIndex;
 			}

@@ -157,7 +157,7 @@ public class UIStagePopUp : UIPopupBase
                 uiRank.SetCurrentStage();
             }
         }
-        else if (TMonoSingleton<StageManager>.Instance.CurrentStageType == PlayType.kBonusStage)
+        else if (TMonoSingleton<StageManager>.Instance.CurrentStageType == PlayType.kBonus)
         {
             var uiReward = TMonoSingleton<UIManager>.Instance.Open(UIType.kReward, 0) as UIReward;            
 
@@ -297,7 +297,7 @@ public class UIStagePopUp : UIPopupBase
         {
             stageSpec = TMonoSingleton<StageManager>.Instance.GetStageSpec(stageNum);
         }
-        else if (stageType == PlayType.kBonusStage)
+        else if (stageType == PlayType.kBonus)
         {
             stageSpec = TMonoSingleton<BonusStageManager>.Instance.GetStageSpec(stageNum);
         }
@@ -366,7 +366,7 @@ public class UIStagePopUp : UIPopupBase
                 // kMissle, so toggle i maps to kMissle + i. Toggle 0 is the missile, 1 the bomb, 2
                 // the color cube, matching the flags set just below and the unlock checks in
                 // setItemOnOff.
-                itemInfo.ItemID = (int)IngameItemType.kMissle + i;
+                itemInfo.ItemID = (int)IngameItemType.missile + i;
 
                 boost.Add(itemInfo);
             }
@@ -411,7 +411,7 @@ public class UIStagePopUp : UIPopupBase
                                                                             // The callback's second argument is compared with
                                                                             // the enum name as a string, so errorType carries
                                                                             // the RequestErrorType name rather than a code.
-                                                                            if (false == errorType.Equals(RequestErrorType.PNRS_LIFE_CNT_ERROR.ToString()))
+                                                                            if (false == errorType.Equals(RequestErrorType.kStageEnterUserLifeNotEnough.ToString()))
                                                                                 TMonoSingleton<UIManager>.Instance.OpenErrorMessage(resultMessage, errorType, string.Empty, () => { });
                                                                         }, false);
 
@@ -434,7 +434,7 @@ public class UIStagePopUp : UIPopupBase
                                                                         {
                                                                             TMonoSingleton<UIManager>.Instance.AddPopupList(this);
 
-                                                                            if (false == errorType.Equals(RequestErrorType.PNRS_LIFE_CNT_ERROR.ToString()))
+                                                                            if (false == errorType.Equals(RequestErrorType.kStageEnterUserLifeNotEnough.ToString()))
                                                                                 TMonoSingleton<UIManager>.Instance.OpenErrorMessage(resultMessage, errorType, string.Empty, () => { });
                                                                         }, false);
 
@@ -520,7 +520,7 @@ public class UIStagePopUp : UIPopupBase
         //몇 개가 있는지 보여준다!
         for (int i = 0; i < m_kStartItemMax; ++i)
         {
-            m_textStartItemCount[i].text = ClientDataManager.Instance.GetUserItemCount(IngameItemType.kMissle + i).ToString();
+            m_textStartItemCount[i].text = ClientDataManager.Instance.GetUserItemCount(IngameItemType.missile + i).ToString();
         }
     }
 
@@ -535,7 +535,7 @@ public class UIStagePopUp : UIPopupBase
 
         // A booster stays locked until MaxPlayAbleStage reaches its unlock stage. ItemInfoDataPack
         // is indexed by the item type's integer value.
-        if (ClientDataManager.Instance.MaxPlayAbleStage < TMonoSingleton<LogicDataManager>.Instance.ItemInfoDataStorage.ItemInfoDataPack[(int)IngameItemType.kMissle].UnlockStageNum)
+        if (ClientDataManager.Instance.MaxPlayAbleStage < TMonoSingleton<LogicDataManager>.Instance.ItemInfoDataStorage.ItemInfoDataPack[(int)IngameItemType.missile].UnlockStageNum)
         {
             m_startItemToggles[0].gameObject.SetActive(false);
             m_disabledStartItem[0].SetActive(true);
@@ -546,7 +546,7 @@ public class UIStagePopUp : UIPopupBase
             m_disabledStartItem[0].SetActive(false);
         }
 
-        if (ClientDataManager.Instance.MaxPlayAbleStage < TMonoSingleton<LogicDataManager>.Instance.ItemInfoDataStorage.ItemInfoDataPack[(int)IngameItemType.kBomb].UnlockStageNum)
+        if (ClientDataManager.Instance.MaxPlayAbleStage < TMonoSingleton<LogicDataManager>.Instance.ItemInfoDataStorage.ItemInfoDataPack[(int)IngameItemType.bomb].UnlockStageNum)
         {
             m_startItemToggles[1].gameObject.SetActive(false);
             m_disabledStartItem[1].SetActive(true);
@@ -557,7 +557,7 @@ public class UIStagePopUp : UIPopupBase
             m_disabledStartItem[1].SetActive(false);
         }
 
-        if (ClientDataManager.Instance.MaxPlayAbleStage < TMonoSingleton<LogicDataManager>.Instance.ItemInfoDataStorage.ItemInfoDataPack[(int)IngameItemType.kColorCube].UnlockStageNum)
+        if (ClientDataManager.Instance.MaxPlayAbleStage < TMonoSingleton<LogicDataManager>.Instance.ItemInfoDataStorage.ItemInfoDataPack[(int)IngameItemType.star].UnlockStageNum)
         {
             m_startItemToggles[2].gameObject.SetActive(false);
             m_disabledStartItem[2].SetActive(true);
@@ -574,7 +574,7 @@ public class UIStagePopUp : UIPopupBase
         // Selecting a booster the player has none of clears the toggle, hides this popup and opens
         // the buy popup for that item. UIType.kStagePopup is passed along as the popup to return
         // to.
-        if (ClientDataManager.Instance.GetUserItemCount(IngameItemType.kMissle + toggleNum) <= 0)
+        if (ClientDataManager.Instance.GetUserItemCount(IngameItemType.missile + toggleNum) <= 0)
         {
             m_startItemToggles[toggleNum].isOn = false;
             m_textStartItemCount[toggleNum].gameObject.SetActive(true);
@@ -586,7 +586,7 @@ public class UIStagePopUp : UIPopupBase
 
             if (null != uiBuyItemPopUp)
             {
-                uiBuyItemPopUp.SetItemInfo(RewardType.kIngameItem, (int)IngameItemType.kMissle + toggleNum, UIType.kStagePopup);
+                uiBuyItemPopUp.SetItemInfo(RewardType.kItem, (int)IngameItemType.missile + toggleNum, UIType.kStagePopup);
             }
         }
         else if (m_startItemToggles[toggleNum].isOn == true)

@@ -5,11 +5,7 @@ using UnityEngine.UI;
 using TMPro;
 using PelbeLor.Library;
 using BPCore.Logic;
-using BPCore.Collection;
-using BPCore.CustomException;
 using BPClient.Logic;
-using BPClient.Manager;
-using BPClient.Network;
 using BPProtocol;
 using DG.Tweening;
 /// <summary>
@@ -172,7 +168,7 @@ public class UIStageRewardPopup : UIPopupBase
             // other counts.
             if (stageReward.UnlimitedLife != 0)
             {
-                m_imageItems[imageIndex].sprite = TMonoSingleton<SpriteManager>.Instance.GetRouletteRewardSprite(RewardType.unlimitedLife, 0);
+                m_imageItems[imageIndex].sprite = TMonoSingleton<SpriteManager>.Instance.GetRouletteRewardSprite(RewardType.kUnlimitedLife, 0);
                 BPUtillity.SetImageNativeFixedSize(m_imageItems[imageIndex], m_kItemSize);
                 m_imageItems[imageIndex].gameObject.SetActive(true);
 
@@ -200,7 +196,7 @@ public class UIStageRewardPopup : UIPopupBase
             // Cash and gold are shown only if positive and a slot is still free, in that order.
             if (stageReward.Cash > 0 && imageIndex < m_imageItems.Length)
             {
-                m_imageItems[imageIndex].sprite = TMonoSingleton<SpriteManager>.Instance.GetRouletteRewardSprite(RewardType.Cash, 0);
+                m_imageItems[imageIndex].sprite = TMonoSingleton<SpriteManager>.Instance.GetRouletteRewardSprite(RewardType.kCash, 0);
                 BPUtillity.SetImageNativeFixedSize(m_imageItems[imageIndex], m_kItemSize);
                 m_imageItems[imageIndex].gameObject.SetActive(true);
 
@@ -210,7 +206,7 @@ public class UIStageRewardPopup : UIPopupBase
 
             if (stageReward.Gold > 0 && imageIndex < m_imageItems.Length)
             {
-                m_imageItems[imageIndex].sprite = TMonoSingleton<SpriteManager>.Instance.GetRouletteRewardSprite(RewardType.Gold, 0);
+                m_imageItems[imageIndex].sprite = TMonoSingleton<SpriteManager>.Instance.GetRouletteRewardSprite(RewardType.kGold, 0);
                 BPUtillity.SetImageNativeFixedSize(m_imageItems[imageIndex], m_kItemSize);
                 m_imageItems[imageIndex].gameObject.SetActive(true);
 

@@ -65,7 +65,7 @@ using BPProtocol;
         {
             // Uses the season's stage number set by the last UpdateStageInfo, not the one-based
             // slot.
-            StageManager.Instance.SetCurrentStageNum(PlayType.TypeWeeklyRank, m_rankingStageNum);
+            StageManager.Instance.SetCurrentStageNum(PlayType.kRanking, m_rankingStageNum);
             UIManager.Instance.Open(UIType.kStagePopup);
         }
 	}

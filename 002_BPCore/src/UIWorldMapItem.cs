@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using TMPro;
 
 using PelbeLor.Library;
-using BPClient.Manager;
 using BPCore.Logic;
 
 /// <summary>

@@ -973,9 +973,9 @@ public sealed partial class PrecompiledSerializer : TypeModel
 		ProtoWriter.WriteInt32(obj.SendCount, writer);
 		ProtoWriter.WriteFieldHeader(2, WireType.String, writer);
 		BclHelpers.WriteDateTime(obj.LastResetTime, writer);
-		if (obj.FriendInfos != null)
+		if (obj.LifeSendFriendInfos != null)
 		{
-			foreach (LifeSendFriendInfo item in obj.FriendInfos)
+			foreach (LifeSendFriendInfo item in obj.LifeSendFriendInfos)
 			{
 				ProtoWriter.WriteFieldHeader(3, WireType.String, writer);
 				SubItemToken token = ProtoWriter.StartSubItem(item, writer);
@@ -1001,7 +1001,7 @@ public sealed partial class PrecompiledSerializer : TypeModel
 				case 2: obj.LastResetTime = BclHelpers.ReadDateTime(reader); break;
 				case 3:
 				{
-					List<LifeSendFriendInfo> list = obj.FriendInfos ?? (obj.FriendInfos = new List<LifeSendFriendInfo>());
+					List<LifeSendFriendInfo> list = obj.LifeSendFriendInfos ?? (obj.LifeSendFriendInfos = new List<LifeSendFriendInfo>());
 					int fieldNumber = reader.FieldNumber;
 					do
 					{
@@ -1020,10 +1020,10 @@ public sealed partial class PrecompiledSerializer : TypeModel
 
 	private static void Write(LifeSendFriendInfo obj, ProtoWriter writer)
 	{
-		if (obj.PlatformUID != null)
+		if (obj.UID != null)
 		{
 			ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-			ProtoWriter.WriteString(obj.PlatformUID, writer);
+			ProtoWriter.WriteString(obj.UID, writer);
 		}
 		ProtoWriter.WriteFieldHeader(2, WireType.Variant, writer);
 		ProtoWriter.WriteInt32(obj.SendCount, writer);
@@ -1043,7 +1043,7 @@ public sealed partial class PrecompiledSerializer : TypeModel
 		{
 			switch (field)
 			{
-				case 1: obj.PlatformUID = reader.ReadString(); break;
+				case 1: obj.UID = reader.ReadString(); break;
 				case 2: obj.SendCount = reader.ReadInt32(); break;
 				case 3: obj.LastSendTime = BclHelpers.ReadDateTime(reader); break;
 				default: reader.SkipField(); break;

@@ -1,4 +1,3 @@
-using Tutorial = TutorialManager.Tutorial;
 using PelbeLor.Library;
 
 namespace BPClient.Logic

@@ -1,0 +1,92 @@
+// Stand-in for Unity's UnityEngine.EventSystems: the event system and its event data as holders; nothing is hit by a raycast.
+using System.Collections.Generic;
+
+namespace UnityEngine.EventSystems
+{
+	public abstract class UIBehaviour : MonoBehaviour
+	{
+	}
+
+	public interface IEventSystemHandler
+	{
+	}
+
+	public interface IPointerDownHandler : IEventSystemHandler
+	{
+		void OnPointerDown(PointerEventData eventData);
+	}
+
+	public interface IPointerUpHandler : IEventSystemHandler
+	{
+		void OnPointerUp(PointerEventData eventData);
+	}
+
+	public class EventSystem : UIBehaviour
+	{
+		private static readonly List<EventSystem> m_EventSystems = new List<EventSystem>();
+
+		public static EventSystem current
+		{
+			get { return m_EventSystems.Count > 0 ? m_EventSystems[0] : null; }
+		}
+
+		public GameObject currentSelectedGameObject { get; private set; }
+		public int pixelDragThreshold = 10;
+
+		public void SetSelectedGameObject(GameObject selected)
+		{
+			currentSelectedGameObject = selected;
+		}
+
+		// No graphics are drawn here, so a ray hits nothing.
+		public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
+		{
+			raycastResults.Clear();
+		}
+
+		private void OnEnable()
+		{
+			m_EventSystems.Add(this);
+		}
+
+		private void OnDisable()
+		{
+			m_EventSystems.Remove(this);
+		}
+	}
+
+	public abstract class AbstractEventData
+	{
+	}
+
+	public class BaseEventData : AbstractEventData
+	{
+		private readonly EventSystem m_EventSystem;
+
+		public BaseEventData(EventSystem eventSystem)
+		{
+			m_EventSystem = eventSystem;
+		}
+
+		public GameObject selectedObject
+		{
+			get { return m_EventSystem.currentSelectedGameObject; }
+		}
+	}
+
+	public class PointerEventData : BaseEventData
+	{
+		public Vector2 position;
+		public Vector2 delta;
+		public Vector2 pressPosition;
+
+		public PointerEventData(EventSystem eventSystem) : base(eventSystem)
+		{
+		}
+	}
+
+	public struct RaycastResult
+	{
+		public GameObject gameObject;
+	}
+}

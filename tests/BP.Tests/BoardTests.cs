@@ -1,0 +1,364 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using BPProtocol;
+using PelbeLor.Library;
+using ProtoBufClientData;
+using UnityEngine;
+using Xunit;
+
+namespace BP.Tests
+{
+	[Collection("Engine")]
+	public class BoardTests : IDisposable
+	{
+		private const int kFire = (int)TileColorInfo.Fire;
+
+		/// <summary>
+		/// The board of the play stages: a group of three Fire tiles at the bottom left, a group of
+		/// three Wind tiles on the right that stays after a move there, and a lone Fire tile at the
+		/// top right. G, W, F, A are Ground, Water, Fire and Wind.
+		/// </summary>
+		private static readonly string[] kBoard = { "AGWAF", "GWAGW", "WAGWA", "FGWAA", "FFAGW" };
+
+		private readonly string m_dir = Path.Combine(Path.GetTempPath(), "bp-board-" + Guid.NewGuid().ToString("N"));
+
+		public BoardTests()
+		{
+			EngineHost.Reset();
+			var stages = new List<ProtoBufClientData.StageSpec>
+			{
+				Stage(1, 20, 10, kBoard),
+				Stage(2, 1, 99, kBoard),
+				Stage(3, 3, 3, kBoard),
+				Stage(4, 20, 10, "WAGW", "AGWA", "FFWA", "GWAG"),
+				Stage(5, 20, 10, kBoard),
+				Stage(6, 5, 10, "FFWA"),
+			};
+			// Belts: a loop at the top right and a straight run along the bottom, both turning right first.
+			foreach (var (row, column, direction) in new[] { (0, 2, TileDirectionInfo.right), (0, 3, TileDirectionInfo.down), (1, 3, TileDirectionInfo.left), (1, 2, TileDirectionInfo.up), (3, 0, TileDirectionInfo.right), (3, 1, TileDirectionInfo.right), (3, 2, TileDirectionInfo.right) })
+				stages[3].Underlays.Add(new TileInfo { row = row, column = column, kind = (int)TileKind.ConveyorBelt, count = (int)direction });
+			stages[4].Wrappers.Add(new TileInfo { row = 4, column = 0, kind = (int)TileKind.Fence, count = 1 });
+			stages[4].Wrappers.Add(new TileInfo { row = 4, column = 1, kind = (int)TileKind.UpperlayerWrap, count = 1 });
+			stages[4].Underlays.Add(new TileInfo { row = 3, column = 0, kind = (int)TileKind.UnderlayerBoard, count = 1 });
+			stages[4].Underlays.Add(new TileInfo { row = 0, column = 0, kind = (int)TileKind.UnderlayerBoard, count = 1 });
+			foreach (var kind in new[] { TileKind.Fence, TileKind.UpperlayerWrap })
+				stages[4].ClearCondition.m_clearConditionDictionary[ClearCondition.GetKey((int)kind, 0)] = 1;
+			stages[4].ClearCondition.m_clearConditionDictionary[ClearCondition.GetKey((int)TileKind.UnderlayerBoard, 0)] = 2;
+			stages[5].SpawnInfos = new List<TileInfo> { new TileInfo { kind = (int)TileKind.NormalLightObject, rate = 1 } };
+
+			Directory.CreateDirectory(m_dir);
+			using (var file = File.Create(Path.Combine(m_dir, "StageData.bytes")))
+				ProtoBuf.Serializer.Serialize(file, stages);
+			EngineHost.ResourcesPath = m_dir;
+
+			// Effects off: the effect prefabs are missing here, and with effects off none is asked for.
+			TMonoSingleton<QualityManager>.Create().ApplyFramerate(Quality.Low);
+			try
+			{
+				TMonoSingleton<EffectManager>.Create();
+			}
+			catch (ArgumentException)
+			{
+			}
+			TMonoSingleton<SystemManager>.Create();
+			TMonoSingleton<UIManager>.Create();
+			TMonoSingleton<SoundManager>.Create();
+			TMonoSingleton<TileSpriteManager>.Create();
+			TMonoSingleton<TileAnimatorManager>.Create();
+			TMonoSingleton<ScoreCalculator>.Create();
+			TMonoSingleton<MissionManager>.Create();
+			TMonoSingleton<ClientDataManager>.Create();
+			TMonoSingleton<StageManager>.Create();
+			TMonoSingleton<GameManager>.Create();
+
+			// The game scene: camera, board pivot, and the board views with a tile prefab.
+			var camera = new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" };
+			camera.GetComponent<Camera>().orthographicSize = 400f;
+			var pivot = new GameObject("TileBoardPivot", typeof(Animator)) { tag = "TileBoardPivot" };
+			var board = new GameObject("Board", typeof(TileBackgroundView), typeof(TileWrapperBoardView), typeof(TileUnderlayBoardView), typeof(UnderlayObjectBoardView));
+			board.transform.SetParent(pivot.transform);
+			var tilePrefab = new GameObject("Tile", typeof(Animator), typeof(Rigidbody2D), typeof(TileView));
+			tilePrefab.SetActive(false);
+			board.AddComponent<TileBoardView>().m_tilePrefab = tilePrefab;
+		}
+
+		public void Dispose()
+		{
+			EngineHost.Reset();
+			Directory.Delete(m_dir, true);
+		}
+
+		private static ProtoBufClientData.StageSpec Stage(int number, int moveLimit, int fireGoal, params string[] rows)
+		{
+			var stage = new ProtoBufClientData.StageSpec { Number = number, Row = rows.Length, Column = rows[0].Length, MoveLimit = moveLimit, Star1Score = 100, Star2Score = 300, Star3Score = 600 };
+			for (int row = 0; row < rows.Length; row++)
+				for (int column = 0; column < rows[row].Length; column++)
+					stage.Tiles.Add(new TileInfo { row = row, column = column, kind = (int)TileKind.normal, color = (int)TileColorInfo.Ground + "GWFA".IndexOf(rows[row][column]) });
+			for (int color = (int)TileColorInfo.Ground; color <= (int)TileColorInfo.Wind; color++)
+				stage.SpawnInfos.Add(new TileInfo { kind = (int)TileKind.normal, color = color, rate = 1 });
+			stage.ClearCondition.m_clearConditionDictionary[ClearCondition.GetKey((int)TileKind.normal, kFire)] = fireGoal;
+			return stage;
+		}
+
+		private static StageSpec Spec(params string[] rows)
+		{
+			var spec = new StageSpec(Stage(9, 1, 1, rows));
+			spec.Initialize();
+			return spec;
+		}
+
+		private static GameManager Game
+		{
+			get { return GameManager.Instance; }
+		}
+
+		private static Tile At(int row, int column)
+		{
+			return Game.m_tileBoard.GetTileAt(row, column);
+		}
+
+		private static int Goal(TileKind kind, int color = 0)
+		{
+			return Game.m_clearConditionChecker.m_clearCondition.m_clearConditionDictionary[ClearCondition.GetKey((int)kind, color)];
+		}
+
+		private static void Play(int stageNum)
+		{
+			StageManager.Instance.SetCurrentStageNum(PlayType.kNormal, stageNum);
+			Game.LoadStartStage();
+			Game.StageStart();
+			Assert.True(EngineHost.RunUntil(() => Game.Inputable && Game.GameState == GameState.Playing));
+		}
+
+		/// <summary>
+		/// Touches the tile on the screen and plays frames until the turn is over.
+		/// </summary>
+		private static void Touch(Tile tile)
+		{
+			var screen = Camera.main.WorldToScreenPoint(tile.m_linkedGameObject.transform.position);
+			Game.OnInputBegin(screen);
+			Game.OnInputEnd(screen);
+			Assert.True(EngineHost.RunUntil(() => Game.Inputable || Game.GameState == GameState.Clear || Game.GameState == GameState.GameOver));
+		}
+
+		[Fact]
+		public void TouchingAGroupClearsItTheTilesAboveFallAndNewOnesSpawn_ALoneTileChangesNothing()
+		{
+			Play(1);
+			var lone = At(0, 4);
+			Touch(lone);
+			Assert.Same(lone, At(0, 4));
+			Assert.Equal(20, Game.m_clearConditionChecker.RemainMoves);
+			Assert.Equal(0, Game.CurrentScore);
+
+			var group = new[] { At(3, 0), At(4, 0), At(4, 1) };
+			var topOfColumn0 = At(0, 0);
+			var aboveGroupInColumn1 = At(3, 1);
+			Touch(At(4, 0));
+
+			Assert.DoesNotContain(Game.m_tileBoard.m_tiles, x => group.Contains(x));
+			Assert.Same(topOfColumn0, At(2, 0));
+			Assert.Same(aboveGroupInColumn1, At(4, 1));
+			Assert.All(Game.m_tileBoard.m_tiles, x => Assert.True(x != null && x.m_linkedGameObject.activeSelf));
+			Assert.Equal(new Vector3(-80f, -160f, 0f), At(4, 1).m_linkedGameObject.transform.localPosition);
+			Assert.Equal(19, Game.m_clearConditionChecker.RemainMoves);
+			Assert.Equal(120, Game.CurrentScore);
+			Assert.Equal(1, Game.CurrentStarRate);
+			Assert.Equal(7, Goal(TileKind.normal, kFire));
+		}
+
+		[Fact]
+		public void UsingUpTheMovesEndsInFailureAndMeetingTheGoalsInClear()
+		{
+			Play(2);
+			Touch(At(4, 0));
+			Assert.Equal(GameState.GameOver, Game.GameState);
+			Assert.False(Game.Inputable);
+
+			Play(3);
+			Touch(At(4, 0));
+			Assert.Equal(GameState.Clear, Game.GameState);
+			Assert.Equal(0, Goal(TileKind.normal, kFire));
+		}
+
+		[Fact]
+		public void ConveyorBeltsCarryEachTileOneCellAlong_ALoopGoesRoundAndARunPushesItsLastTileOff()
+		{
+			Play(4);
+			var before = new Dictionary<(int, int), Tile>();
+			for (int row = 0; row < 4; row++)
+				for (int column = 0; column < 4; column++)
+					before[(row, column)] = At(row, column);
+
+			Game.StartCoroutine(Game.ConveyorBeltMovementProcess());
+			EngineHost.RunSeconds(3f);
+
+			Assert.Same(before[(0, 2)], At(0, 3));
+			Assert.Same(before[(0, 3)], At(1, 3));
+			Assert.Same(before[(1, 3)], At(1, 2));
+			Assert.Same(before[(1, 2)], At(0, 2));
+			Assert.Same(before[(3, 0)], At(3, 1));
+			Assert.Same(before[(3, 1)], At(3, 2));
+			Assert.Same(before[(3, 2)], At(3, 3));
+			Assert.DoesNotContain(before[(3, 3)], Game.m_tileBoard.m_tiles);
+			Assert.Same(before[(2, 0)], At(3, 0));
+		}
+
+		[Fact]
+		public void APortalLeadsTheFallIntoItsPairedColumn()
+		{
+			var spec = Spec("FW", "AG");
+			spec.PortalList.Add(new ProtoBufClientData.Portal { Row = 1, Column = 0, PortalType = ProtoBufClientData.Portal.Type.Out, Index = 1 });
+			spec.PortalList.Add(new ProtoBufClientData.Portal { Row = 0, Column = 1, PortalType = ProtoBufClientData.Portal.Type.Enter, Index = 1 });
+			var board = new TileBoard(2, 2);
+			board.Initialize(spec);
+			var portals = new PortalManager();
+			portals.Initialize(spec, board);
+			var top = board.GetTileAt(0, 0);
+			var overPortal = board.GetTileAt(1, 0);
+			var underPortal = board.GetTileAt(0, 1);
+
+			var line = portals.FindDropLine(0, 0);
+			Assert.Equal(new[] { (0, 0), (1, 0), (0, 1), (1, 1) }, line.Select(x => (x.row, x.column)));
+			Assert.Equal(ProtoBufClientData.Portal.Type.Out, line[1].hasPortalType);
+			Assert.Same(spec.PortalList[1], portals.FindLinkinPortal(spec.PortalList[0]));
+
+			board.RemoveTiles(new List<Tile> { board.GetTileAt(1, 1) });
+			board.FillEmptyPlace();
+			var spawned = board.SpawnNewTiles();
+			Assert.Same(underPortal, board.GetTileAt(1, 1));
+			Assert.Same(overPortal, board.GetTileAt(0, 1));
+			Assert.Same(top, board.GetTileAt(1, 0));
+			Assert.Equal((0, 0), (spawned.Single().m_row, spawned.Single().m_column));
+		}
+
+		[Fact]
+		public void AMultiTileHoldsItsCellsTakesTheHitOfANearbyMatchAndCountsOnceForItsGoal()
+		{
+			var spec = Spec("FFW", "GWA", "AGG");
+			spec.MultiTiles.Add(new ProtoBufClientData.MultiTile { ID = 7, Count = 3, TopLeftRow = 0, TopLeftColumn = 0, BottomRightRow = 1, BottomRightColumn = 1 });
+			var board = new TileBoard(3, 3);
+			board.Initialize(spec);
+			var cells = new[] { board.GetTileAt(0, 0), board.GetTileAt(0, 1), board.GetTileAt(1, 0), board.GetTileAt(1, 1) };
+			Assert.All(cells, x => Assert.True(x.IsMultiTile() && x.m_count == 7));
+
+			board.FindMatchTiles();
+			Assert.Contains(cells[3], board.GetMatchedTiles(board.GetTileAt(2, 1)));
+
+			board.RemoveTiles(new List<Tile> { board.GetTileAt(2, 0) });
+			Assert.Empty(board.FillEmptyPlace());
+			Assert.Empty(board.SpawnNewTiles());
+			Assert.Same(cells[2], board.GetTileAt(1, 0));
+
+			var checker = new ClearConditionChecker();
+			var goals = new ClearCondition();
+			goals.m_clearConditionDictionary[ClearCondition.GetKey((int)TileKind.BigMultilayeredObject, 0)] = 2;
+			checker.Initialize(5, goals);
+			Assert.True(checker.AddMatchedTileResult(cells.ToList()));
+			Assert.Equal(1, checker.m_clearCondition.m_clearConditionDictionary.Values.Single());
+			Assert.Equal(2, goals.m_clearConditionDictionary.Values.Single());
+		}
+
+		[Fact]
+		public void WrappersAndUnderlaysBreakWithTheMatch_AFenceTakesTheHitForItsTile()
+		{
+			Play(5);
+			var fenced = At(4, 0);
+			Touch(At(3, 0));
+
+			Assert.Same(fenced, At(4, 0));
+			Assert.Null(Game.m_tileBoard.GetTileWrapperAt(4, 0));
+			Assert.Null(Game.m_tileBoard.GetTileWrapperAt(4, 1));
+			Assert.Null(Game.m_tileBoard.GetTileUnderlayAt(3, 0));
+			Assert.NotNull(Game.m_tileBoard.GetTileUnderlayAt(0, 0));
+			Assert.Equal(0, Goal(TileKind.Fence));
+			Assert.Equal(0, Goal(TileKind.UpperlayerWrap));
+			Assert.Equal(1, Goal(TileKind.UnderlayerBoard));
+			Assert.Equal(8, Goal(TileKind.normal, kFire));
+		}
+
+		[Fact]
+		public void EachSkillPicksItsTargetsFromTheBoardAndChargesByMatchedTiles()
+		{
+			Play(5);
+			var board = Game.m_tileBoard;
+			List<Tile> tiles;
+			List<TileWrapper> wrappers;
+			List<TileUnderlay> underlays;
+
+			Assert.True(new MakeTile(new SkillData { targetTile = TileKind.special_bomb, targetNum = 2 }).ActivateForAll(board, out tiles, out wrappers, out underlays));
+			Assert.Equal(2, tiles.Count(x => x.m_kind == TileKind.special_bomb && x.m_colorInfo == TileColorInfo.none));
+			Assert.False(new MakeTile(new SkillData { targetTile = TileKind.Fence }).ActivateForAll(board, out tiles, out wrappers, out underlays));
+
+			Assert.True(new MakeWrapper(new SkillData { targetTile = TileKind.Fence, targetNum = 3 }).ActivateForAll(board, out tiles, out wrappers, out underlays));
+			Assert.Equal(3, tiles.Count);
+			Assert.All(tiles, x => Assert.Null(board.GetTileWrapperAt(x.m_row, x.m_column)));
+
+			Assert.True(new RemoveTile(new SkillData { targetTile = TileKind.normal, targetColor = TileColorInfo.Fire }).ActivateForAll(board, out tiles, out wrappers, out underlays));
+			Assert.Equal(board.m_tiles.Count(x => x.m_kind == TileKind.normal && x.m_colorInfo == TileColorInfo.Fire), tiles.Count);
+
+			Assert.True(new RemoveWrapper(new SkillData { targetTile = TileKind.UpperlayerWrap }).ActivateForAll(board, out tiles, out wrappers, out underlays));
+			Assert.Same(board.GetTileWrapperAt(4, 1), wrappers.Single());
+
+			Assert.True(new RemoveRandomTile(new SkillData { targetNum = 1 }).ActivateForAll(board, out tiles, out wrappers, out underlays));
+			Assert.Equal(1, (wrappers?.Count ?? 0) + (underlays?.Count ?? 0) + (tiles?.Count ?? 0));
+
+			var skill = new AddMove(new SkillData { tileNum = 3 });
+			Assert.False(skill.CanActivate());
+			skill.MatchProgress(new List<Tile> { new Tile(TileKind.normal, TileColorInfo.Fire, 0, 0, 0), new Tile(TileKind.normal, TileColorInfo.Fire, 0, 0, 1), new Tile(TileKind.normal, TileColorInfo.Fire, 0, 0, 2) });
+			Assert.True(skill.CanActivate());
+			skill.DecreaseSkillResource();
+			Assert.Equal(0f, skill.GetProgress());
+		}
+
+		[Fact]
+		public void AShuffleDealsOnlyLooseTilesAgain_WhenNoShuffleMakesAGroupTheGameIsOver()
+		{
+			var spec = Spec("FWAWAWAW");
+			spec.WrapperPreset.Add(new TileInfo { row = 0, column = 0, kind = (int)TileKind.Fence });
+			var board = new TileBoard(1, 8);
+			board.Initialize(spec);
+			var fenced = board.GetTileAt(0, 0);
+			var loose = board.m_tiles.Skip(1).ToList();
+			for (int i = 0; i < 3 && !board.FindMatchTiles(); i++)
+				board.Shuffle();
+			Assert.True(board.FindMatchTiles());
+			Assert.Same(fenced, board.GetTileAt(0, 0));
+			Assert.Equal(loose.OrderBy(x => x.GetHashCode()), board.m_tiles.Skip(1).OrderBy(x => x.GetHashCode()));
+			Assert.All(board.m_tiles, x => Assert.Same(x, board.GetTileAt(x.m_row, x.m_column)));
+
+			// Stage 6 spawns only light objects, so after its one group W and A never meet.
+			Play(6);
+			Touch(At(0, 0));
+			Assert.Equal(GameState.GameOver, Game.GameState);
+			Assert.Equal(TileKind.NormalLightObject, At(0, 0).m_kind);
+		}
+
+		[Fact]
+		public void ScoresGoByColorWithTheCharacterBonus_AndStarsFollowTheScore()
+		{
+			var calculator = ScoreCalculator.Instance;
+			calculator.ScoreBonusByType[BPCore.Logic.CharacterType.Fire] = 15;
+			var tiles = new List<Tile> { new Tile(TileKind.normal, TileColorInfo.Fire, 0, 0, 0), new Tile(TileKind.normal, TileColorInfo.Fire, 0, 0, 1), new Tile(TileKind.normal, TileColorInfo.Fire, 0, 0, 2), new Tile(TileKind.NormalLightObject, TileColorInfo.none, 0, 1, 0) };
+			calculator.GetScore(tiles);
+			Assert.Equal(138, calculator.TotalScoreByType[TileColorInfo.Fire]);
+			Assert.Equal(40, calculator.TotalScoreByType[TileColorInfo.none]);
+			Assert.Equal(138, calculator.GetTotalScoreSum());
+			Assert.True(calculator.IsBestScore(TileColorInfo.Fire));
+			for (int i = 0; i < 4; i++)
+				calculator.AddBrokenBlock(TileKind.Ice);
+			Assert.Equal(240, calculator.GetScore());
+
+			Play(1);
+			var stars = new List<int>();
+			foreach (var score in new[] { 99, 1, 200, 299, 1 })
+			{
+				Game.UpdateCurrentScore(score);
+				stars.Add(Game.CurrentStarRate);
+			}
+			Assert.Equal(new[] { 0, 1, 2, 2, 3 }, stars);
+		}
+	}
+}

@@ -1,0 +1,373 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using BPCore.Logic;
+using BPGameServer;
+using BPProtocol;
+using PelbeLor.Library;
+using UnityEngine;
+using Xunit;
+
+namespace BP.Tests
+{
+	/// <summary>
+	/// Each job that reaches the game server, through the BPNetworkManager method the game calls,
+	/// against the server stand-in on loopback.
+	/// </summary>
+	[Collection("Engine")]
+	public class NetworkTests : IDisposable
+	{
+		private readonly GameServer m_server = new GameServer();
+		private readonly string m_statusPath = Path.Combine(Path.GetTempPath(), "bp-status-" + Guid.NewGuid().ToString("N"));
+
+		public NetworkTests()
+		{
+			EngineHost.Reset();
+			string dir = AppContext.BaseDirectory;
+			while (!Directory.Exists(Path.Combine(dir, "002_BPCore", "Resources")))
+				dir = Path.GetDirectoryName(dir);
+			EngineHost.ResourcesPath = Path.Combine(dir, "002_BPCore", "Resources");
+
+			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			m_server.Start(port);
+			Environment.SetEnvironmentVariable("BP_HOST_MAP", "*.example=127.0.0.1:" + port);
+
+			NetworkConfig.RequestUrl = NetworkConfig.kDefaultRequestUrl;
+			ApplicationMain.Platform = DevicePlatformType.kAndroid;
+			ApplicationMain.ClientVersion = "1.0.3";
+			TMonoSingleton<LocalizationManager>.Create();
+			TMonoSingleton<LogicDataManager>.Create().LoadLogicData();
+			TMonoSingleton<UserManager>.Create();
+			TMonoSingleton<BPNetworkManager>.Create();
+		}
+
+		public void Dispose()
+		{
+			m_server.Stop();
+			EngineHost.Reset();
+			if (Directory.Exists(m_statusPath))
+				Directory.Delete(m_statusPath, true);
+		}
+
+		private static ClientDataManager data
+		{
+			get { return ClientDataManager.Instance; }
+		}
+
+		private static BPNetworkManager network
+		{
+			get { return BPNetworkManager.Instance; }
+		}
+
+		private UserLoginResultMessage serverUser
+		{
+			get { return m_server.Account.User; }
+		}
+
+		private void login()
+		{
+			network.initNetwork();
+			Assert.True(EngineHost.RunUntil(() => network.IsLoggedIn));
+		}
+
+		/// <summary>
+		/// Runs a call to completion; the call gets the action that marks it done.
+		/// </summary>
+		private static void run(Action<Action> call)
+		{
+			bool done = false;
+			call(() => done = true);
+			Assert.True(EngineHost.RunUntil(() => done));
+		}
+
+		private static Action<string, string> failTest
+		{
+			get { return (request, error) => Assert.Fail(request + " " + error); }
+		}
+
+		private Character drawCharacter()
+		{
+			serverUser.Cash = 100;
+			network.TryGachaCharacter(new GachaStockData { stockId = 2 }, false);
+			Assert.True(EngineHost.RunUntil(() => data.m_characters.Count == 2));
+			return data.GetCharacter(data.NewGachaCharacterList[0]);
+		}
+
+		[Fact]
+		public void JoinThenRelogin_FirstRunJoinsAndAnExpiredSessionIsRenewed()
+		{
+			m_server.Account.SessionLifetime = TimeSpan.FromSeconds(1.5);
+			login();
+			string firstSession = UserManager.Instance.UserProperty.sessionKey;
+			Assert.Equal(m_server.Account.ID, UserManager.Instance.UserProperty.userID);
+			Assert.Equal(serverUser.UID, data.UserUID);
+			Assert.Equal(1000, data.Gold);
+			Assert.Equal(1001, data.GetLeaderCharacter().m_id);
+
+			Thread.Sleep(1600);
+			run(done => network.GetPostData(done));
+			Assert.NotEqual(firstSession, UserManager.Instance.UserProperty.sessionKey);
+			Assert.Equal(2, data.PostList.Count);
+		}
+
+		[Fact]
+		public void SecondStart_LogsInWithTheStoredAccount()
+		{
+			login();
+			string id = m_server.Account.ID;
+			network.IsLoggedIn = false;
+			login();
+			Assert.Equal(id, m_server.Account.ID);
+		}
+
+		[Fact]
+		public void StoredAccountTheServerDoesNotKnow_JoinsAgain()
+		{
+			UserManager.Instance.SetAccount("gone", "password");
+			login();
+			Assert.NotEqual("gone", UserManager.Instance.UserProperty.userID);
+			Assert.Equal(m_server.Account.ID, UserManager.Instance.UserProperty.userID);
+		}
+
+		private ServerStatus loadStatus(string from = null, string to = null)
+		{
+			Directory.CreateDirectory(m_statusPath);
+			string file = Path.Combine(AppContext.BaseDirectory, "status", ServerStatus.kFileNameAOS);
+			File.WriteAllText(Path.Combine(m_statusPath, ServerStatus.kFileNameAOS), null == from ? File.ReadAllText(file) : File.ReadAllText(file).Replace(from, to));
+			m_server.StatusPath = m_statusPath;
+
+			TMonoSingleton<SystemManager>.Create();
+			TMonoSingleton<UIManager>.Create();
+			List<ServerStatus.BPMessagePopupData> popups = new List<ServerStatus.BPMessagePopupData>();
+			ServerStatus status = new ServerStatus { DisplayAlertPopup = popups.Add };
+			network.StartCoroutine(status.Load(() => Assert.Fail("status failed")));
+			Assert.True(EngineHost.RunUntil(() => status.loaded || !status.CanPlay()));
+			return status;
+		}
+
+		[Fact]
+		public void ServerStatus_LiveGivesTheServerAddresses()
+		{
+			ServerStatus status = loadStatus();
+			Assert.True(status.CanPlay());
+			Assert.Equal("http://api.gameserver.example/api", NetworkConfig.RequestUrl);
+			Assert.Equal("http://status.gameserver.example/status/eventpopupdata_aos.xml", NetworkConfig.EventPopUp);
+			Assert.True(data.adInterstitialEnable);
+		}
+
+		[Fact]
+		public void ServerStatus_MaintenanceStopsPlay()
+		{
+			Assert.False(loadStatus("<key>state</key>\n\t\t\t\t<integer>1</integer>", "<key>state</key>\n\t\t\t\t<integer>2</integer>").CanPlay());
+		}
+
+		[Fact]
+		public void ServerStatus_OlderClientMustUpdate()
+		{
+			ServerStatus status = loadStatus("<string>1.0.0</string>\n\t\t\t\t<key>japanLive", "<string>1.1.0</string>\n\t\t\t\t<key>japanLive");
+			Assert.True(status.loaded);
+			Assert.False(status.CanPlay());
+		}
+
+		[Fact]
+		public void StageEnterAndContinue_TakeTheLifeBoosterAndContinuePrice()
+		{
+			login();
+			run(done => network.SendStageEnter(1, PlayType.kNormal, new List<ItemInfo> { new ItemInfo { ItemID = 1, Count = 1 } }, done, failTest, false));
+			Assert.Equal(4, data.LifeInfo.Value);
+			Assert.Equal(2, data.GetItemCount((IngameItemType)1));
+			Assert.Equal(1, data.CurrentPlayingStage);
+
+			serverUser.Cash = 100;
+			run(done => network.SendStageContinue(PlayType.kNormal, 1, done));
+			Assert.Equal(91, data.Cash);
+		}
+
+		[Fact]
+		public void LockedStage_ErrorReachesTheCallersErrorCallback()
+		{
+			login();
+			run(done => network.SendStageEnter(5, PlayType.kNormal, null, () => Assert.Fail("entered"), (request, error) =>
+			{
+				Assert.Equal("kStageEnterRequest", request);
+				Assert.Equal("kStageEnterStageNotUnlocked", error);
+				done();
+			}, false));
+			Assert.Equal(5, data.LifeInfo.Value);
+		}
+
+		[Fact]
+		public void CharacterGacha_AddsTheDrawnCharacterAndTakesThePrice()
+		{
+			login();
+			Character drawn = drawCharacter();
+			Assert.Equal(1, drawn.m_level);
+			Assert.True(data.IsNewGachaCharacter(drawn.m_uid));
+			Assert.Equal(70, data.Cash);
+		}
+
+		[Fact]
+		public void Mail_ListThenReceiveOne()
+		{
+			login();
+			run(done => network.GetPostData(done));
+			Assert.Equal(2, data.PostList.Count);
+
+			run(done => network.SendPostReceive(new List<string> { "post1" }, reward => { data.GiveReward(reward); done(); }, failTest));
+			Assert.Single(data.PostList);
+			Assert.Equal(1500, data.Gold);
+		}
+
+		[Fact]
+		public void DailyReward_RefreshThenFreeClaimOncePerDay()
+		{
+			login();
+			run(done => network.RefreshDailyReward(result => done(), failTest));
+			Assert.Equal(serverUser.DailyRewardList.Count, data.DailyRewardInfo.Count);
+			Assert.False(data.NeedDailyRewardRefresh());
+
+			Assert.True(data.IsDailyRewardFree());
+			run(done => network.GetDailyReward(true, (prize, reward) => { Assert.NotNull(prize); done(); }, failTest, false));
+			Assert.False(data.IsDailyRewardFree());
+
+			run(done => network.GetDailyReward(true, (prize, reward) => Assert.Fail("claimed twice"), (request, error) => { Assert.Equal("kDailyRewardNotAvailable", error); done(); }, false));
+		}
+
+		[Fact]
+		public void Attendance_ClaimsTheFirstDay()
+		{
+			login();
+			AttendanceInfo attendance = new AttendanceInfo { AttendanceID = 1 };
+			data.AttendanceList.Add(attendance);
+			run(done => network.SendAttendanceGetRewardMessage(attendance, done, () => Assert.Fail("attendance failed")));
+			Assert.Equal(1, attendance.Day);
+			Assert.Equal(1100, data.Gold);
+		}
+
+		[Fact]
+		public void AchievementRewardAndNewDailyMission()
+		{
+			login();
+			serverUser.AchievementList.Find(x => 1 == x.AchievementID).Count = 10;
+			network.TryGetAchievementReward(1);
+			Assert.True(EngineHost.RunUntil(() => 1100 == data.Gold));
+
+			data.MissionExpireTime = DateTime.MinValue;
+			run(done => network.TryGetNewDailyMission(done));
+			Assert.True(data.MissionExpireTime > DateTime.UtcNow);
+		}
+
+		[Fact]
+		public void CharacterLevelUp_RaisesTheLevelForGold()
+		{
+			login();
+			serverUser.Gold = 25000;
+			Character leader = data.GetLeaderCharacter();
+			run(done => network.SendCharacterLevelUpByGold(leader, done));
+			Assert.Equal(2, leader.m_level);
+			Assert.Equal(5000, data.Gold);
+		}
+
+		[Fact]
+		public void CharacterSell_RemovesItForItsPrice()
+		{
+			login();
+			Character drawn = drawCharacter();
+			run(done => network.SendSellCharacter(drawn.m_uid, done));
+			Assert.Null(data.GetCharacter(drawn.m_uid));
+			Assert.Equal(1050, data.Gold);
+		}
+
+		[Fact]
+		public void CharacterEquip_PutsItInTheSlot()
+		{
+			login();
+			Character drawn = drawCharacter();
+			run(done => network.SendEquipCharacter(drawn, 2, done));
+			Assert.Equal(drawn, data.GetCharacterIn(2));
+		}
+
+		[Fact]
+		public void CharacterCombine_EvolvesTheLeaderWithAMaterial()
+		{
+			login();
+			Character drawn = drawCharacter();
+			run(done => network.Combine(data.GetLeaderCharacter(), new List<string> { drawn.m_uid }, done));
+			Assert.Single(data.m_characters);
+			Assert.Equal(2001, data.GetLeaderCharacter().m_id);
+			Assert.Equal(900, data.Gold);
+		}
+
+		[Fact]
+		public void SlotExtend_AddsSlotsForCash()
+		{
+			login();
+			serverUser.Cash = 100;
+			run(done => network.SendSlotExtend(done));
+			Assert.Equal(15, data.CharacterSlot);
+			Assert.Equal(1, data.CharacterSlotAddCount);
+			Assert.Equal(90, data.Cash);
+		}
+
+		[Fact]
+		public void StoreStockBuy_GivesTheStockReward()
+		{
+			login();
+			run(done => network.TryStoreStockBuy(1, done, failTest));
+			Assert.Equal(6, data.LifeInfo.Value);
+		}
+
+		[Fact]
+		public void ChapterReward_OnceTheChapterHasItsStars()
+		{
+			login();
+			for (int stage = 1; stage <= 10; ++stage)
+				serverUser.StageClearInfos.Add(new StageClearInfo { PlayType = PlayType.kNormal, Stage = stage, Star = 3 });
+			run(done => network.GetChapterRewardMessage(1, reward => done()));
+			Assert.True(data.GetChapterReward(1));
+			Assert.Equal(15, data.Cash);
+		}
+
+		[Fact]
+		public void RankingMap_GivesTheSeasonRanking()
+		{
+			login();
+			run(done => network.GetRankingMapData(done));
+			Assert.Equal(1, data.RankingMapResult.SeasonInfo.Season);
+			Assert.Equal(data.UserUID, data.RankingMapResult.RankingUserInfos[0].UID);
+		}
+
+		[Fact]
+		public void Share_CountsAndPaysGold()
+		{
+			login();
+			run(done => network.SendShareMessage(1, PlatformMessageType.kStory, done));
+			Assert.Equal(1, data.ShareCount);
+			Assert.Equal(1100, data.Gold);
+		}
+
+		[Fact]
+		public void LifeSend_RecordsTheFriend()
+		{
+			login();
+			run(done => network.SendPlatformLife(new List<string> { "friend1" }, done));
+			Assert.Equal("friend1", data.LifeSendInfo.LifeSendFriendInfos[0].UID);
+		}
+
+		[Fact]
+		public void AdRequest_RewardsOnceThenOverflows()
+		{
+			login();
+			run(done => network.SendRequestAD(ADType.kTreasureBoxAd, result => { data.GiveReward(result.RewardResult); done(); }, error => Assert.Fail(error.ToString())));
+			Assert.Equal(1100, data.Gold);
+
+			run(done => network.SendRequestAD(ADType.kTreasureBoxAd, result => Assert.Fail("second ad"), error => { Assert.Equal(RequestErrorType.kADRequestOverflow, error); done(); }));
+		}
+	}
+}
