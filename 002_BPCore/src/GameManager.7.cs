@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using BPProtocol;
 using DG.Tweening;
 using PelbeLor.Library;
 using UnityEngine;

@@ -215,7 +215,7 @@ public class TileBoard
 	#endregion
 
 	#region Fall and spawn
-	private ProtoBufClientData.Portal FindPortal(int row, int column, ProtoBufClientData.Portal.Type type)
+	private Portal FindPortal(int row, int column, Portal.Type type)
 	{
 		return m_stageSpec == null ? null : m_stageSpec.PortalList.Find(x => x.Row == row && x.Column == column && x.PortalType == type);
 	}
@@ -226,8 +226,8 @@ public class TileBoard
 	/// </summary>
 	public bool GetFeedingCell(int row, int column, out int feedRow, out int feedColumn)
 	{
-		var enter = FindPortal(row, column, ProtoBufClientData.Portal.Type.Enter);
-		var source = enter == null ? null : m_stageSpec.PortalList.Find(x => x.Index == enter.Index && x.PortalType == ProtoBufClientData.Portal.Type.Out);
+		var enter = FindPortal(row, column, Portal.Type.Enter);
+		var source = enter == null ? null : m_stageSpec.PortalList.Find(x => x.Index == enter.Index && x.PortalType == Portal.Type.Out);
 		feedRow = source != null ? source.Row : row - 1;
 		feedColumn = source != null ? source.Column : column;
 		if (source != null)
@@ -235,7 +235,7 @@ public class TileBoard
 
 		while (feedRow >= 0 && !IsValidTileLocation(feedRow, feedColumn))
 			feedRow--;
-		return feedRow >= 0 && FindPortal(feedRow, feedColumn, ProtoBufClientData.Portal.Type.Out) == null;
+		return feedRow >= 0 && FindPortal(feedRow, feedColumn, Portal.Type.Out) == null;
 	}
 
 	/// <summary>
@@ -243,8 +243,8 @@ public class TileBoard
 	/// </summary>
 	public bool GetFedCell(int row, int column, out int fedRow, out int fedColumn)
 	{
-		var exit = FindPortal(row, column, ProtoBufClientData.Portal.Type.Out);
-		var target = exit == null ? null : m_stageSpec.PortalList.Find(x => x.Index == exit.Index && x.PortalType == ProtoBufClientData.Portal.Type.Enter);
+		var exit = FindPortal(row, column, Portal.Type.Out);
+		var target = exit == null ? null : m_stageSpec.PortalList.Find(x => x.Index == exit.Index && x.PortalType == Portal.Type.Enter);
 		fedRow = target != null ? target.Row : row + 1;
 		fedColumn = target != null ? target.Column : column;
 		if (target != null)
@@ -252,7 +252,7 @@ public class TileBoard
 
 		while (fedRow < m_rows && !IsValidTileLocation(fedRow, fedColumn))
 			fedRow++;
-		return fedRow < m_rows && exit == null && FindPortal(fedRow, fedColumn, ProtoBufClientData.Portal.Type.Enter) == null;
+		return fedRow < m_rows && exit == null && FindPortal(fedRow, fedColumn, Portal.Type.Enter) == null;
 	}
 
 	/// <summary>

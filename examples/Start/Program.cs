@@ -15,6 +15,7 @@ public static class Program
 		EngineHost.ResourcesPath = Path.Combine(root, "Resources");
 		EngineHost.StreamingAssetsPath = Path.Combine(root, "StreamingAssets");
 		EngineHost.DataPath = root;
+		EngineHost.Platform = RuntimePlatform.LinuxPlayer;
 		EngineHost.PersistentDataPath = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "bp-start")).FullName;
 
 		int port = int.Parse(Environment.GetEnvironmentVariable("BP_SERVER_PORT") ?? GameServer.kDefaultPort.ToString());

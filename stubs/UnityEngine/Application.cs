@@ -5,7 +5,7 @@ using System.Globalization;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { OSXPlayer = 1, WindowsPlayer = 2, OSXWebPlayer = 3, WindowsWebPlayer = 5, IPhonePlayer = 8, Android = 11, WebGLPlayer = 17 }
+	public enum RuntimePlatform { OSXPlayer = 1, WindowsPlayer = 2, OSXWebPlayer = 3, WindowsWebPlayer = 5, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, WebGLPlayer = 17 }
 	public enum SystemLanguage { Chinese = 6, English = 10, Japanese = 22, Korean = 23, ChineseSimplified = 40, ChineseTraditional = 41 }
 	public enum LogType { Error, Assert, Warning, Log, Exception }
 	public enum DeviceType { Unknown, Handheld, Console, Desktop }
@@ -66,7 +66,7 @@ namespace UnityEngine
 		static void Write(LogType type, object message, string stackTrace = "")
 		{
 			string text = message == null ? "Null" : message is IFormattable f ? f.ToString(null, CultureInfo.InvariantCulture) : message.ToString();
-			Console.WriteLine(type == LogType.Log ? text : "[" + type + "] " + text);
+			Console.WriteLine(type == LogType.Log ? text : "[" + type + "] " + text + (string.IsNullOrEmpty(stackTrace) ? "" : "\n" + stackTrace));
 			Application.Log(type, text, stackTrace ?? string.Empty);
 		}
 	}
