@@ -30,7 +30,7 @@ public class AddMove : Skill
 
         if (uiGame != null)
         {
-            EffectManager.Instance.ShowEffect(EffectType.SkillUseBackgroundEffect, uiGame.m_topCharacterSlot.GetSlotTransform(TopCharacterSlot.SlotNum.Leader)); 
+            EffectManager.Instance.ShowEffect(EffectType.SkillUseBackgroundEffect, uiGame.m_topCharacterSlot.GetSlotTransform()); 
         }
 
         SoundManager.Instance.PlayFX(SoundType.UISkillUsed);
@@ -47,7 +47,7 @@ public class AddMove : Skill
         // open.
         UnityEngine.Vector3 remainUIPosition = uiGame.GetRemainMovePos();
 
-        GameObject effect = EffectManager.Instance.ShowEffect(EffectType.SkillTrailEffect, uiGame.m_topCharacterSlot.GetSlotTransform(TopCharacterSlot.SlotNum.Leader));
+        GameObject effect = EffectManager.Instance.ShowEffect(EffectType.SkillTrailEffect, uiGame.m_topCharacterSlot.GetSlotTransform());
 
 		// The trail takes 0.5 seconds and the wait below is also 0.5 seconds, so the moves are
 		// added once the trail reaches the counter.
@@ -71,7 +71,7 @@ public class AddMove : Skill
 
         if (uiGame != null)
         {
-            EffectManager.Instance.ShowEffect(EffectType.SkillUseBackgroundEffect, uiGame.m_topCharacterSlot.GetSlotTransform(TopCharacterSlot.SlotNum.Leader)); 
+            EffectManager.Instance.ShowEffect(EffectType.SkillUseBackgroundEffect, uiGame.m_topCharacterSlot.GetSlotTransform()); 
         }
 
         SoundManager.Instance.PlayFX(SoundType.UISkillUsed);
@@ -84,7 +84,7 @@ public class AddMove : Skill
 
         UnityEngine.Vector3 remainUIPosition = uiGame.GetRemainMovePos();
 
-        GameObject effect = EffectManager.Instance.ShowEffect(EffectType.SkillTrailEffect, uiGame.m_topCharacterSlot.GetSlotTransform(TopCharacterSlot.SlotNum.Leader));
+        GameObject effect = EffectManager.Instance.ShowEffect(EffectType.SkillTrailEffect, uiGame.m_topCharacterSlot.GetSlotTransform());
 
         effect.transform.DOMove(remainUIPosition, 0.5f).OnComplete(() =>
         {

@@ -1,3 +1,5 @@
+using BPCore.BattleDefine;
+using BPCore.Unity.Utility;
 using PelbeLor.Library;
 using UnityEngine;
 

@@ -1,4 +1,5 @@
 using BPCore.Data;
+using BPCrossPromotion;
 using ProtoBuf;
 using PelbeLor.Library;
 using System;

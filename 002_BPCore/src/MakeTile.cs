@@ -193,7 +193,7 @@ public class MakeTile : Skill
 
         if (uiGame != null)
         {
-            EffectManager.Instance.ShowEffect(EffectType.SkillUseBackgroundEffect, uiGame.m_topCharacterSlot.GetSlotTransform(TopCharacterSlot.SlotNum.Leader));
+            EffectManager.Instance.ShowEffect(EffectType.SkillUseBackgroundEffect, uiGame.m_topCharacterSlot.GetSlotTransform());
         }
 
         yield return Yielders.WaitForSeconds(0.5f);

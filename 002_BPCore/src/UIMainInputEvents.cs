@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using PelbeLor;
+using PelbeLor.Extension;
 using PelbeLor.Library;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -6,6 +6,7 @@ using TMPro;
 using System;
 using System.Collections;
 using PelbeLor.Library;
+using BPCore.Data.Set;
 using BPCore.Logic;
 using BPProtocol;
 using System.Linq;

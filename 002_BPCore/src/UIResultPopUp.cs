@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System;
 using System.Text;
 using BPProtocol;
+using BPNetwork;
 using BPCore.Logic;
 using DanielLochner.Assets.SimpleScrollSnap;
 

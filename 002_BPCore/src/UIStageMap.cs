@@ -5,12 +5,23 @@ using BPProtocol;
 using UnityEngine.UI;
 using BPCore.Logic;
 using FBfacebook.Unity;
+using BPUnity;
 using Cyan;
 using BPClient.Logic;
+using BPClient.UIController;
 using Definitions;
 using Spocky.Cutscenes;
+using BPClient.Scene;
+using BPClient.Logic.BuildData;
+using BPServer.GMController;
 using AppsFlyerSDK;
+using PelbeLor.Managing;
+using BPClient.Protocols;
+using BPClient.Communication;
 using PelbeLor.Library;
+using PelbeLor.Ext.UI;
+using PelbeLor.Ext;
+using PelbeLor.Ext.Scene;
 using DG.Tweening;
 
 public class UIStageMap : UIBase

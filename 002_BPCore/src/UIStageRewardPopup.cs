@@ -5,7 +5,11 @@ using UnityEngine.UI;
 using TMPro;
 using PelbeLor.Library;
 using BPCore.Logic;
+using BPCore.Collection;
+using BPCore.CustomException;
 using BPClient.Logic;
+using BPClient.Manager;
+using BPClient.Network;
 using BPProtocol;
 using DG.Tweening;
 /// <summary>

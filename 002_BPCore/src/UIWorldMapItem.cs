@@ -3,6 +3,7 @@ using UnityEngine.UI;
 using TMPro;
 
 using PelbeLor.Library;
+using BPClient.Manager;
 using BPCore.Logic;
 
 /// <summary>
