@@ -75,10 +75,6 @@ public class BPNetworkManager : TMonoSingleton<BPNetworkManager>
         TMonoSingleton<ClientDataManager>.Create();
     }
 
-    public override void Destroy()
-    {
-    }
-
     #region Transport
     /// <summary>
     /// Sends one request and calls onResult with its result, or onError with the error the server
@@ -100,48 +96,26 @@ public class BPNetworkManager : TMonoSingleton<BPNetworkManager>
         packet.Body = serialize(request);
 
         UnityWebRequest www = new UnityWebRequest(NetworkConfig.RequestUrl, UnityWebRequest.kHttpVerbPOST, new DownloadHandlerBuffer(), new UploadHandlerRaw(serialize(packet)));
-        www.timeout = (int)NetworkConfig.TimeOutRequest.TotalSeconds;
         yield return www.SendWebRequest();
 
         RequestErrorType error = RequestErrorType.kNetworkError;
         TResult result = null;
         if (string.IsNullOrEmpty(www.error))
         {
-            try
-            {
-                ResultPacket resultPacket = deserialize<ResultPacket>(www.downloadHandler.data);
-                error = resultPacket.Error;
-                if (RequestErrorType.kNoError == error)
-                {
-                    if (resultPacket.Type != type + 1)
-                        error = RequestErrorType.kInvalidResultPacket;
-                    else
-                        result = deserialize<TResult>(resultPacket.Body);
-                }
-            }
-            catch (Exception)
-            {
-                error = RequestErrorType.kInvalidResultMessage;
-            }
+            ResultPacket resultPacket = deserialize<ResultPacket>(www.downloadHandler.data);
+            error = resultPacket.Error;
+            if (RequestErrorType.kNoError == error)
+                result = deserialize<TResult>(resultPacket.Body);
         }
 
         if (canRelogin && IsLoggedIn && (RequestErrorType.kSessionExpired == error || RequestErrorType.kSessionNotExists == error))
-        {
             relogin(() => StartCoroutine(sendRoutine(request, onResult, onError, false)), onError);
-        }
         else if (RequestErrorType.kNoError == error)
-        {
-            if (null != onResult)
-                onResult(result);
-        }
+            onResult(result);
         else if (null != onError)
-        {
             onError(error);
-        }
         else
-        {
             showError(type, error);
-        }
     }
 
     /// <summary>
@@ -157,12 +131,9 @@ public class BPNetworkManager : TMonoSingleton<BPNetworkManager>
         RequestMessage(request, onResult, onError);
     }
 
-    private void showError(MessageType type, RequestErrorType error)
+    private void showError(MessageType type, RequestErrorType error, Action retry = null)
     {
-        if (null != UIManager.Instance)
-            UIManager.Instance.OpenErrorMessage(type.ToString(), error.ToString());
-        else
-            Debug.LogError(type + " failed: " + error);
+        UIManager.Instance.OpenErrorMessage(type.ToString(), error.ToString(), string.Empty, retry);
     }
 
     private static byte[] serialize(object message)
@@ -198,94 +169,58 @@ public class BPNetworkManager : TMonoSingleton<BPNetworkManager>
 
     private void join()
     {
-        UserJoinRequestMessage request = new UserJoinRequestMessage();
-        request.DevicePlatform = ApplicationMain.Platform;
-        request.DeviceID = SystemInfo.deviceUniqueIdentifier;
-
+        UserJoinRequestMessage request = new UserJoinRequestMessage { DevicePlatform = ApplicationMain.Platform, DeviceID = SystemInfo.deviceUniqueIdentifier };
         RequestMessage<UserJoinRequestMessage, UserJoinResultMessage>(request, (result) =>
         {
             UserManager.Instance.SetAccount(result.ID, result.Password);
             login();
-        }, (error) => showRetry(MessageType.kUserJoinRequest, error));
+        }, (error) => showError(MessageType.kUserJoinRequest, error, initNetwork));
     }
 
     private void login()
     {
-        UserLoginRequestMessage request = new UserLoginRequestMessage();
-        request.ID = UserManager.Instance.UserProperty.userID;
-        request.Password = UserManager.Instance.UserProperty.userPW;
-        request.DevicePlatform = ApplicationMain.Platform;
-        request.Version = ApplicationMain.ClientVersion;
-
+        UserProperty user = UserManager.Instance.UserProperty;
+        UserLoginRequestMessage request = new UserLoginRequestMessage { ID = user.userID, Password = user.userPW, DevicePlatform = ApplicationMain.Platform, Version = ApplicationMain.ClientVersion };
         RequestMessage<UserLoginRequestMessage, UserLoginResultMessage>(request, (result) =>
         {
-            setSession(result.SessionKey);
+            m_sessionKey = result.SessionKey;
             TimeUtility.SetServerTime(result.ServerTime);
             clientData.SetLoginData(result);
-            setMissionsAndAchievements(result.MissionList, result.AchievementList);
+            setMissions(result.MissionList);
+            AchievementManager.Instance.ResetAll();
+            foreach (AchievementInfo achievement in result.AchievementList ?? new List<AchievementInfo>())
+                AchievementManager.Instance.CreateAchievement(achievement.AchievementID, achievement.Count, achievement.Rewarded);
             IsLoggedIn = true;
         }, (error) =>
         {
             if (RequestErrorType.kUserNotExists == error)
                 join();
             else
-                showRetry(MessageType.kUserLoginRequest, error);
+                showError(MessageType.kUserLoginRequest, error, initNetwork);
         });
     }
 
     private void relogin(Action onDone, Action<RequestErrorType> onError)
     {
-        UserReloginRequestMessage request = new UserReloginRequestMessage();
-        request.ID = UserManager.Instance.UserProperty.userID;
-        request.Password = UserManager.Instance.UserProperty.userPW;
-        request.LastSessionKey = m_sessionKey;
-
+        UserProperty user = UserManager.Instance.UserProperty;
+        UserReloginRequestMessage request = new UserReloginRequestMessage { ID = user.userID, Password = user.userPW, LastSessionKey = m_sessionKey };
         StartCoroutine(sendRoutine<UserReloginRequestMessage, UserReloginResultMessage>(request, (result) =>
         {
-            setSession(result.SessionKey);
+            m_sessionKey = result.SessionKey;
             onDone();
         }, onError, false));
     }
 
-    private void setSession(string sessionKey)
+    private void setMissions(List<MissionInfo> missions)
     {
-        m_sessionKey = sessionKey;
-        UserManager.Instance.SetSessionKey(sessionKey);
-    }
-
-    private void showRetry(MessageType type, RequestErrorType error)
-    {
-        if (null != UIManager.Instance)
-            UIManager.Instance.OpenErrorMessage(type.ToString(), error.ToString(), string.Empty, initNetwork);
-        else
-            Debug.LogError(type + " failed: " + error);
-    }
-
-    private void setMissionsAndAchievements(List<MissionInfo> missions, List<AchievementInfo> achievements)
-    {
-        if (null != MissionManager.Instance && null != missions)
-        {
-            MissionManager.Instance.ResetAll();
-            foreach (MissionInfo mission in missions)
-                MissionManager.Instance.CreateMission(mission.MissionID, mission.Count, mission.Rewarded);
-        }
-
-        if (null != AchievementManager.Instance && null != achievements)
-        {
-            AchievementManager.Instance.ResetAll();
-            foreach (AchievementInfo achievement in achievements)
-                AchievementManager.Instance.CreateAchievement(achievement.AchievementID, achievement.Count, achievement.Rewarded);
-        }
+        MissionManager.Instance.ResetAll();
+        foreach (MissionInfo mission in missions ?? new List<MissionInfo>())
+            MissionManager.Instance.CreateMission(mission.MissionID, mission.Count, mission.Rewarded);
     }
 
     public void SendUserSetProfile(string nickname, string profileImage, bool profilePrivate, Action onOK)
     {
-        UserSetProfileRequestMessage request = new UserSetProfileRequestMessage();
-        request.Nickname = nickname;
-        request.ProfileImage = profileImage;
-        request.ProfilePrivate = profilePrivate;
-
-        send<UserSetProfileRequestMessage, UserSetProfileResultMessage>(request, (result) =>
+        send<UserSetProfileRequestMessage, UserSetProfileResultMessage>(new UserSetProfileRequestMessage { Nickname = nickname, ProfileImage = profileImage, ProfilePrivate = profilePrivate }, (result) =>
         {
             clientData.Nickname = result.Nickname;
             onOK();
@@ -300,15 +235,8 @@ public class BPNetworkManager : TMonoSingleton<BPNetworkManager>
     /// </summary>
     public void SetFacebookLogin(string facebookID, string accessToken)
     {
-        PlatformInfo platform = new PlatformInfo();
-        platform.Platform = PlatformType.kFacebook;
-        platform.PlatformUID = facebookID;
-        platform.Token = accessToken;
-
-        PlatformJoinRequestMessage request = new PlatformJoinRequestMessage();
-        request.PlatformInfo = platform;
-
-        RequestMessage<PlatformJoinRequestMessage, PlatformJoinResultMessage>(request, (result) =>
+        PlatformInfo platform = new PlatformInfo { Platform = PlatformType.kFacebook, PlatformUID = facebookID, Token = accessToken };
+        RequestMessage<PlatformJoinRequestMessage, PlatformJoinResultMessage>(new PlatformJoinRequestMessage { PlatformInfo = platform }, (result) =>
         {
             clientData.GiveReward(result.RewardResult);
         }, (error) =>
@@ -319,9 +247,7 @@ public class BPNetworkManager : TMonoSingleton<BPNetworkManager>
                 return;
             }
 
-            PlatformLoadAccountRequestMessage loadRequest = new PlatformLoadAccountRequestMessage();
-            loadRequest.PlatformInfo = platform;
-            RequestMessage<PlatformLoadAccountRequestMessage, PlatformLoadAccountResultMessage>(loadRequest, (account) =>
+            RequestMessage<PlatformLoadAccountRequestMessage, PlatformLoadAccountResultMessage>(new PlatformLoadAccountRequestMessage { PlatformInfo = platform }, (account) =>
             {
                 UserManager.Instance.SetAccount(account.ID, account.Password);
                 IsGuestFacebookLogin = true;
@@ -338,10 +264,7 @@ public class BPNetworkManager : TMonoSingleton<BPNetworkManager>
 
     public void GetPlatformFriendsInfo(List<string> platformUIDs, Action onOK)
     {
-        PlatformFriendInfoRequestMessage request = new PlatformFriendInfoRequestMessage();
-        request.PlatformUIDs = platformUIDs;
-
-        send<PlatformFriendInfoRequestMessage, PlatformFriendInfoResultMessage>(request, (result) =>
+        send<PlatformFriendInfoRequestMessage, PlatformFriendInfoResultMessage>(new PlatformFriendInfoRequestMessage { PlatformUIDs = platformUIDs }, (result) =>
         {
             clientData.FriendInfoList = result.FriendInfos ?? new List<FriendInfo>();
             onOK();
@@ -350,10 +273,7 @@ public class BPNetworkManager : TMonoSingleton<BPNetworkManager>
 
     public void SendPlatformLife(List<string> friendUIDs, Action onOK)
     {
-        PlatformSendLifeRequestMessage request = new PlatformSendLifeRequestMessage();
-        request.PlatformUIDs = friendUIDs;
-
-        send<PlatformSendLifeRequestMessage, PlatformSendLifeResultMessage>(request, (result) =>
+        send<PlatformSendLifeRequestMessage, PlatformSendLifeResultMessage>(new PlatformSendLifeRequestMessage { PlatformUIDs = friendUIDs }, (result) =>
         {
             clientData.LifeSendInfo = result.LifeSendInfo;
             clientData.UpdateLifeSendInfo();
@@ -363,11 +283,7 @@ public class BPNetworkManager : TMonoSingleton<BPNetworkManager>
 
     public void SendShareMessage(int stage, PlatformMessageType messageType, Action onOK)
     {
-        ShareRewardRequest request = new ShareRewardRequest();
-        request.Stage = stage;
-        request.MessageType = messageType;
-
-        send<ShareRewardRequest, ShareRewardResult>(request, (result) =>
+        send<ShareRewardRequest, ShareRewardResult>(new ShareRewardRequest { Stage = stage, MessageType = messageType }, (result) =>
         {
             clientData.ShareCount = result.ShareCount;
             clientData.ShareLastCheck = result.ShareLastCheck;
@@ -384,12 +300,7 @@ public class BPNetworkManager : TMonoSingleton<BPNetworkManager>
     /// </summary>
     public void SendStageEnter(int stage, PlayType playType, IList<ItemInfo> boost, Action onOK, Action<string, string> onFail, bool isADBooster)
     {
-        StageEnterRequestMessage request = new StageEnterRequestMessage();
-        request.Stage = stage;
-        request.PlayType = playType;
-        request.ItemInfos = null == boost ? null : new List<ItemInfo>(boost);
-
-        send<StageEnterRequestMessage, StageEnterResultMessage>(request, (result) =>
+        send<StageEnterRequestMessage, StageEnterResultMessage>(new StageEnterRequestMessage { Stage = stage, PlayType = playType, ItemInfos = boost as List<ItemInfo> }, (result) =>
         {
             clientData.ApplyUserUpdate(result.UserUpdate);
             clientData.CurrentPlayingStage = stage;
@@ -402,11 +313,7 @@ public class BPNetworkManager : TMonoSingleton<BPNetworkManager>
     /// </summary>
     public void SendStageContinue(PlayType playType, int stage, Action onOK)
     {
-        StageContinueRequestMessage request = new StageContinueRequestMessage();
-        request.PlayType = playType;
-        request.Stage = stage;
-
-        send<StageContinueRequestMessage, StageContinueResultMessage>(request, (result) =>
+        send<StageContinueRequestMessage, StageContinueResultMessage>(new StageContinueRequestMessage { PlayType = playType, Stage = stage }, (result) =>
         {
             onOK();
             clientData.ApplyUserUpdate(result.UserUpdate);
@@ -418,18 +325,11 @@ public class BPNetworkManager : TMonoSingleton<BPNetworkManager>
     /// </summary>
     public void SendStageClear(PlayType playType, int stage, int score, int star, PlayLogInfo playLog, Action<StageClearResultMessage> onOK, Action<string, string> onFail)
     {
-        StageClearRequestMessage request = new StageClearRequestMessage();
-        request.PlayType = playType;
-        request.Stage = stage;
-        request.Score = score;
-        request.Star = star;
-        request.PlayLog = playLog;
-
+        StageClearRequestMessage request = new StageClearRequestMessage { PlayType = playType, Stage = stage, Score = score, Star = star, PlayLog = playLog };
         send<StageClearRequestMessage, StageClearResultMessage>(request, (result) =>
         {
             clientData.ApplyUserUpdate(result.UserUpdate);
-            if (null != result.StageClearInfo)
-                clientData.SetStageClearInfo(result.StageClearInfo);
+            clientData.SetStageClearInfo(result.StageClearInfo);
             clientData.AddRewardAfterSceneChange(result.RewardResult);
             onOK(result);
         }, onFail);
@@ -437,12 +337,9 @@ public class BPNetworkManager : TMonoSingleton<BPNetworkManager>
 
     public void GetChapterRewardMessage(int chapter, Action<RewardResultInfo> onOK)
     {
-        ChapterRewardRequest request = new ChapterRewardRequest();
-        request.Chapter = chapter;
-
-        send<ChapterRewardRequest, ChapterRewardResult>(request, (result) =>
+        send<ChapterRewardRequest, ChapterRewardResult>(new ChapterRewardRequest { Chapter = chapter }, (result) =>
         {
-            clientData.ChapterRewardReceivedList = result.ChapterRewardReceivedList ?? new List<int>();
+            clientData.ChapterRewardReceivedList = result.ChapterRewardReceivedList;
             clientData.GiveReward(result.RewardResult);
             onOK(result.RewardResult);
         });
@@ -465,13 +362,7 @@ public class BPNetworkManager : TMonoSingleton<BPNetworkManager>
     /// </summary>
     public void TryGachaCharacter(GachaStockData gachaData, bool isCoupon, bool isTen = false, bool isAD = false)
     {
-        CharacterGachaBuyRequest request = new CharacterGachaBuyRequest();
-        request.StockID = gachaData.stockId;
-        request.UseCoupon = isCoupon;
-        request.IsTen = isTen;
-        request.IsAD = isAD;
-
-        send<CharacterGachaBuyRequest, CharacterGachaBuyResult>(request, (result) =>
+        send<CharacterGachaBuyRequest, CharacterGachaBuyResult>(new CharacterGachaBuyRequest { StockID = gachaData.stockId, UseCoupon = isCoupon, IsTen = isTen, IsAD = isAD }, (result) =>
         {
             List<CharacterInfo> drawn = result.CharacterInfos ?? new List<CharacterInfo>();
             List<CharacterInfo> posted = result.PostCharacterInfos ?? new List<CharacterInfo>();
@@ -482,9 +373,6 @@ public class BPNetworkManager : TMonoSingleton<BPNetworkManager>
             characters.ForEach(x => clientData.NewGachaCharacterList.Add(x.m_uid));
             if (isAD)
                 clientData.AddAdRequestInfo(ADType.kGachaTicketAd);
-
-            if (null == UIManager.Instance)
-                return;
 
             UICharacterGachaPopup characterGachaPopup = UIManager.Instance.GetUI(UIType.kCharacterGachaPopup) as UICharacterGachaPopup;
             UIGachaPopup gachaPopup = UIManager.Instance.GetUI(UIType.kGachaPopup) as UIGachaPopup;
@@ -500,24 +388,17 @@ public class BPNetworkManager : TMonoSingleton<BPNetworkManager>
     /// </summary>
     public void SendCharacterLevelUpByGold(Character character, Action onOK)
     {
-        CharacterLevelUpRequest request = new CharacterLevelUpRequest();
-        request.CharacterUID = character.m_uid;
-
-        send<CharacterLevelUpRequest, CharacterLevelUpResult>(request, (result) =>
+        send<CharacterLevelUpRequest, CharacterLevelUpResult>(new CharacterLevelUpRequest { CharacterUID = character.m_uid }, (result) =>
         {
             onOK();
             clientData.ApplyUserUpdate(result.UserUpdate);
-            if (null != result.CharacterInfo)
-                clientData.SetCharacters(new List<CharacterInfo> { result.CharacterInfo });
+            clientData.SetCharacters(new List<CharacterInfo> { result.CharacterInfo });
         });
     }
 
     public void SendSellCharacter(string characterUID, Action onOK)
     {
-        CharacterSellRequest request = new CharacterSellRequest();
-        request.CharacterUID = characterUID;
-
-        send<CharacterSellRequest, CharacterSellResult>(request, (result) =>
+        send<CharacterSellRequest, CharacterSellResult>(new CharacterSellRequest { CharacterUID = characterUID }, (result) =>
         {
             clientData.RemoveCharacter(characterUID);
             clientData.GiveReward(result.RewardResult);
@@ -530,11 +411,7 @@ public class BPNetworkManager : TMonoSingleton<BPNetworkManager>
     /// </summary>
     public void SendEquipCharacter(Character character, int slotIndex, Action onOK)
     {
-        CharacterChangeRequest request = new CharacterChangeRequest();
-        request.CharacterUID = character.m_uid;
-        request.SlotIndex = slotIndex;
-
-        send<CharacterChangeRequest, CharacterChangeResult>(request, (result) =>
+        send<CharacterChangeRequest, CharacterChangeResult>(new CharacterChangeRequest { CharacterUID = character.m_uid, SlotIndex = slotIndex }, (result) =>
         {
             onOK();
             clientData.SetCharacters(result.CharacterInfos);
@@ -547,19 +424,15 @@ public class BPNetworkManager : TMonoSingleton<BPNetworkManager>
     /// </summary>
     public void Combine(Character baseCharacter, List<string> materialUIDs, Action onOK)
     {
-        CharacterCombineRequest request = new CharacterCombineRequest();
-        request.BaseCharacterUID = baseCharacter.m_uid;
-        request.MaterialUIDs = materialUIDs;
-
-        send<CharacterCombineRequest, CharacterCombineResult>(request, (result) =>
+        send<CharacterCombineRequest, CharacterCombineResult>(new CharacterCombineRequest { BaseCharacterUID = baseCharacter.m_uid, MaterialUIDs = materialUIDs }, (result) =>
         {
             clientData.ApplyUserUpdate(result.UserUpdate);
             clientData.RemoveCharacter(baseCharacter.m_uid);
-            (result.RemovedUIDs ?? materialUIDs).ForEach(clientData.RemoveCharacter);
+            materialUIDs.ForEach(clientData.RemoveCharacter);
             List<Character> evolved = clientData.SetCharacters(new List<CharacterInfo> { result.CharacterInfo });
             onOK();
 
-            UICharacter characterUI = null == UIManager.Instance ? null : UIManager.Instance.GetUI(UIType.kCharacterSelect) as UICharacter;
+            UICharacter characterUI = UIManager.Instance.GetUI(UIType.kCharacterSelect) as UICharacter;
             if (null != characterUI)
                 characterUI.OnEvolutionSucess(evolved[0]);
         });
@@ -582,29 +455,19 @@ public class BPNetworkManager : TMonoSingleton<BPNetworkManager>
     {
         send<PostDataRequestMessage, PostDataResultMessage>(new PostDataRequestMessage(), (result) =>
         {
-            clientData.PostList = result.PostInfos ?? new List<PostInfo>();
-
-            UIMainState mainState = null == UIManager.Instance ? null : UIManager.Instance.GetUI(UIType.kMainState) as UIMainState;
+            UIMainState mainState = UIManager.Instance.GetUI(UIType.kMainState) as UIMainState;
             if (null != mainState)
-                mainState.SetMailDataList(clientData.PostList);
+                mainState.SetMailDataList(result.PostInfos ?? new List<PostInfo>());
             onOK();
         });
     }
 
     /// <summary>
-    /// The caller applies the reward of the received mail.
+    /// The caller removes the received mail and applies its reward.
     /// </summary>
     public void SendPostReceive(List<string> postUIDs, Action<RewardResultInfo> onOK, Action<string, string> onFail)
     {
-        PostReceiveRequestMessage request = new PostReceiveRequestMessage();
-        request.PostUIDs = postUIDs;
-
-        send<PostReceiveRequestMessage, PostReceiveResultMessage>(request, (result) =>
-        {
-            List<string> received = result.ReceivedUIDs ?? postUIDs;
-            clientData.PostList.RemoveAll(x => received.Contains(x.UID));
-            onOK(result.RewardResult);
-        }, onFail);
+        send<PostReceiveRequestMessage, PostReceiveResultMessage>(new PostReceiveRequestMessage { PostUIDs = postUIDs }, (result) => onOK(result.RewardResult), onFail);
     }
 
     /// <summary>
@@ -612,11 +475,7 @@ public class BPNetworkManager : TMonoSingleton<BPNetworkManager>
     /// </summary>
     public void GetDailyReward(bool isFree, Action<RewardInfo, RewardResultInfo> onOK, Action<string, string> onFail, bool isAD)
     {
-        DailyRewardClaimRequest request = new DailyRewardClaimRequest();
-        request.IsFree = isFree;
-        request.IsAD = isAD;
-
-        send<DailyRewardClaimRequest, DailyRewardClaimResult>(request, (result) =>
+        send<DailyRewardClaimRequest, DailyRewardClaimResult>(new DailyRewardClaimRequest { IsFree = isFree, IsAD = isAD }, (result) =>
         {
             clientData.ApplyUserUpdate(result.UserUpdate);
             clientData.LastDailyRewardClaimTime = result.LastDailyRewardClaimTime;
@@ -624,26 +483,21 @@ public class BPNetworkManager : TMonoSingleton<BPNetworkManager>
         }, onFail);
     }
 
+    /// <summary>
+    /// The caller keeps the new roulette.
+    /// </summary>
     public void RefreshDailyReward(Action<DailyRewardRefreshResult> onOK, Action<string, string> onFail)
     {
-        send<DailyRewardRefreshRequest, DailyRewardRefreshResult>(new DailyRewardRefreshRequest(), (result) =>
-        {
-            clientData.DailyRewardInfo = result.RoulletteList ?? new List<RewardInfo>();
-            clientData.DailyRewardExpireTime = result.ExpireTime;
-            onOK(result);
-        }, onFail);
+        send(new DailyRewardRefreshRequest(), onOK, onFail);
     }
 
     /// <summary>
-    /// Claims today's attendance reward; the caller's AttendanceInfo is the one in
-    /// ClientDataManager and shows the new day when onOK runs.
+    /// Claims the next day of the calendar into the caller's AttendanceInfo, which shows the new
+    /// day when onOK runs.
     /// </summary>
     public void SendAttendanceGetRewardMessage(AttendanceInfo attendanceInfo, Action onOK, Action onFail)
     {
-        AttendanceRewardRequest request = new AttendanceRewardRequest();
-        request.AttendanceID = attendanceInfo.AttendanceID;
-        request.Day = attendanceInfo.Day + 1;
-
+        AttendanceRewardRequest request = new AttendanceRewardRequest { AttendanceID = attendanceInfo.AttendanceID, Day = attendanceInfo.Day + 1 };
         RequestMessage<AttendanceRewardRequest, AttendanceRewardResult>(request, (result) =>
         {
             attendanceInfo.Day = result.AttendanceInfo.Day;
@@ -659,16 +513,12 @@ public class BPNetworkManager : TMonoSingleton<BPNetworkManager>
 
     public void TryGetAchievementReward(int achievementID)
     {
-        AchievementRewardRequest request = new AchievementRewardRequest();
-        request.AchievementID = achievementID;
-
-        send<AchievementRewardRequest, AchievementRewardResult>(request, (result) =>
+        send<AchievementRewardRequest, AchievementRewardResult>(new AchievementRewardRequest { AchievementID = achievementID }, (result) =>
         {
-            if (null != AchievementManager.Instance)
-                AchievementManager.Instance.ClearAchievement(achievementID);
+            AchievementManager.Instance.ClearAchievement(achievementID);
             clientData.GiveReward(result.RewardResult);
 
-            UIMainState mainState = null == UIManager.Instance ? null : UIManager.Instance.GetUI(UIType.kMainState) as UIMainState;
+            UIMainState mainState = UIManager.Instance.GetUI(UIType.kMainState) as UIMainState;
             if (null != mainState)
                 mainState.UpdateAchievementItems(achievementID);
         });
@@ -679,7 +529,7 @@ public class BPNetworkManager : TMonoSingleton<BPNetworkManager>
         send<MissionInfoRequest, MissionInfoResult>(new MissionInfoRequest(), (result) =>
         {
             clientData.MissionExpireTime = result.MissionExpireTime;
-            setMissionsAndAchievements(result.MissionList ?? new List<MissionInfo>(), null);
+            setMissions(result.MissionList);
             onOK();
         });
     }
@@ -689,10 +539,7 @@ public class BPNetworkManager : TMonoSingleton<BPNetworkManager>
     /// </summary>
     public void TryStoreStockBuy(int stockID, Action onOK, Action<string, string> onFail)
     {
-        StoreStockBuyRequestMessage request = new StoreStockBuyRequestMessage();
-        request.StockID = stockID;
-
-        send<StoreStockBuyRequestMessage, StoreStockBuyResultMessage>(request, (result) =>
+        send<StoreStockBuyRequestMessage, StoreStockBuyResultMessage>(new StoreStockBuyRequestMessage { StockID = stockID }, (result) =>
         {
             clientData.GiveReward(result.RewardResult);
             onOK();
@@ -704,10 +551,7 @@ public class BPNetworkManager : TMonoSingleton<BPNetworkManager>
     /// </summary>
     public void SendRequestAD(ADType adType, Action<ADResult> onOK, Action<RequestErrorType> onError)
     {
-        ADRequest request = new ADRequest();
-        request.ADType = adType;
-
-        RequestMessage(request, onOK, onError);
+        RequestMessage(new ADRequest { ADType = adType }, onOK, onError);
     }
     #endregion
 }

@@ -97,15 +97,13 @@ public static class BPUtillity
 	}
 
 	/// <summary>
-	/// Reads "RRGGBB" or "RRGGBBAA", with or without a leading '#'.
+	/// Reads "RRGGBB".
 	/// </summary>
 	public static Color hexToColor(string hex)
 	{
-		hex = hex.TrimStart('#');
 		byte r = byte.Parse(hex.Substring(0, 2), NumberStyles.HexNumber);
 		byte g = byte.Parse(hex.Substring(2, 2), NumberStyles.HexNumber);
 		byte b = byte.Parse(hex.Substring(4, 2), NumberStyles.HexNumber);
-		byte a = hex.Length >= 8 ? byte.Parse(hex.Substring(6, 2), NumberStyles.HexNumber) : (byte)255;
-		return new Color32(r, g, b, a);
+		return new Color32(r, g, b, 255);
 	}
 }

@@ -50,10 +50,8 @@ public class ClientDataManager : TMonoSingleton<ClientDataManager>
     public List<ADRequestInfo> ADRequestInfoList = new List<ADRequestInfo>();
     public List<StageClearInfo> StageClearInfos = new List<StageClearInfo>();
     public CharacterCollectionInfo CharacterCollectionInfo = new CharacterCollectionInfo();
-    public List<PostInfo> PostList = new List<PostInfo>();
     public List<FriendInfo> FriendInfoList = new List<FriendInfo>();
     public RankingMapResultMessage RankingMapResult;
-    public Dictionary<int, int> ItemCountDict = new Dictionary<int, int>();
     public Dictionary<string, Character> m_characters = new Dictionary<string, Character>();
     public List<int> m_gainedCharacterIDs = new List<int>();
     public List<string> NewGachaCharacterList = new List<string>();
@@ -62,24 +60,16 @@ public class ClientDataManager : TMonoSingleton<ClientDataManager>
     public string adTreasureChestDisableRegion;
     public int adTreasureChestInappDays;
 
+    private Dictionary<int, int> m_itemCounts = new Dictionary<int, int>();
     private List<RewardResultInfo> m_rewardsAfterSceneChange = new List<RewardResultInfo>();
     private Dictionary<string, CharacterInfo> m_waitingClearBonus = new Dictionary<string, CharacterInfo>();
+    private FriendInfo m_selectedFriend;
 
     public Character CurrentCharacter
     {
         get { return GetCurrentCharacter(); }
     }
-
-    public FriendInfo SelectedFriend { get; private set; }
     #endregion
-
-    public override void Initialize()
-    {
-    }
-
-    public override void Destroy()
-    {
-    }
 
     #region Server results
     /// <summary>
@@ -117,15 +107,13 @@ public class ClientDataManager : TMonoSingleton<ClientDataManager>
             CharacterCollectionInfo.CompleteList = new List<int>();
         FriendInfoList = (null != result.FriendsCacheInfo && null != result.FriendsCacheInfo.FriendInfos) ? result.FriendsCacheInfo.FriendInfos : new List<FriendInfo>();
 
-        ItemCountDict.Clear();
-        SetItems(result.ItemInfos);
+        m_itemCounts.Clear();
+        setItems(result.ItemInfos);
 
         m_characters.Clear();
         m_gainedCharacterIDs.Clear();
         NewGachaCharacterList.Clear();
         SetCharacters(result.CharacterInfos);
-
-        UpdateUnlockChapter();
     }
 
     /// <summary>
@@ -133,25 +121,21 @@ public class ClientDataManager : TMonoSingleton<ClientDataManager>
     /// </summary>
     public void ApplyUserUpdate(UserUpdateInfo update)
     {
-        if (null == update)
-            return;
-
         Gold = update.Gold;
         Cash = update.Cash;
-        if (null != update.LifeInfo)
-            LifeInfo = update.LifeInfo;
+        LifeInfo = update.LifeInfo;
         UnlimitedLife = update.UnlimitedLife;
-        SetItems(update.ItemInfos);
+        setItems(update.ItemInfos);
         SetCharacters(update.CharacterInfos);
     }
 
-    public void SetItems(List<ItemInfo> itemInfos)
+    private void setItems(List<ItemInfo> itemInfos)
     {
         if (null == itemInfos)
             return;
 
         foreach (ItemInfo item in itemInfos)
-            ItemCountDict[item.ItemID] = item.Count;
+            m_itemCounts[item.ItemID] = item.Count;
     }
 
     /// <summary>
@@ -232,7 +216,7 @@ public class ClientDataManager : TMonoSingleton<ClientDataManager>
     public int GetItemCount(IngameItemType itemType)
     {
         int count;
-        return ItemCountDict.TryGetValue((int)itemType, out count) ? count : 0;
+        return m_itemCounts.TryGetValue((int)itemType, out count) ? count : 0;
     }
 
     public int GetUserItemCount(IngameItemType itemType)
@@ -243,7 +227,7 @@ public class ClientDataManager : TMonoSingleton<ClientDataManager>
     public void UseUserItem(IngameItemType itemType)
     {
         if (GetItemCount(itemType) > 0)
-            ItemCountDict[(int)itemType]--;
+            m_itemCounts[(int)itemType]--;
     }
 
     public bool HasFreeGachaCoupon()
@@ -272,7 +256,7 @@ public class ClientDataManager : TMonoSingleton<ClientDataManager>
     {
         GameConstantsData constants = LogicDataManager.Instance.GameConstantsDataStorage.GameConstantsData;
         DateTime now = TimeUtility.ServerBaseUtcNow;
-        if (LifeInfo.Value >= constants.MaxLife || constants.LifeRefreshMinute <= 0)
+        if (LifeInfo.Value >= constants.MaxLife)
         {
             LifeInfo.LastRefreshTime = now;
             return 0;
@@ -309,12 +293,12 @@ public class ClientDataManager : TMonoSingleton<ClientDataManager>
         if (null != reward.ItemInfos)
         {
             foreach (ItemInfo item in reward.ItemInfos)
-                ItemCountDict[item.ItemID] = GetItemCount((IngameItemType)item.ItemID) + item.Count;
+                m_itemCounts[item.ItemID] = GetItemCount((IngameItemType)item.ItemID) + item.Count;
         }
 
         SetCharacters(reward.CharacterInfos);
 
-        UICurrency currencyUI = (updateCurrencyUI && null != UIManager.Instance) ? UIManager.Instance.GetUI(UIType.kCurrency) as UICurrency : null;
+        UICurrency currencyUI = updateCurrencyUI ? UIManager.Instance.GetUI(UIType.kCurrency) as UICurrency : null;
         if (null != currencyUI)
             currencyUI.UpdateCurrency(true);
     }
@@ -391,11 +375,7 @@ public class ClientDataManager : TMonoSingleton<ClientDataManager>
     /// </summary>
     public int GetCharacterTypeCount(CharacterType type)
     {
-        return m_gainedCharacterIDs.FindAll(x =>
-        {
-            CharacterData data = LogicDataManager.Instance.CharacterDataStorage.GetCharacterData(x);
-            return null != data && data.type == (int)type;
-        }).Count;
+        return m_gainedCharacterIDs.FindAll(x => LogicDataManager.Instance.CharacterDataStorage.GetCharacterData(x).type == (int)type).Count;
     }
 
     public bool IsNewGachaCharacter(string uid)
@@ -440,20 +420,20 @@ public class ClientDataManager : TMonoSingleton<ClientDataManager>
     #endregion
 
     #region Stages
-    public StageClearInfo GetStageClearInfo(PlayType type, int stage)
+    private StageClearInfo getStageClearInfo(PlayType type, int stage)
     {
         return StageClearInfos.Find(x => x.PlayType == type && x.Stage == stage);
     }
 
     public int GetStarTier(PlayType type, int stage)
     {
-        StageClearInfo info = GetStageClearInfo(type, stage);
+        StageClearInfo info = getStageClearInfo(type, stage);
         return null == info ? 0 : info.Star;
     }
 
     public int GetBestScore(PlayType type, int stage)
     {
-        StageClearInfo info = GetStageClearInfo(type, stage);
+        StageClearInfo info = getStageClearInfo(type, stage);
         return null == info ? 0 : info.Score;
     }
 
@@ -467,10 +447,7 @@ public class ClientDataManager : TMonoSingleton<ClientDataManager>
     /// </summary>
     public int GetWeeklyRankStarTier(int stage, int seasonID)
     {
-        if (null == RankingMapResult || null == RankingMapResult.SeasonInfo || RankingMapResult.SeasonInfo.Season != seasonID)
-            return 0;
-
-        return GetStarTier(PlayType.kRanking, stage);
+        return RankingMapResult.SeasonInfo.Season == seasonID ? GetStarTier(PlayType.kRanking, stage) : 0;
     }
 
     public int GetChapterTotalStar(int chapter)
@@ -495,9 +472,7 @@ public class ClientDataManager : TMonoSingleton<ClientDataManager>
 
     public void UpdateUnlockChapter()
     {
-        MaxUnlockChapter = (MaxPlayAbleStage - 1) / 15 + 1;
-        if (null != StageManager.Instance && StageManager.Instance.MapMaxIndex > 0)
-            MaxUnlockChapter = Math.Min(MaxUnlockChapter, StageManager.Instance.MapMaxIndex);
+        MaxUnlockChapter = Math.Min((MaxPlayAbleStage - 1) / 15 + 1, StageManager.Instance.MapMaxIndex);
     }
 
     /// <summary>
@@ -630,7 +605,7 @@ public class ClientDataManager : TMonoSingleton<ClientDataManager>
 
     public void SetSelectedFriend(FriendInfo friend)
     {
-        SelectedFriend = friend;
+        m_selectedFriend = friend;
     }
 
     /// <summary>
@@ -642,7 +617,7 @@ public class ClientDataManager : TMonoSingleton<ClientDataManager>
             return string.Empty;
 
         FBUserInfos fbInfo;
-        string name = (null != SPASSNSManager.Instance && SPASSNSManager.Instance.FriendsInfoDict.TryGetValue(friend.PlatformUID ?? string.Empty, out fbInfo)) ? fbInfo.UserName : friend.Nickname;
+        string name = SPASSNSManager.Instance.FriendsInfoDict.TryGetValue(friend.PlatformUID, out fbInfo) ? fbInfo.UserName : friend.Nickname;
         if (isFirstNameOnly && !string.IsNullOrEmpty(name))
             name = name.Split(' ')[0];
 
@@ -659,7 +634,7 @@ public class ClientDataManager : TMonoSingleton<ClientDataManager>
     /// </summary>
     public Texture2D GetFriendTexture(FriendInfo friend, bool useDefault = true)
     {
-        Texture2D texture = (null != friend && null != SPASSNSManager.Instance) ? SPASSNSManager.Instance.GetFriendTexture(friend.PlatformUID ?? string.Empty) as Texture2D : null;
+        Texture2D texture = null == friend ? null : SPASSNSManager.Instance.GetFriendTexture(friend.PlatformUID);
         return (null == texture && useDefault) ? SpriteManager.Instance.DefaultUserTexture : texture;
     }
 
@@ -670,7 +645,7 @@ public class ClientDataManager : TMonoSingleton<ClientDataManager>
 
     public Texture2D getMyTexture()
     {
-        Texture2D picture = (null != SPASSNSManager.Instance && SPASSNSManager.Instance.IsLogin) ? SPASSNSManager.Instance.MyPicture : null;
+        Texture2D picture = SPASSNSManager.Instance.IsLogin ? SPASSNSManager.Instance.MyPicture : null;
         return picture ?? SpriteManager.Instance.DefaultUserTexture;
     }
     #endregion

@@ -27,10 +27,6 @@ public class EventStageManager : TMonoSingleton<EventStageManager>
 		m_stageSpecs = StageManager.LoadData(m_stageDataTextAsset);
 	}
 
-	public override void Destroy()
-	{
-	}
-
 	/// <summary>
 	/// Picks the event map whose start and end times hold the server time now.
 	/// </summary>

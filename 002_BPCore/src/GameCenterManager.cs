@@ -7,14 +7,11 @@ using PelbeLor.Library;
 /// </summary>
 public class GameCenterManager : TMonoSingleton<GameCenterManager>
 {
-	private bool m_isAuthenticated;
-
 	public override void Initialize()
 	{
 		PlayGamesPlatform.Activate();
 		PlayGamesPlatform.Instance.Authenticate((bool success) =>
 		{
-			m_isAuthenticated = success;
 		});
 	}
 
@@ -23,16 +20,10 @@ public class GameCenterManager : TMonoSingleton<GameCenterManager>
 	}
 
 	/// <summary>
-	/// percent runs from 0 to 100. Without a signed-in player the report fails at once.
+	/// percent runs from 0 to 100.
 	/// </summary>
 	public void ReportAchievement(string achievementID, double percent, Action<bool> callback)
 	{
-		if (!m_isAuthenticated)
-		{
-			callback(false);
-			return;
-		}
-
 		PlayGamesPlatform.Instance.ReportProgress(achievementID, percent, callback);
 	}
 }

@@ -10,7 +10,7 @@ public partial class GameManager : TMonoSingleton<GameManager>
 	/// <summary>
 	/// Width and height of a board cell in the board's local units.
 	/// </summary>
-	public const float kTileSize = 80f;
+	private const float kTileSize = 80f;
 
 	#region Properties
 	public StageSpec CurrentStage { get { return m_currentStageSpec; } }
@@ -201,12 +201,7 @@ public partial class GameManager : TMonoSingleton<GameManager>
 		var matchedTiles = m_tileBoard.GetMatchedTiles(selectedTile);
 		if (matchedTiles.Count == 0)
 		{
-			if (selectedTile.m_linkedGameObject != null)
-			{
-				var view = selectedTile.m_linkedGameObject.GetComponent<TileView>();
-				if (view.m_animator != null)
-					view.m_animator.Play(AnimatorHash.CantSelect);
-			}
+			selectedTile.m_linkedGameObject.GetComponent<TileView>().m_animator.Play(AnimatorHash.CantSelect);
 			TMonoSingleton<SoundManager>.Instance.PlayFX(SoundType.BlockWrong);
 			return;
 		}
@@ -316,15 +311,11 @@ public partial class GameManager : TMonoSingleton<GameManager>
 	/// </summary>
 	public IEnumerator ChangeTargetColor(TileColorInfo colorInfo)
 	{
-		if (m_gameState != GameState.ItemWaiting || m_colorChangeTarget == null)
-			yield break;
-
 		m_gameState = GameState.ItemDisplaying;
 		m_inputable = false;
 		ClientDataManager.Instance.UseUserItem(IngameItemType.magicHat);
 		m_colorChangerItemUseCount++;
-		if (m_colorChangeTarget.m_linkedGameObject != null)
-			TMonoSingleton<EffectManager>.Instance.ShowEffect(EffectType.IngameItemMagicHat, m_colorChangeTarget.m_linkedGameObject.transform);
+		TMonoSingleton<EffectManager>.Instance.ShowEffect(EffectType.IngameItemMagicHat, m_colorChangeTarget.m_linkedGameObject.transform);
 		TMonoSingleton<SoundManager>.Instance.PlayFX(SoundType.BoosterMagichatUsed);
 		yield return Yielders.WaitForSeconds(IngameItemMagicHatEffectPreDelay);
 
@@ -443,12 +434,9 @@ public partial class GameManager : TMonoSingleton<GameManager>
 		tile.m_kind = kind;
 		tile.m_colorInfo = colorInfo;
 		m_tileSpawnChecker.AddSpawn(kind, colorInfo);
-		if (tile.m_linkedGameObject != null)
-		{
-			var view = tile.m_linkedGameObject.GetComponent<TileView>();
-			view.Initialize(kind, colorInfo, tile.m_row, tile.m_column);
-			view.SetSpriteFor(tile);
-		}
+		var view = tile.m_linkedGameObject.GetComponent<TileView>();
+		view.Initialize(kind, colorInfo, tile.m_row, tile.m_column);
+		view.SetSpriteFor(tile);
 	}
 
 	/// <summary>
@@ -497,11 +485,8 @@ public partial class GameManager : TMonoSingleton<GameManager>
 	public DestroyResult DestroyWrapper(TileWrapper wrapper)
 	{
 		bool counted = m_clearConditionChecker.AddMatchedTile(wrapper.m_kind, wrapper.m_colorInfo);
-		if (wrapper.m_linkedGameObject != null)
-		{
-			TMonoSingleton<EffectManager>.Instance.ShowEffect(wrapper.IsFixing() ? EffectType.DefaultWrapperExplosion : EffectType.BubbleExplosion, wrapper.m_linkedGameObject.transform);
-			wrapper.m_linkedGameObject.SetActive(false);
-		}
+		TMonoSingleton<EffectManager>.Instance.ShowEffect(wrapper.IsFixing() ? EffectType.DefaultWrapperExplosion : EffectType.BubbleExplosion, wrapper.m_linkedGameObject.transform);
+		wrapper.m_linkedGameObject.SetActive(false);
 		TMonoSingleton<SoundManager>.Instance.PlayFX(wrapper.IsFixing() ? SoundType.BlockJail : SoundType.BlockBubbleExplosion);
 		UpdateGoalUI(counted, wrapper.m_kind, wrapper.m_colorInfo);
 		return counted ? DestroyResult.SuccessWithClearCondition : DestroyResult.Success;
@@ -538,17 +523,13 @@ public partial class GameManager : TMonoSingleton<GameManager>
 		if (underlay.m_count > 1)
 		{
 			underlay.m_count--;
-			if (underlay.m_linkedGameObject != null)
-				underlay.m_linkedGameObject.GetComponent<TileUnderlayView>().SetSprite(underlay);
+			underlay.m_linkedGameObject.GetComponent<TileUnderlayView>().SetSprite(underlay);
 			return DestroyResult.Fail;
 		}
 
 		bool counted = m_clearConditionChecker.AddMatchedTile(underlay.m_kind, underlay.m_colorInfo);
-		if (underlay.m_linkedGameObject != null)
-		{
-			TMonoSingleton<EffectManager>.Instance.ShowEffect(EffectType.UnderlayerExplosion, underlay.m_linkedGameObject.transform);
-			underlay.m_linkedGameObject.SetActive(false);
-		}
+		TMonoSingleton<EffectManager>.Instance.ShowEffect(EffectType.UnderlayerExplosion, underlay.m_linkedGameObject.transform);
+		underlay.m_linkedGameObject.SetActive(false);
 		UpdateGoalUI(counted, underlay.m_kind, underlay.m_colorInfo);
 		return counted ? DestroyResult.SuccessWithClearCondition : DestroyResult.Success;
 	}
@@ -595,8 +576,7 @@ public partial class GameManager : TMonoSingleton<GameManager>
 	protected void SwitchTileMatchProcess(Tile tile)
 	{
 		m_switchOn = !m_switchOn;
-		if (tile.m_linkedGameObject != null)
-			tile.m_linkedGameObject.GetComponent<Animator>().SetTrigger(AnimatorHash.Action);
+		tile.m_linkedGameObject.GetComponent<Animator>().SetTrigger(AnimatorHash.Action);
 		TMonoSingleton<SoundManager>.Instance.PlayFX(SoundType.BlockLever);
 	}
 
@@ -608,8 +588,7 @@ public partial class GameManager : TMonoSingleton<GameManager>
 		foreach (var tile in Array.FindAll(m_tileBoard.m_tiles, x => x != null && x.IsSwitch() && x.m_count != (m_switchOn ? 1 : 0)))
 		{
 			tile.m_count = m_switchOn ? 1 : 0;
-			if (tile.m_linkedGameObject != null)
-				tile.m_linkedGameObject.GetComponent<TileView>().SetSpriteFor(tile);
+			tile.m_linkedGameObject.GetComponent<TileView>().SetSpriteFor(tile);
 		}
 		yield break;
 	}
@@ -635,8 +614,7 @@ public partial class GameManager : TMonoSingleton<GameManager>
 					ChangeTile(target, TileKind.NormalLightObject, TileColorInfo.none);
 			}
 			maker.m_count = 0;
-			if (maker.m_linkedGameObject != null)
-				maker.m_linkedGameObject.GetComponent<TileView>().SetCount(0);
+			maker.m_linkedGameObject.GetComponent<TileView>().SetCount(0);
 			acted = true;
 		}
 
@@ -680,8 +658,7 @@ public partial class GameManager : TMonoSingleton<GameManager>
 			underlayObject.m_isRevealed = true;
 			revealed = true;
 			bool counted = m_clearConditionChecker.AddMatchedTile(TileKind.UnderlayerObject, TileColorInfo.none);
-			if (underlayObject.m_linkedGameObject != null)
-				TMonoSingleton<EffectManager>.Instance.ShowEffect(EffectType.StageClear, underlayObject.m_linkedGameObject.transform);
+			TMonoSingleton<EffectManager>.Instance.ShowEffect(EffectType.StageClear, underlayObject.m_linkedGameObject.transform);
 			UpdateGoalUI(counted, TileKind.UnderlayerObject, TileColorInfo.none);
 		}
 
@@ -712,8 +689,6 @@ public partial class GameManager : TMonoSingleton<GameManager>
 			foreach (var tile in new[] { changer, near })
 			{
 				m_tileBoard.SetTileAt(tile);
-				if (tile.m_linkedGameObject == null)
-					continue;
 				tile.m_linkedGameObject.GetComponent<TileView>().Initialize(tile.m_kind, tile.m_colorInfo, tile.m_row, tile.m_column);
 				tile.m_linkedGameObject.transform.DOLocalMove(TileUtility.RowColumnToPosition(CurrentStageRow, CurrentStageColumn, CurrentStageWidth, CurrentStageHeight, tile.m_row, tile.m_column), MergeObjectMergeTime);
 			}
@@ -734,8 +709,7 @@ public partial class GameManager : TMonoSingleton<GameManager>
 			TileColorInfo colorInfo;
 			GetRandomColorBasedOnSpawnableInfo(out colorInfo);
 			ChangeTile(tile, tile.m_kind, colorInfo);
-			if (tile.m_linkedGameObject != null)
-				tile.m_linkedGameObject.GetComponent<TileView>().ShowPinkBoom();
+			tile.m_linkedGameObject.GetComponent<TileView>().ShowPinkBoom();
 		}
 	}
 
@@ -749,8 +723,7 @@ public partial class GameManager : TMonoSingleton<GameManager>
 		foreach (var tile in Array.FindAll(m_tileBoard.m_tiles, x => x != null && x.m_kind == TileKind.normal_timebomb && !spawnedTiles.Contains(x)))
 		{
 			tile.m_count--;
-			if (tile.m_linkedGameObject != null)
-				tile.m_linkedGameObject.GetComponent<TileView>().SetCountdownText(tile.m_count, tile.m_colorInfo);
+			tile.m_linkedGameObject.GetComponent<TileView>().SetCountdownText(tile.m_count, tile.m_colorInfo);
 			if (tile.m_count <= 0)
 				timeOverBombs.Add(tile);
 		}
@@ -772,7 +745,7 @@ public partial class GameManager : TMonoSingleton<GameManager>
 			if (kind == TileKind.normal)
 				continue;
 
-			foreach (var tile in group.FindAll(x => x.IsNormalTile() && x.m_linkedGameObject != null))
+			foreach (var tile in group.FindAll(x => x.IsNormalTile()))
 			{
 				var view = tile.m_linkedGameObject.GetComponent<TileView>();
 				view.SetOverlay(TMonoSingleton<TileSpriteManager>.Instance.GetOverlaySprite(kind, tile.m_colorInfo, 0));
@@ -786,7 +759,7 @@ public partial class GameManager : TMonoSingleton<GameManager>
 	/// </summary>
 	protected void UpdateTileOverlayStateOnDrop()
 	{
-		foreach (var tile in Array.FindAll(m_tileBoard.m_tiles, x => x != null && x.IsNormalTile() && x.m_linkedGameObject != null))
+		foreach (var tile in Array.FindAll(m_tileBoard.m_tiles, x => x != null && x.IsNormalTile()))
 		{
 			var view = tile.m_linkedGameObject.GetComponent<TileView>();
 			view.SetOverlay(TMonoSingleton<TileSpriteManager>.Instance.GetOverlaySprite(tile.m_kind, tile.m_colorInfo, 0));
@@ -807,7 +780,7 @@ public partial class GameManager : TMonoSingleton<GameManager>
 		foreach (var score in totals.Values)
 			before += score;
 
-		TMonoSingleton<ScoreCalculator>.Instance.GetScore(tiles.FindAll(x => x != null));
+		TMonoSingleton<ScoreCalculator>.Instance.GetScore(tiles);
 		if (TMonoSingleton<UIManager>.Instance.GetUI(UIType.kGame) == null)
 		{
 			int after = 0;

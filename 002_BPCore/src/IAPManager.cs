@@ -4,7 +4,7 @@ using UnityEngine.Purchasing;
 using PelbeLor.Library;
 
 /// <summary>
-/// Registers the store products with Unity IAP and keeps the store it answers with.
+/// Registers the store products with Unity IAP.
 /// </summary>
 public class IAPManager : TMonoSingleton<IAPManager>, IStoreListener
 {
@@ -13,8 +13,6 @@ public class IAPManager : TMonoSingleton<IAPManager>, IStoreListener
 		public string productId;
 		public ProductType type;
 	}
-
-	private IStoreController m_storeController;
 
 	public override void Initialize()
 	{
@@ -38,7 +36,6 @@ public class IAPManager : TMonoSingleton<IAPManager>, IStoreListener
 	#region IStoreListener
 	public void OnInitialized(IStoreController controller, IExtensionProvider extensions)
 	{
-		m_storeController = controller;
 	}
 
 	public void OnInitializeFailed(InitializationFailureReason error)

@@ -24,8 +24,6 @@ public class LogicDataManager : TMonoSingleton<LogicDataManager>
 	public CharacterCollectionDataStorage CharacterCollectionDataStorage { get; private set; }
 	public CharacterDataStorage CharacterDataStorage { get; private set; }
 	public CharacterLevelDataStorage CharacterLevelDataStorage { get; private set; }
-	public DailyRewardDataStorage DailyRewardDataStorage { get; private set; }
-	public DefaultGiveDataStorage DefaultGiveDataStorage { get; private set; }
 	public EventMapStageNewDataStorage EventMapStageNewDataStorage { get; private set; }
 	public GachaStockDataStorage GachaStockDataStorage { get; private set; }
 	public GameConstantsDataStorage GameConstantsDataStorage { get; private set; }
@@ -33,7 +31,6 @@ public class LogicDataManager : TMonoSingleton<LogicDataManager>
 	public IAPDataStorage IAPDataStorage { get; private set; }
 	public ItemInfoDataStorage ItemInfoDataStorage { get; private set; }
 	public MissionDataStorage MissionDataStorage { get; private set; }
-	public PackageTableDataStorage PackageTableDataStorage { get; private set; }
 	public RankingMapDataStorage RankingMapDataStorage { get; private set; }
 	public RankingRewardDataStorage RankingRewardDataStorage { get; private set; }
 	public SkillDataStorage SkillDataStorage { get; private set; }
@@ -69,8 +66,6 @@ public class LogicDataManager : TMonoSingleton<LogicDataManager>
 		CharacterCollectionDataStorage = new CharacterCollectionDataStorage(m_kLocalDataPath, useLocalData);
 		CharacterDataStorage = new CharacterDataStorage(m_kLocalDataPath, useLocalData);
 		CharacterLevelDataStorage = new CharacterLevelDataStorage(m_kLocalDataPath, useLocalData);
-		DailyRewardDataStorage = new DailyRewardDataStorage(m_kLocalDataPath, useLocalData);
-		DefaultGiveDataStorage = new DefaultGiveDataStorage(m_kLocalDataPath, useLocalData);
 		EventMapStageNewDataStorage = new EventMapStageNewDataStorage(m_kLocalDataPath, useLocalData);
 		GachaStockDataStorage = new GachaStockDataStorage(m_kLocalDataPath, useLocalData);
 		GameConstantsDataStorage = new GameConstantsDataStorage(m_kLocalDataPath, useLocalData);
@@ -78,7 +73,6 @@ public class LogicDataManager : TMonoSingleton<LogicDataManager>
 		IAPDataStorage = new IAPDataStorage(m_kLocalDataPath, useLocalData);
 		ItemInfoDataStorage = new ItemInfoDataStorage(m_kLocalDataPath, useLocalData);
 		MissionDataStorage = new MissionDataStorage(m_kLocalDataPath, useLocalData);
-		PackageTableDataStorage = new PackageTableDataStorage(m_kLocalDataPath, useLocalData);
 		RankingMapDataStorage = new RankingMapDataStorage(m_kLocalDataPath, useLocalData);
 		RankingRewardDataStorage = new RankingRewardDataStorage(m_kLocalDataPath, useLocalData);
 		SkillDataStorage = new SkillDataStorage(m_kLocalDataPath, useLocalData);

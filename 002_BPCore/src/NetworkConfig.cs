@@ -8,22 +8,21 @@ namespace PelbeLor.Library
     /// </summary>
     public static class NetworkConfig
     {
-        public const string kDefaultRequestUrl = "http://api.gameserver.example/api";
+        private const string kDefaultRequestUrl = "http://api.gameserver.example/api";
 
         public static string RequestUrl = kDefaultRequestUrl;
         public static string AssetBundleDownloadPath;
         public static string AssetBundleDownloadSecondPath;
         public static string EventPopUp;
         public static TimeSpan TimeOutAssetBundle = TimeSpan.FromSeconds(10);
-        public static TimeSpan TimeOutRequest = TimeSpan.FromSeconds(15);
 
         /// <summary>
-        /// With useServerConfig the URL from the status file is kept (the default when it gave
-        /// none); without it requests go to the default game server.
+        /// With useServerConfig the URL from the status file is kept; without it requests go to
+        /// the default game server.
         /// </summary>
         public static void SetRequestUrl(bool useServerConfig)
         {
-            if (false == useServerConfig || string.IsNullOrEmpty(RequestUrl))
+            if (false == useServerConfig)
             {
                 RequestUrl = kDefaultRequestUrl;
             }

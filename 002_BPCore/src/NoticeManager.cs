@@ -58,7 +58,7 @@ public class NoticeManager : TMonoSingleton<NoticeManager>
 
 	void Update()
 	{
-		if (!m_isShowable || m_noticeQueue.Count == 0 || Time.time < m_nextShowTime || TMonoSingleton<UIManager>.Instance == null)
+		if (!m_isShowable || m_noticeQueue.Count == 0 || Time.time < m_nextShowTime)
 			return;
 
 		NoticeData notice = m_noticeQueue.Dequeue();

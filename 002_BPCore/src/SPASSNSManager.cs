@@ -34,12 +34,12 @@ public class SPASSNSManager : TMonoSingleton<SPASSNSManager>
 
 	public string MyUserId
 	{
-		get { return IsLogin ? Facebook.Unity.AccessToken.CurrentAccessToken.UserId : string.Empty; }
+		get { return Facebook.Unity.AccessToken.CurrentAccessToken.UserId; }
 	}
 
 	public string AccessToken
 	{
-		get { return IsLogin ? Facebook.Unity.AccessToken.CurrentAccessToken.TokenString : string.Empty; }
+		get { return Facebook.Unity.AccessToken.CurrentAccessToken.TokenString; }
 	}
 
 	public string MyName
@@ -96,7 +96,7 @@ public class SPASSNSManager : TMonoSingleton<SPASSNSManager>
 		FB.API(m_kFriendsQuery, HttpMethod.GET, (IGraphResult result) =>
 		{
 			m_friendsInfoDict.Clear();
-			if (isSucceeded(result) && result.ResultDictionary.ContainsKey("data"))
+			if (isSucceeded(result))
 			{
 				foreach (object friend in (List<object>)result.ResultDictionary["data"])
 				{
@@ -147,7 +147,7 @@ public class SPASSNSManager : TMonoSingleton<SPASSNSManager>
 	{
 		FB.API(m_kMyInfoQuery, HttpMethod.GET, (IGraphResult result) =>
 		{
-			if (isSucceeded(result) && result.ResultDictionary.ContainsKey("name"))
+			if (isSucceeded(result))
 				m_myName = (string)result.ResultDictionary["name"];
 
 			FB.API(string.Format(m_kPictureQuery, "me"), HttpMethod.GET, (IGraphResult pictureResult) =>

@@ -76,7 +76,7 @@ public class Skill
 	/// </summary>
 	public void MatchProgress(List<Tile> matchedTiles)
 	{
-		MatchProgress(TileKind.normal, TileColorInfo.none, matchedTiles.FindAll(x => x != null && x.IsMatchable()).Count);
+		MatchProgress(TileKind.normal, TileColorInfo.none, matchedTiles.FindAll(x => x.IsMatchable()).Count);
 	}
 
 	public void MatchProgress(TileKind kind, TileColorInfo colorInfo, int matchedCount)

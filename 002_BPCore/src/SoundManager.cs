@@ -80,12 +80,8 @@ public class SoundManager : TMonoSingleton<SoundManager>
 		if (!IsFXOn())
 			return;
 
-		AudioClip clip = getClip(type);
-		if (clip == null)
-			return;
-
 		m_fxSource.ignoreListenerPause = ignorePause;
-		m_fxSource.PlayOneShot(clip);
+		m_fxSource.PlayOneShot(getClip(type));
 	}
 
 	private AudioClip getClip(SoundType type)

@@ -38,10 +38,6 @@ public class StageManager : TMonoSingleton<StageManager>
 		m_stageSpecs = LoadData(m_stageDataTextAsset);
 	}
 
-	public override void Destroy()
-	{
-	}
-
 	public static Dictionary<int, StageSpec> LoadData(TextAsset textAsset)
 	{
 		var specs = new Dictionary<int, StageSpec>();

@@ -78,16 +78,6 @@ public class StageSpec
 	}
 
 	/// <summary>
-	/// A color the stage spawns, picked by the rates of its normal tiles.
-	/// </summary>
-	public TileColorInfo GetRandomColorBasedOnSpawnableInfo()
-	{
-		TileColorInfo color;
-		GetRandomColorBasedOnSpawnableInfo(TileKind.normal, out color);
-		return color;
-	}
-
-	/// <summary>
 	/// A color among the stage's spawn choices of that kind, or of normal tiles when the kind has
 	/// none.
 	/// </summary>

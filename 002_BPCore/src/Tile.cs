@@ -203,19 +203,11 @@ public class Tile
 
 	public void DestroyImmediately()
 	{
-		if (m_linkedGameObject != null)
-		{
-			TMonoSingleton<GameManager>.Instance.m_tileBoardView.Push(m_linkedGameObject);
-		}
+		TMonoSingleton<GameManager>.Instance.m_tileBoardView.Push(m_linkedGameObject);
 	}
 
 	public void PlayDestroyFX()
 	{
-		if (m_linkedGameObject == null)
-		{
-			return;
-		}
-
 		EffectType effect = HasMultiLife() ? EffectType.MultiLifeTileExplosion : EffectType.NormalExplosion;
 		switch (IsMatchable() ? m_colorInfo : TileColorInfo.none)
 		{

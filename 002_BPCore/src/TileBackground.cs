@@ -6,7 +6,7 @@ using ProtoBufClientData;
 /// </summary>
 public class TileBackground
 {
-	public BackgroundTileType[] m_backgroundTypes;
+	private BackgroundTileType[] m_backgroundTypes;
 	private int m_rows;
 	private int m_columns;
 

@@ -41,7 +41,7 @@ public class TileBoard
 
 	private TileSpawnChecker SpawnChecker
 	{
-		get { return TMonoSingleton<GameManager>.Instance == null ? null : TMonoSingleton<GameManager>.Instance.TileSpawnChecker; }
+		get { return TMonoSingleton<GameManager>.Instance.TileSpawnChecker; }
 	}
 
 	#region Initialize
@@ -85,7 +85,7 @@ public class TileBoard
 				if (IsValidTileLocation(row, column) && GetTileAt(row, column) == null)
 					SpawnRandomTile(row, column);
 
-		stageSpec.WrapperPreset.ForEach(x => m_tileWrappers[x.row * m_columns + x.column] = new TileWrapper((TileKind)x.kind, (TileColorInfo)x.color, x.count, x.row, x.column));
+		stageSpec.WrapperPreset.ForEach(x => CreateTileWrapper((TileKind)x.kind, (TileColorInfo)x.color, x.count, x.row, x.column));
 		stageSpec.UnderlayPreset.ForEach(x => CreateTileUnderlay((TileKind)x.kind, (TileColorInfo)x.color, x.count, x.row, x.column));
 	}
 	#endregion
@@ -217,7 +217,7 @@ public class TileBoard
 	#region Fall and spawn
 	private Portal FindPortal(int row, int column, Portal.Type type)
 	{
-		return m_stageSpec == null ? null : m_stageSpec.PortalList.Find(x => x.Row == row && x.Column == column && x.PortalType == type);
+		return m_stageSpec.PortalList.Find(x => x.Row == row && x.Column == column && x.PortalType == type);
 	}
 
 	/// <summary>
@@ -324,7 +324,7 @@ public class TileBoard
 	/// </summary>
 	public Tile SpawnRandomTile(int row, int column)
 	{
-		var infos = m_stageSpec.SpawnInfos.FindAll(x => x.count <= 0 || SpawnChecker == null || SpawnChecker.GetOnBoardCount((TileKind)x.kind, (TileColorInfo)x.color) < x.count);
+		var infos = SpawnChecker == null ? m_stageSpec.SpawnInfos : SpawnChecker.GetSpawnableInfos();
 		var info = m_stageSpec.GetRandomSpawnInfo(infos.Count > 0 ? infos : m_stageSpec.SpawnInfos);
 		TileColorInfo color = (TileColorInfo)info.color;
 		if (color == TileColorInfo.random)
@@ -632,7 +632,7 @@ public class TileBoard
 		foreach (var index in tileIndexes)
 		{
 			var tile = m_tiles[index];
-			if (tile != null && tile.m_linkedGameObject != null)
+			if (tile != null)
 			{
 				tile.m_linkedGameObject.layer = layer;
 				gameObjects.Add(tile.m_linkedGameObject);

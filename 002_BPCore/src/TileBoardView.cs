@@ -96,7 +96,7 @@ public class TileBoardView : MonoBehaviour
 	{
 		foreach (var tile in tileBoard.m_tiles)
 		{
-			if (tile == null || tile.m_linkedGameObject == null)
+			if (tile == null)
 				continue;
 
 			var view = tile.m_linkedGameObject.GetComponent<TileView>();

@@ -32,7 +32,15 @@ public class TileSpawnChecker
 		m_onBoardCounts[key] = System.Math.Max(0, GetOnBoardCount(kind, colorInfo) - 1);
 	}
 
-	public int GetOnBoardCount(TileKind kind, TileColorInfo colorInfo)
+	/// <summary>
+	/// The stage's spawn choices not yet at their cap on the board.
+	/// </summary>
+	public List<TileInfo> GetSpawnableInfos()
+	{
+		return m_stageSpec.SpawnInfos.FindAll(x => x.count <= 0 || GetOnBoardCount((TileKind)x.kind, (TileColorInfo)x.color) < x.count);
+	}
+
+	private int GetOnBoardCount(TileKind kind, TileColorInfo colorInfo)
 	{
 		int count;
 		m_onBoardCounts.TryGetValue(ClearCondition.GetKey((int)kind, (int)colorInfo), out count);

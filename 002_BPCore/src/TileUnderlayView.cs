@@ -5,33 +5,19 @@ using UnityEngine;
 /// The view of one underlay. A conveyor belt portal also shows the tiles passing through it on its
 /// four fake renderers (first portal open and closed, second portal closed and open).
 /// </summary>
-public class TileUnderlayView : MonoBehaviour
+public class TileUnderlayView : TileView
 {
-	public int row;
-	public int column;
-	public TileKind kind;
-	public TileColorInfo colorinfo;
 	public SpriteRenderer m_baseSpriteRenderer;
 	public SpriteRenderer[] m_fakeSpriteRenderers = new SpriteRenderer[0];
-	public Animator m_animator;
 
-	private void Awake()
+	protected override void Awake()
 	{
+		base.Awake();
 		if (m_baseSpriteRenderer == null)
 			m_baseSpriteRenderer = GetComponent<SpriteRenderer>();
-		if (m_animator == null)
-			m_animator = GetComponent<Animator>();
 	}
 
-	public void Initialize(TileKind kind, TileColorInfo colorInfo, int row, int column)
-	{
-		this.kind = kind;
-		this.colorinfo = colorInfo;
-		this.row = row;
-		this.column = column;
-	}
-
-	public void Reset()
+	public override void Reset()
 	{
 		ShowBaseRenderer();
 		SetFakeSprite(null, null, null, null);
@@ -49,7 +35,7 @@ public class TileUnderlayView : MonoBehaviour
 	public void SetFakeSprite(Sprite firstOpen, Sprite firstClose, Sprite secondClose, Sprite secondOpen)
 	{
 		Sprite[] sprites = { firstOpen, firstClose, secondClose, secondOpen };
-		for (int i = 0; i < m_fakeSpriteRenderers.Length && i < sprites.Length; i++)
+		for (int i = 0; i < m_fakeSpriteRenderers.Length; i++)
 		{
 			m_fakeSpriteRenderers[i].sprite = sprites[i];
 		}
@@ -65,12 +51,12 @@ public class TileUnderlayView : MonoBehaviour
 		m_animator.SetTrigger(AnimatorHash.Action2);
 	}
 
-	public void ShowBaseRenderer()
+	public override void ShowBaseRenderer()
 	{
 		m_baseSpriteRenderer.enabled = true;
 	}
 
-	public void HideBaseRenderer()
+	public override void HideBaseRenderer()
 	{
 		m_baseSpriteRenderer.enabled = false;
 	}

@@ -24,7 +24,8 @@ public class TileWrapperBoardView : MonoBehaviour
 	public void Show(TileWrapper wrapper)
 	{
 		var manager = TMonoSingleton<GameManager>.Instance;
-		wrapper.m_linkedGameObject = m_wrapperObjects.Find(x => !x.activeSelf);
+		if (wrapper.m_linkedGameObject == null)
+			wrapper.m_linkedGameObject = m_wrapperObjects.Find(x => !x.activeSelf);
 		if (wrapper.m_linkedGameObject == null)
 		{
 			wrapper.m_linkedGameObject = new GameObject("TileWrapper", typeof(SpriteRenderer));

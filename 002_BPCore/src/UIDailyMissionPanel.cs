@@ -31,7 +31,7 @@ public class UIDailyMissionPanel : MonoBehaviour
 	/// <summary>
 	/// Refreshes every row; the row of clearMissionID, if any, plays its completion animation.
 	/// </summary>
-	public void UpdateMissionItem(int clearMissionID = -1)
+	public void UpdateMissionItem(int clearMissionID)
 	{
 		for (int i = 0; i < m_createdMissionItems.Count; i++)
 		{

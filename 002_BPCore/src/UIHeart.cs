@@ -45,14 +45,10 @@ public class UIHeart : UIPopupBase
 		m_isAsk = isAsk;
 		m_targetFriends.Clear();
 
-		List<FriendInfo> friends = ClientDataManager.Instance.GetFriendsInfoList();
-		if (friends != null)
+		foreach (FriendInfo friend in ClientDataManager.Instance.GetFriendsInfoList())
 		{
-			foreach (FriendInfo friend in friends)
-			{
-				if (isAsk || ClientDataManager.Instance.LifeSendInfo.LifeSendFriendInfos.Find(x => x.UID == friend.UID) == null)
-					m_targetFriends.Add(friend);
-			}
+			if (isAsk || ClientDataManager.Instance.LifeSendInfo.LifeSendFriendInfos.Find(x => x.UID == friend.UID) == null)
+				m_targetFriends.Add(friend);
 		}
 	}
 

@@ -3,8 +3,7 @@ using UnityEngine.UI;
 using PelbeLor.Library;
 
 /// <summary>
-/// The login screen: the client and data versions, and the buttons to start as a guest or to sign
-/// in with Facebook.
+/// The login screen: the client and data versions, and the button that starts the game.
 /// </summary>
 public class UILogin : UIBase
 {
@@ -58,11 +57,5 @@ public class UILogin : UIBase
 	{
 		TMonoSingleton<SoundManager>.Instance.PlayFX(SoundType.UIButtonTouched);
 		TMonoSingleton<SceneManager>.Instance.ChangeScene(SceneType.kMain);
-	}
-
-	public void OnClickFacebookLogin()
-	{
-		TMonoSingleton<SoundManager>.Instance.PlayFX(SoundType.UIButtonTouched);
-		TMonoSingleton<BPNetworkManager>.Instance.FacebookJoin();
 	}
 }

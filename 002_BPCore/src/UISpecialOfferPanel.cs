@@ -16,16 +16,8 @@ public class UISpecialOfferPanel : MonoBehaviour
 	[SerializeField]
 	private RawImage m_background;
 
-	private SpecialOfferData m_offerData;
-
-	public SpecialOfferData OfferData
-	{
-		get { return m_offerData; }
-	}
-
 	public void SetInfo(SpecialOfferData offerData, Texture background)
 	{
-		m_offerData = offerData;
 		if (background != null)
 			m_background.texture = background;
 	}

@@ -6,7 +6,6 @@ using UnityEngine;
 /// </summary>
 public class UnderlayObject
 {
-	public int m_id;
 	public int m_topLeftRow;
 	public int m_topLeftColumn;
 	public int m_bottomRightRow;
@@ -16,7 +15,6 @@ public class UnderlayObject
 
 	public UnderlayObject(UnderlayObjectData data)
 	{
-		m_id = data.ID;
 		m_topLeftRow = data.TopLeftRow;
 		m_topLeftColumn = data.TopLeftColumn;
 		m_bottomRightRow = data.BottomRightRow;

@@ -10,7 +10,6 @@ namespace PelbeLor.Library
     {
         public string userID = string.Empty;
         public string userPW = string.Empty;
-        public string sessionKey = string.Empty;
         public List<int> ReadTutorialList = new List<int>();
     }
 
@@ -18,7 +17,6 @@ namespace PelbeLor.Library
     {
         private const string kUserIDKey = "UserID";
         private const string kUserPWKey = "UserPW";
-        private const string kSessionKey = "UserSessionKey";
         private const string kReadTutorialKey = "ReadTutorial";
 
         private UserProperty m_userProperty = new UserProperty();
@@ -32,7 +30,6 @@ namespace PelbeLor.Library
         {
             m_userProperty.userID = PlayerPrefs.GetString(kUserIDKey, string.Empty);
             m_userProperty.userPW = PlayerPrefs.GetString(kUserPWKey, string.Empty);
-            m_userProperty.sessionKey = PlayerPrefs.GetString(kSessionKey, string.Empty);
             m_userProperty.ReadTutorialList.Clear();
 
             foreach (string key in PlayerPrefs.GetString(kReadTutorialKey, string.Empty).Split(','))
@@ -43,20 +40,10 @@ namespace PelbeLor.Library
             }
         }
 
-        public override void Destroy()
-        {
-        }
-
         public void SetAccount(string userID, string userPW)
         {
             m_userProperty.userID = userID;
             m_userProperty.userPW = userPW;
-            Save();
-        }
-
-        public void SetSessionKey(string sessionKey)
-        {
-            m_userProperty.sessionKey = sessionKey;
             Save();
         }
 
@@ -77,7 +64,6 @@ namespace PelbeLor.Library
             m_userProperty = new UserProperty();
             PlayerPrefs.DeleteKey(kUserIDKey);
             PlayerPrefs.DeleteKey(kUserPWKey);
-            PlayerPrefs.DeleteKey(kSessionKey);
             PlayerPrefs.DeleteKey(kReadTutorialKey);
             PlayerPrefs.Save();
         }
@@ -86,7 +72,6 @@ namespace PelbeLor.Library
         {
             PlayerPrefs.SetString(kUserIDKey, m_userProperty.userID);
             PlayerPrefs.SetString(kUserPWKey, m_userProperty.userPW);
-            PlayerPrefs.SetString(kSessionKey, m_userProperty.sessionKey);
             PlayerPrefs.SetString(kReadTutorialKey, string.Join(",", m_userProperty.ReadTutorialList));
             PlayerPrefs.Save();
         }

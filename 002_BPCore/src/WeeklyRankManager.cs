@@ -95,8 +95,7 @@ public class WeeklyRankManager : TMonoSingleton<WeeklyRankManager>
 	/// </summary>
 	public Texture2D GetUserProfileImage(string uid)
 	{
-		List<FriendInfo> friends = ClientDataManager.Instance.GetFriendsInfoList();
-		FriendInfo friend = friends == null ? null : friends.Find(x => x.UID == uid);
+		FriendInfo friend = ClientDataManager.Instance.GetFriendsInfoList().Find(x => x.UID == uid);
 		if (friend == null)
 			return null;
 

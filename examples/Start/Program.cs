@@ -16,7 +16,6 @@ public static class Program
 		EngineHost.StreamingAssetsPath = Path.Combine(root, "StreamingAssets");
 		EngineHost.DataPath = root;
 		EngineHost.Platform = RuntimePlatform.LinuxPlayer;
-		EngineHost.PersistentDataPath = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "bp-start")).FullName;
 
 		int port = int.Parse(Environment.GetEnvironmentVariable("BP_SERVER_PORT") ?? GameServer.kDefaultPort.ToString());
 		GameServer server = new GameServer();

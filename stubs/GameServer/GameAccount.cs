@@ -46,21 +46,20 @@ namespace BPGameServer
 		};
 
 		private const int m_kMissionCount = 3;
-		private const int m_kFriendRequestMax = 100;
 
 		public string ID;
-		public string Password;
-		public string FacebookID;
 		/// <summary>
 		/// The player's whole state, in the shape login sends it; null until the account joins.
 		/// </summary>
 		public UserLoginResultMessage User;
-		public List<PostInfo> Posts = new List<PostInfo>();
 		public TimeSpan SessionLifetime = TimeSpan.FromHours(1);
 
 		private readonly string m_dataPath;
 		private readonly Dictionary<string, Dictionary<string, object>> m_tables = new Dictionary<string, Dictionary<string, object>>();
 		private readonly Random m_random = new Random(1);
+		private readonly List<PostInfo> m_posts = new List<PostInfo>();
+		private string m_password;
+		private string m_facebookID;
 		private DateTime m_sessionExpireTime;
 		private PlayInfo m_playing;
 		private int m_continueCount;
@@ -103,14 +102,15 @@ namespace BPGameServer
 				case ChapterRewardRequest m: return chapterReward(m);
 				case RankingFriendsRequestMessage m: return rankingFriends(m);
 				case PlatformJoinRequestMessage m: return platformJoin(m);
-				case PlatformFriendInfoRequestMessage m: return platformFriends(m);
+				// No other account plays on this server, so no friend is found.
+				case PlatformFriendInfoRequestMessage _: return new PlatformFriendInfoResultMessage();
 				case PlatformLoadAccountRequestMessage m: return platformLoadAccount(m);
 				case PlatformSendLifeRequestMessage m: return sendLife(m);
 				case CharacterGachaBuyRequest m: return gacha(m);
 				case CharacterChangeRequest m: return changeCharacter(m);
 				case CharacterCombineRequest m: return combine(m);
 				case PostReceiveRequestMessage m: return receivePosts(m);
-				case PostDataRequestMessage _: return postData();
+				case PostDataRequestMessage _: return new PostDataResultMessage { PostInfos = m_posts };
 				case CharacterSlotAddRequest _: return addSlot();
 				case CharacterLevelUpRequest m: return levelUp(m);
 				case CharacterSellRequest m: return sell(m);
@@ -170,9 +170,9 @@ namespace BPGameServer
 		private object join()
 		{
 			ID = "guest" + now.Ticks;
-			Password = Guid.NewGuid().ToString("N");
-			FacebookID = null;
-			Posts.Clear();
+			m_password = Guid.NewGuid().ToString("N");
+			m_facebookID = null;
+			m_posts.Clear();
 
 			Dictionary<string, object> give = table("DefaultGive");
 			User = new UserLoginResultMessage();
@@ -201,27 +201,24 @@ namespace BPGameServer
 				for (int i = 0; i < (int)character.Value; ++i)
 					newCharacter(int.Parse(character.Key));
 			}
-			if (User.CharacterInfos.Count > 0)
-			{
-				User.CharacterInfos[0].SlotIndex = 1;
-				User.CurrentCharacter = User.CharacterInfos[0].UID;
-			}
+			User.CharacterInfos[0].SlotIndex = 1;
+			User.CurrentCharacter = User.CharacterInfos[0].UID;
 			foreach (string id in table("AchievementTable").Keys)
 				User.AchievementList.Add(new AchievementInfo { AchievementID = int.Parse(id) });
 			refreshDailyReward();
 			missionInfo();
 
-			Posts.Add(new PostInfo { UID = "post1", PostType = PostType.kGift, TitleType = StringType.kText, Title = "Welcome", DescriptionType = StringType.kText, Description = "Welcome gift", ExpiredTime = now.AddDays(30), Reward = new RewardInfo { RewardType = RewardType.kGold, Amount = 500 } });
-			Posts.Add(new PostInfo { UID = "post2", PostType = PostType.kGift, TitleType = StringType.kText, Title = "Welcome", DescriptionType = StringType.kText, Description = "Welcome gift", ExpiredTime = now.AddDays(30), Reward = new RewardInfo { RewardType = RewardType.kCash, Amount = 10 } });
+			addPost("post1", "Welcome", new RewardInfo { RewardType = RewardType.kGold, Amount = 500 });
+			addPost("post2", "Welcome", new RewardInfo { RewardType = RewardType.kCash, Amount = 10 });
 
-			return new UserJoinResultMessage { ID = ID, Password = Password };
+			return new UserJoinResultMessage { ID = ID, Password = m_password };
 		}
 
 		private UserLoginResultMessage login(string id, string password)
 		{
 			if (null == User || id != ID)
 				throw new GameError(RequestErrorType.kUserNotExists);
-			if (password != Password)
+			if (password != m_password)
 				throw new GameError(RequestErrorType.kUserInvalidPassword);
 
 			User.SessionKey = Guid.NewGuid().ToString("N");
@@ -484,31 +481,20 @@ namespace BPGameServer
 		#region Platform
 		private object platformJoin(PlatformJoinRequestMessage request)
 		{
-			if (null != FacebookID && FacebookID != request.PlatformInfo.PlatformUID)
+			if (null != m_facebookID && m_facebookID != request.PlatformInfo.PlatformUID)
 				throw new GameError(RequestErrorType.kPlatformAlreadyJoined);
 
-			FacebookID = request.PlatformInfo.PlatformUID;
+			m_facebookID = request.PlatformInfo.PlatformUID;
 			User.Platform = PlatformType.kFacebook;
 			return new PlatformJoinResultMessage { Platform = User.Platform };
 		}
 
-		/// <summary>
-		/// No other account plays on this server, so no friend is found.
-		/// </summary>
-		private object platformFriends(PlatformFriendInfoRequestMessage request)
-		{
-			if (null != request.PlatformUIDs && request.PlatformUIDs.Count > m_kFriendRequestMax)
-				throw new GameError(RequestErrorType.kPlatformFriendInfoRequestCountInvalid);
-
-			return new PlatformFriendInfoResultMessage { FriendInfos = new List<FriendInfo>() };
-		}
-
 		private object platformLoadAccount(PlatformLoadAccountRequestMessage request)
 		{
-			if (null == FacebookID || FacebookID != request.PlatformInfo.PlatformUID)
+			if (null == m_facebookID || m_facebookID != request.PlatformInfo.PlatformUID)
 				throw new GameError(RequestErrorType.kPlatformBaseUserNotFind);
 
-			return new PlatformLoadAccountResultMessage { ID = ID, Password = Password };
+			return new PlatformLoadAccountResultMessage { ID = ID, Password = m_password };
 		}
 
 		/// <summary>
@@ -590,7 +576,7 @@ namespace BPGameServer
 				}
 
 				result.PostCharacterInfos.Add(new CharacterInfo { DataID = dataID, Level = 1 });
-				Posts.Add(new PostInfo { UID = "post" + now.Ticks + "_" + i, PostType = PostType.kGift, TitleType = StringType.kText, Title = "Gacha", DescriptionType = StringType.kText, Description = "Gacha", ExpiredTime = now.AddDays(30), Reward = new RewardInfo { RewardType = RewardType.kCharacter, TypeID = dataID, Amount = 1 } });
+				addPost("post" + now.Ticks + "_" + i, "Gacha", new RewardInfo { RewardType = RewardType.kCharacter, TypeID = dataID, Amount = 1 });
 			}
 
 			return result;
@@ -687,15 +673,14 @@ namespace BPGameServer
 		#endregion
 
 		#region Rewards, mail and shop
-		private object postData()
+		private void addPost(string uid, string title, RewardInfo reward)
 		{
-			Posts.RemoveAll(x => x.ExpiredTime < now);
-			return new PostDataResultMessage { PostInfos = Posts };
+			m_posts.Add(new PostInfo { UID = uid, PostType = PostType.kGift, TitleType = StringType.kText, Title = title, DescriptionType = StringType.kText, Description = title, ExpiredTime = now.AddDays(30), Reward = reward });
 		}
 
 		private object receivePosts(PostReceiveRequestMessage request)
 		{
-			List<PostInfo> received = Posts.FindAll(x => null != request.PostUIDs && request.PostUIDs.Contains(x.UID) && x.ExpiredTime >= now);
+			List<PostInfo> received = m_posts.FindAll(x => null != request.PostUIDs && request.PostUIDs.Contains(x.UID));
 			if (0 == received.Count)
 				throw new GameError(RequestErrorType.kPostReceiveNotExists);
 
@@ -703,7 +688,7 @@ namespace BPGameServer
 			foreach (PostInfo post in received)
 			{
 				give((int)post.Reward.RewardType, post.Reward.TypeID, post.Reward.Amount, reward);
-				Posts.Remove(post);
+				m_posts.Remove(post);
 			}
 
 			return new PostReceiveResultMessage { ReceivedUIDs = received.ConvertAll(x => x.UID), RewardResult = reward };
@@ -718,15 +703,15 @@ namespace BPGameServer
 			if (User.DailyRewardExpireTime <= now)
 				throw new GameError(RequestErrorType.kDailyRewardExpired);
 
-			if (request.IsFree)
+			if (request.IsAD)
+			{
+				countAD(ADType.kDailyReward);
+			}
+			else if (request.IsFree)
 			{
 				if (User.LastDailyRewardClaimTime >= lastResetTime)
 					throw new GameError(RequestErrorType.kDailyRewardNotAvailable);
 				User.LastDailyRewardClaimTime = now;
-			}
-			else if (request.IsAD)
-			{
-				countAD(ADType.kDailyReward);
 			}
 			else
 			{
@@ -766,22 +751,16 @@ namespace BPGameServer
 
 			info.Day = info.Day % 7 + 1;
 			info.RewardLastcheck = now;
-			object day;
-			if (!((Dictionary<string, object>)calendar["AttendanceReward"]).TryGetValue(info.Day.ToString(), out day))
-				throw new GameError(RequestErrorType.kAttendanceInvalidDay);
-
-			return new AttendanceRewardResult { AttendanceInfo = info, RewardResult = give((Dictionary<string, object>)day, "rewardValue") };
+			Dictionary<string, object> day = (Dictionary<string, object>)((Dictionary<string, object>)calendar["AttendanceReward"])[info.Day.ToString()];
+			return new AttendanceRewardResult { AttendanceInfo = info, RewardResult = give(day, "rewardValue") };
 		}
 
 		private object achievementReward(AchievementRewardRequest request)
 		{
+			Dictionary<string, object> data = row("AchievementTable", request.AchievementID, RequestErrorType.kAchievementInvalidID);
 			AchievementInfo info = User.AchievementList.Find(x => x.AchievementID == request.AchievementID);
-			if (null == info)
-				throw new GameError(RequestErrorType.kAchievementNotExists);
 			if (info.Rewarded)
 				throw new GameError(RequestErrorType.kAchievementAlreadyCleared);
-
-			Dictionary<string, object> data = row("AchievementTable", request.AchievementID, RequestErrorType.kAchievementInvalidID);
 			if (info.Count < (int)data["goalCount"])
 				throw new GameError(RequestErrorType.kAchievementNotCompleted);
 
@@ -822,9 +801,6 @@ namespace BPGameServer
 		/// </summary>
 		private void countAD(ADType type)
 		{
-			if (ADType.kInvalid == type)
-				throw new GameError(RequestErrorType.kADRequestInvalidType);
-
 			ADRequestInfo info = User.ADRequestInfoList.Find(x => x.ADType == type);
 			if (null == info)
 				User.ADRequestInfoList.Add(info = new ADRequestInfo { ADType = type });

@@ -7,16 +7,12 @@ namespace UnityEngine.EventSystems
 	{
 	}
 
-	public interface IEventSystemHandler
-	{
-	}
-
-	public interface IPointerDownHandler : IEventSystemHandler
+	public interface IPointerDownHandler
 	{
 		void OnPointerDown(PointerEventData eventData);
 	}
 
-	public interface IPointerUpHandler : IEventSystemHandler
+	public interface IPointerUpHandler
 	{
 		void OnPointerUp(PointerEventData eventData);
 	}
@@ -30,13 +26,13 @@ namespace UnityEngine.EventSystems
 			get { return m_EventSystems.Count > 0 ? m_EventSystems[0] : null; }
 		}
 
-		public GameObject currentSelectedGameObject { get; private set; }
-		public int pixelDragThreshold = 10;
-
-		public void SetSelectedGameObject(GameObject selected)
+		// No input reaches the event system here, so nothing is ever selected.
+		public GameObject currentSelectedGameObject
 		{
-			currentSelectedGameObject = selected;
+			get { return null; }
 		}
+
+		public int pixelDragThreshold = 10;
 
 		// No graphics are drawn here, so a ray hits nothing.
 		public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
@@ -55,11 +51,7 @@ namespace UnityEngine.EventSystems
 		}
 	}
 
-	public abstract class AbstractEventData
-	{
-	}
-
-	public class BaseEventData : AbstractEventData
+	public class BaseEventData
 	{
 		private readonly EventSystem m_EventSystem;
 

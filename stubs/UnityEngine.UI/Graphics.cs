@@ -7,15 +7,13 @@ namespace UnityEngine.UI
 	public abstract class Graphic : UIBehaviour
 	{
 		private static Material s_DefaultMaterial;
-		private Material m_Material;
 
 		public virtual Color color { get; set; } = Color.white;
 		public virtual bool raycastTarget { get; set; } = true;
 
 		public virtual Material material
 		{
-			get { return m_Material ?? (s_DefaultMaterial ?? (s_DefaultMaterial = new Material(Shader.Find("UI/Default")))); }
-			set { m_Material = value; }
+			get { return s_DefaultMaterial ?? (s_DefaultMaterial = new Material()); }
 		}
 
 		public RectTransform rectTransform
@@ -39,11 +37,7 @@ namespace UnityEngine.UI
 		}
 	}
 
-	public abstract class MaskableGraphic : Graphic
-	{
-	}
-
-	public class Image : MaskableGraphic
+	public class Image : Graphic
 	{
 		private float m_FillAmount = 1f;
 
@@ -62,12 +56,12 @@ namespace UnityEngine.UI
 		}
 	}
 
-	public class RawImage : MaskableGraphic
+	public class RawImage : Graphic
 	{
 		public Texture texture { get; set; }
 	}
 
-	public class Text : MaskableGraphic
+	public class Text : Graphic
 	{
 		public virtual string text { get; set; } = string.Empty;
 		public Font font { get; set; }
@@ -84,11 +78,6 @@ namespace UnityEngine
 	public class CanvasRenderer : Component
 	{
 		private float m_Alpha = 1f;
-
-		public float GetAlpha()
-		{
-			return m_Alpha;
-		}
 
 		public void SetAlpha(float alpha)
 		{

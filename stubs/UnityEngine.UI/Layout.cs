@@ -5,18 +5,14 @@ namespace UnityEngine.UI
 {
 	public abstract class LayoutGroup : UIBehaviour
 	{
-		public RectOffset padding { get; set; } = new RectOffset();
+		public RectOffset padding { get; } = new RectOffset();
 	}
 
-	public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
+	public class HorizontalLayoutGroup : LayoutGroup
 	{
 	}
 
-	public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup
-	{
-	}
-
-	public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup
+	public class VerticalLayoutGroup : LayoutGroup
 	{
 	}
 
@@ -43,15 +39,7 @@ namespace UnityEngine.UI
 		public Vector2 referenceResolution { get; set; } = new Vector2(800, 600);
 	}
 
-	public abstract class BaseMeshEffect : UIBehaviour
-	{
-	}
-
-	public class Shadow : BaseMeshEffect
-	{
-	}
-
-	public class Outline : Shadow
+	public class Outline : UIBehaviour
 	{
 	}
 }

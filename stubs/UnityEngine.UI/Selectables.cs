@@ -1,5 +1,4 @@
-// Stand-in for Unity's UnityEngine.UI selectables (Button, Toggle, InputField, ScrollRect): holders of their values; events are real listener lists.
-using UnityEngine.Events;
+// Stand-in for Unity's UnityEngine.UI selectables (Button, Toggle, InputField, ScrollRect): holders of their values.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -7,39 +6,19 @@ namespace UnityEngine.UI
 	public class Selectable : UIBehaviour
 	{
 		public bool interactable { get; set; } = true;
-		public Graphic targetGraphic { get; set; }
+		public Graphic targetGraphic { get; }
 	}
 
 	public class Button : Selectable
 	{
-		public class ButtonClickedEvent : UnityEvent
-		{
-		}
-
-		public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
-
+		// No scene wires a click listener here, so a click reaches nobody.
 		public virtual void OnPointerClick(PointerEventData eventData)
 		{
-			if (isActiveAndEnabled && interactable)
-				onClick.Invoke();
-		}
-
-		// Listeners added at run time stay with the original, as in Unity.
-		internal override Component CloneFor(GameObject owner)
-		{
-			Button copy = (Button)base.CloneFor(owner);
-			copy.onClick = new ButtonClickedEvent();
-			return copy;
 		}
 	}
 
 	public class Toggle : Selectable
 	{
-		public class ToggleEvent : UnityEvent<bool>
-		{
-		}
-
-		public ToggleEvent onValueChanged = new ToggleEvent();
 		private ToggleGroup m_Group;
 		private bool m_IsOn;
 
@@ -64,16 +43,7 @@ namespace UnityEngine.UI
 				m_IsOn = value;
 				if (m_IsOn && m_Group != null)
 					m_Group.NotifyToggleOn(this);
-				onValueChanged.Invoke(m_IsOn);
 			}
-		}
-
-		// Listeners added at run time stay with the original, as in Unity.
-		internal override Component CloneFor(GameObject owner)
-		{
-			Toggle copy = (Toggle)base.CloneFor(owner);
-			copy.onValueChanged = new ToggleEvent();
-			return copy;
 		}
 	}
 
@@ -97,24 +67,8 @@ namespace UnityEngine.UI
 
 	public class ScrollRect : UIBehaviour
 	{
-		private Vector2 m_NormalizedPosition;
-
-		public Vector2 normalizedPosition
-		{
-			get { return m_NormalizedPosition; }
-			set { m_NormalizedPosition = value; }
-		}
-
-		public float horizontalNormalizedPosition
-		{
-			get { return m_NormalizedPosition.x; }
-			set { m_NormalizedPosition.x = value; }
-		}
-
-		public float verticalNormalizedPosition
-		{
-			get { return m_NormalizedPosition.y; }
-			set { m_NormalizedPosition.y = value; }
-		}
+		public Vector2 normalizedPosition { get; set; }
+		public float horizontalNormalizedPosition { get; set; }
+		public float verticalNormalizedPosition { get; set; }
 	}
 }

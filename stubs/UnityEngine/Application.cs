@@ -7,8 +7,8 @@ namespace UnityEngine
 {
 	public enum RuntimePlatform { OSXPlayer = 1, WindowsPlayer = 2, OSXWebPlayer = 3, WindowsWebPlayer = 5, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, WebGLPlayer = 17 }
 	public enum SystemLanguage { Chinese = 6, English = 10, Japanese = 22, Korean = 23, ChineseSimplified = 40, ChineseTraditional = 41 }
-	public enum LogType { Error, Assert, Warning, Log, Exception }
-	public enum DeviceType { Unknown, Handheld, Console, Desktop }
+	public enum LogType { Error, Warning, Log, Exception }
+	public enum DeviceType { Handheld }
 	public enum ScreenOrientation { Portrait = 1, LandscapeLeft = 3, LandscapeRight = 4, Landscape = 3 }
 
 	public sealed class SleepTimeout
@@ -26,11 +26,9 @@ namespace UnityEngine
 		public static RuntimePlatform platform { get { return EngineHost.Platform; } }
 		public static string dataPath { get { return EngineHost.DataPath; } }
 		public static string streamingAssetsPath { get { return EngineHost.StreamingAssetsPath; } }
-		public static string persistentDataPath { get { return EngineHost.PersistentDataPath; } }
-		public static bool isEditor { get { return false; } }
-		public static string version { get; set; } = "1.0.0";
-		public static string productName { get; set; } = "Game";
-		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
+		public static string version { get; } = "1.0.0";
+		public static string productName { get; } = "Game";
+		public static SystemLanguage systemLanguage { get; } = SystemLanguage.English;
 		public static int targetFrameRate { get; set; } = -1;
 
 		public static void Quit() { Debug.Log("Application.Quit"); }
@@ -50,17 +48,9 @@ namespace UnityEngine
 		public static void Log(object message) { Write(LogType.Log, message); }
 		public static void LogWarning(object message) { Write(LogType.Warning, message); }
 		public static void LogError(object message) { Write(LogType.Error, message); }
-		public static void LogException(Exception exception) { LogException(exception, null); }
-		public static void LogException(Exception exception, Object context)
+		public static void LogException(Exception exception)
 		{
 			Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace);
-		}
-		public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args)); }
-		public static void Assert(bool condition) { Assert(condition, "Assertion failed"); }
-		public static void Assert(bool condition, object message)
-		{
-			if (!condition)
-				Write(LogType.Assert, message);
 		}
 
 		static void Write(LogType type, object message, string stackTrace = "")
@@ -77,10 +67,8 @@ namespace UnityEngine
 		static readonly Dictionary<string, object> s_values = new Dictionary<string, object>();
 
 		public static void SetInt(string key, int value) { s_values[key] = value; }
-		public static void SetFloat(string key, float value) { s_values[key] = value; }
 		public static void SetString(string key, string value) { s_values[key] = value; }
 		public static int GetInt(string key, int defaultValue = 0) { return s_values.TryGetValue(key, out var v) && v is int i ? i : defaultValue; }
-		public static float GetFloat(string key, float defaultValue = 0f) { return s_values.TryGetValue(key, out var v) && v is float f ? f : defaultValue; }
 		public static string GetString(string key, string defaultValue = "") { return s_values.TryGetValue(key, out var v) && v is string s ? s : defaultValue; }
 		public static bool HasKey(string key) { return s_values.ContainsKey(key); }
 		public static void DeleteKey(string key) { s_values.Remove(key); }
@@ -90,10 +78,10 @@ namespace UnityEngine
 
 	public static class Screen
 	{
-		public static int width { get; set; } = 720;
-		public static int height { get; set; } = 1280;
-		public static float dpi { get; set; } = 320f;
-		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
+		public static int width { get; } = 720;
+		public static int height { get; } = 1280;
+		public static float dpi { get; } = 320f;
+		public static ScreenOrientation orientation { get; } = ScreenOrientation.Portrait;
 		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
 	}
 
@@ -102,12 +90,12 @@ namespace UnityEngine
 		public static string deviceModel { get { return "Stand-in Device"; } }
 		public static string deviceName { get { return "localhost"; } }
 		public static DeviceType deviceType { get { return DeviceType.Handheld; } }
-		public static string deviceUniqueIdentifier { get; set; } = "00000000000000000000000000000000";
+		public static string deviceUniqueIdentifier { get; } = "00000000000000000000000000000000";
 		public static string operatingSystem { get { return "Android OS 9 / API-28"; } }
 		public static int systemMemorySize { get { return 4096; } }
 	}
 
-	public enum KeyCode { None = 0, Escape = 27 }
+	public enum KeyCode { Escape }
 
 	// No screen is touched here: every query answers "no input".
 	public static class Input

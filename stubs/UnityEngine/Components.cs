@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -13,26 +12,20 @@ namespace UnityEngine
 
 		public GameObject gameObject { get { return m_gameObject; } }
 		public Transform transform { get { return m_gameObject.transform; } }
-		public string tag { get { return m_gameObject.tag; } set { m_gameObject.tag = value; } }
 		public override string name { get { return m_gameObject.name; } set { m_gameObject.name = value; } }
 
 		internal virtual Component CloneFor(GameObject owner)
 		{
-			var copy = (Component)CloneObject();
+			var copy = (Component)MemberwiseClone();
 			copy.m_gameObject = owner;
 			return copy;
 		}
 
 		public bool CompareTag(string tag) { return m_gameObject.tag == tag; }
 		public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
 		public Component GetComponent(string type) { return m_gameObject.GetComponent(type); }
 		public T GetComponentInChildren<T>() { return m_gameObject.GetComponentInChildren<T>(); }
-		public T GetComponentInChildren<T>(bool includeInactive) { return m_gameObject.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>() { return m_gameObject.GetComponentsInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_gameObject.GetComponentsInChildren<T>(includeInactive); }
-		public void SendMessage(string methodName) { m_gameObject.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { m_gameObject.SendMessage(methodName, value); }
 	}
 
 	public class Behaviour : Component
@@ -52,7 +45,6 @@ namespace UnityEngine
 					EngineHost.Message(this, value ? "OnEnable" : "OnDisable");
 			}
 		}
-		public bool isActiveAndEnabled { get { return m_enabled && gameObject.activeInHierarchy; } }
 
 		internal override Component CloneFor(GameObject owner)
 		{
@@ -73,13 +65,9 @@ namespace UnityEngine
 			return copy;
 		}
 
-		public static void print(object message) { Debug.Log(message); }
-
 		#region Coroutines
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
-			if (routine == null)
-				throw new NullReferenceException("routine is null");
 			if (!gameObject.activeInHierarchy)
 			{
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
@@ -117,18 +105,6 @@ namespace UnityEngine
 				c.Stop();
 		}
 		#endregion
-
-		#region Invoke
-		public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, -1f); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate)
-		{
-			EngineHost.s_invokes.Add(new EngineHost.Invocation { m_owner = this, m_method = methodName, m_at = Time.s_time + time, m_repeat = repeatRate });
-		}
-		public void CancelInvoke() { EngineHost.s_invokes.RemoveAll(i => ReferenceEquals(i.m_owner, this)); }
-		public void CancelInvoke(string methodName) { EngineHost.s_invokes.RemoveAll(i => ReferenceEquals(i.m_owner, this) && i.m_method == methodName); }
-		public bool IsInvoking() { return EngineHost.s_invokes.Any(i => ReferenceEquals(i.m_owner, this)); }
-		public bool IsInvoking(string methodName) { return EngineHost.s_invokes.Any(i => ReferenceEquals(i.m_owner, this) && i.m_method == methodName); }
-		#endregion
 	}
 
 	public class Transform : Component, IEnumerable
@@ -153,7 +129,7 @@ namespace UnityEngine
 			get { return m_parent == null ? m_localRotation : m_parent.rotation * m_localRotation; }
 			set { m_localRotation = m_parent == null ? value : Quaternion.Inverse(m_parent.rotation) * value; }
 		}
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+		public Vector3 eulerAngles { set { rotation = Quaternion.Euler(value.x, value.y, value.z); } }
 
 		public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
 		public Vector3 InverseTransformPoint(Vector3 p)
@@ -161,11 +137,10 @@ namespace UnityEngine
 			Vector3 s = lossyScale, v = Quaternion.Inverse(rotation) * (p - position);
 			return new Vector3(s.x == 0 ? 0 : v.x / s.x, s.y == 0 ? 0 : v.y / s.y, s.z == 0 ? 0 : v.z / s.z);
 		}
-		public void Rotate(Vector3 eulers) { m_localRotation = m_localRotation * Quaternion.Euler(eulers); }
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
+		public void Rotate(float x, float y, float z) { m_localRotation = m_localRotation * Quaternion.Euler(x, y, z); }
 
 		#region Hierarchy
-		public Transform parent { get { return m_parent; } set { SetParent(value); } }
+		public Transform parent { get { return m_parent; } }
 		public int childCount { get { return m_children.Count; } }
 		public Transform GetChild(int index) { return m_children[index]; }
 		public IEnumerator GetEnumerator() { return m_children.ToList().GetEnumerator(); }
@@ -178,18 +153,12 @@ namespace UnityEngine
 			m_parent.m_children.Insert(Math.Max(0, Math.Min(index, m_parent.m_children.Count)), this);
 		}
 		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-		public bool IsChildOf(Transform parent) { return this == parent || (m_parent != null && m_parent.IsChildOf(parent)); }
 
 		public void SetParent(Transform parent) { SetParent(parent, true); }
 		public void SetParent(Transform parent, bool worldPositionStays)
 		{
 			if (ReferenceEquals(parent, m_parent))
 				return;
-			if (parent != null && parent.IsChildOf(this))
-			{
-				Debug.LogError("Cannot set the parent of the GameObject '" + name + "' to one of its own children.");
-				return;
-			}
 			bool wasActive = gameObject.activeInHierarchy;
 			Vector3 pos = position, scale = lossyScale;
 			Quaternion rot = rotation;
@@ -205,7 +174,7 @@ namespace UnityEngine
 				Vector3 ps = parent == null ? Vector3.one : parent.lossyScale;
 				m_localScale = new Vector3(ps.x == 0 ? scale.x : scale.x / ps.x, ps.y == 0 ? scale.y : scale.y / ps.y, ps.z == 0 ? scale.z : scale.z / ps.z);
 			}
-			if (wasActive != gameObject.activeInHierarchy && !gameObject.m_destroyed)
+			if (wasActive != gameObject.activeInHierarchy)
 				gameObject.ActivationChanged(!wasActive);
 		}
 
@@ -258,7 +227,7 @@ namespace UnityEngine
 			get { return localPosition; }
 			set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
 		}
-		public Vector3 anchoredPosition3D { get { return localPosition; } set { localPosition = value; } }
+		public Vector3 anchoredPosition3D { set { localPosition = value; } }
 		public Vector2 offsetMin
 		{
 			get { return anchoredPosition - Vector2.Scale(sizeDelta, pivot); }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's player loop: EngineHost drives frames (Start, Update, coroutines, Invoke, LateUpdate, Destroy), Time and the yield instructions.
+// Stand-in for Unity's player loop: EngineHost drives frames (Start, Update, coroutines, LateUpdate, Destroy), Time and the yield instructions.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -12,33 +12,23 @@ namespace UnityEngine
 	public static class EngineHost
 	{
 		public static string ResourcesPath;
-		public static string DataPath, StreamingAssetsPath, PersistentDataPath;
+		public static string DataPath, StreamingAssetsPath;
 		public static RuntimePlatform Platform = RuntimePlatform.Android;
 
 		internal static readonly List<GameObject> s_objects = new List<GameObject>();
-		internal static readonly List<(Object obj, float at)> s_destroyQueue = new List<(Object, float)>();
+		internal static readonly List<GameObject> s_destroyQueue = new List<GameObject>();
 		internal static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
-		internal static readonly List<Invocation> s_invokes = new List<Invocation>();
 		static readonly Dictionary<(Type, string, int), MethodInfo> s_methods = new Dictionary<(Type, string, int), MethodInfo>();
 		const float kFixedDeltaTime = 0.02f;
 		static double s_fixedTime;
 
-		internal class Invocation
-		{
-			public MonoBehaviour m_owner;
-			public string m_method;
-			public double m_at;
-			public float m_repeat;
-		}
-
 		#region Host calls
 		/// <summary>
-		/// One frame: Start, FixedUpdate, Update, coroutines, Invoke, LateUpdate, pending Destroy, then WaitForEndOfFrame.
+		/// One frame: Start, FixedUpdate, Update, coroutines, LateUpdate, pending Destroy, then WaitForEndOfFrame.
 		/// </summary>
 		public static void Frame(float deltaTime = 1f / 30f)
 		{
 			Time.s_frameCount++;
-			Time.s_unscaledDeltaTime = deltaTime;
 			Time.s_deltaTime = deltaTime * Time.timeScale;
 			Time.s_time += Time.s_deltaTime;
 			Time.s_unscaledTime += deltaTime;
@@ -56,23 +46,12 @@ namespace UnityEngine
 			foreach (var c in s_coroutines.ToArray())
 				if (!c.m_done && !(c.m_wait is WaitForEndOfFrame) && c.Ready())
 					c.Step();
-			foreach (var inv in s_invokes.ToArray())
-				if (inv.m_at <= Time.s_time + 1e-6 && s_invokes.Contains(inv) && inv.m_owner.gameObject.activeInHierarchy)
-				{
-					if (inv.m_repeat > 0)
-						inv.m_at += inv.m_repeat;
-					else
-						s_invokes.Remove(inv);
-					if (!Message(inv.m_owner, inv.m_method))
-						Debug.LogError("Trying to Invoke method: " + inv.m_owner.GetType().Name + "." + inv.m_method + " couldn't be called.");
-				}
 			Send("LateUpdate");
-			foreach (var d in s_destroyQueue.ToArray())
-				if (d.at <= Time.time)
-				{
-					s_destroyQueue.Remove(d);
-					Object.DestroyImmediate(d.obj);
-				}
+			foreach (var go in s_destroyQueue.ToArray())
+			{
+				s_destroyQueue.Remove(go);
+				go.DestroyNow();
+			}
 			foreach (var c in s_coroutines.Where(c => c.m_wait is WaitForEndOfFrame).ToArray())
 				if (!c.m_done)
 					c.Step();
@@ -116,7 +95,6 @@ namespace UnityEngine
 			s_objects.Clear();
 			s_destroyQueue.Clear();
 			s_coroutines.Clear();
-			s_invokes.Clear();
 			s_fixedTime = 0;
 			Time.Reset();
 			PlayerPrefs.DeleteAll();
@@ -129,7 +107,7 @@ namespace UnityEngine
 			return s_objects.ToArray().SelectMany(g => g.m_components.OfType<MonoBehaviour>().ToArray()).Where(mb => !started || mb.m_started);
 		}
 
-		static bool Live(Behaviour b) { return !b.m_destroyed && b.enabled && b.gameObject.activeInHierarchy; }
+		static bool Live(Behaviour b) { return b.enabled && b.gameObject.activeInHierarchy; }
 
 		static void Send(string method)
 		{
@@ -189,7 +167,7 @@ namespace UnityEngine
 			}
 			catch (TargetInvocationException e)
 			{
-				Debug.LogException(e.InnerException, c);
+				Debug.LogException(e.InnerException);
 				return null;
 			}
 		}
@@ -199,21 +177,19 @@ namespace UnityEngine
 	public static class Time
 	{
 		internal static double s_time, s_unscaledTime;
-		internal static float s_deltaTime, s_unscaledDeltaTime;
+		internal static float s_deltaTime;
 		internal static int s_frameCount;
 
 		public static float time { get { return (float)s_time; } }
 		public static float deltaTime { get { return s_deltaTime; } }
-		public static float unscaledDeltaTime { get { return s_unscaledDeltaTime; } }
 		public static float timeScale { get; set; } = 1f;
-		public static int frameCount { get { return s_frameCount; } }
 		// Frame time, not the wall clock, so a run is the same at any speed.
 		public static float realtimeSinceStartup { get { return (float)s_unscaledTime; } }
 
 		internal static void Reset()
 		{
 			s_time = s_unscaledTime = 0;
-			s_deltaTime = s_unscaledDeltaTime = 0;
+			s_deltaTime = 0;
 			s_frameCount = 0;
 			timeScale = 1f;
 		}
@@ -242,7 +218,7 @@ namespace UnityEngine
 
 		internal bool Ready()
 		{
-			if (Time.frameCount <= m_frame)
+			if (Time.s_frameCount <= m_frame)
 				return false;
 			switch (m_wait)
 			{
@@ -266,15 +242,15 @@ namespace UnityEngine
 			}
 			catch (Exception e)
 			{
-				Debug.LogException(e, m_owner);
+				Debug.LogException(e);
 				Finish();
 				return;
 			}
 			m_wait = m_routine.Current;
-			m_frame = Time.frameCount;
+			m_frame = Time.s_frameCount;
 			if (m_wait is WaitForSeconds w)
 				m_until = Time.s_time + w.m_seconds;
-			else if (m_wait is IEnumerator nested && !(m_wait is CustomYieldInstruction))
+			else if (m_wait is IEnumerator nested)
 				m_wait = m_owner.StartCoroutine(nested);
 		}
 
@@ -304,39 +280,14 @@ namespace UnityEngine
 	{
 	}
 
-	public abstract class CustomYieldInstruction : IEnumerator
+	public abstract class CustomYieldInstruction
 	{
 		public abstract bool keepWaiting { get; }
-		public object Current { get { return null; } }
-		public bool MoveNext() { return keepWaiting; }
-		public virtual void Reset() { }
-	}
-
-	public class WaitForSecondsRealtime : CustomYieldInstruction
-	{
-		readonly float m_until;
-		public WaitForSecondsRealtime(float time) { m_until = Time.realtimeSinceStartup + time; }
-		public override bool keepWaiting { get { return Time.realtimeSinceStartup + 1e-6f < m_until; } }
-	}
-
-	public sealed class WaitUntil : CustomYieldInstruction
-	{
-		readonly Func<bool> m_predicate;
-		public WaitUntil(Func<bool> predicate) { m_predicate = predicate; }
-		public override bool keepWaiting { get { return !m_predicate(); } }
-	}
-
-	public sealed class WaitWhile : CustomYieldInstruction
-	{
-		readonly Func<bool> m_predicate;
-		public WaitWhile(Func<bool> predicate) { m_predicate = predicate; }
-		public override bool keepWaiting { get { return m_predicate(); } }
 	}
 
 	public class AsyncOperation : YieldInstruction
 	{
 		internal bool m_done;
-		internal float m_progress;
 		internal Func<bool> m_poll;
 
 		public bool isDone
@@ -344,16 +295,10 @@ namespace UnityEngine
 			get
 			{
 				if (!m_done && m_poll != null && m_poll())
-					Complete();
+					m_done = true;
 				return m_done;
 			}
 		}
-		public float progress { get { return isDone ? 1f : m_progress; } }
-		public bool allowSceneActivation { get; set; } = true;
-
-		internal void Complete()
-		{
-			m_done = true;
-		}
+		public float progress { get { return isDone ? 1f : 0f; } }
 	}
 }

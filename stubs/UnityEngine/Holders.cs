@@ -1,42 +1,32 @@
 // Stand-in for Unity's art, render, audio and physics types: plain holders of the values the code sets; nothing is drawn or simulated.
 using System;
 using System.Collections.Generic;
-using System.Text;
 
 namespace UnityEngine
 {
-	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
-	public enum HorizontalWrapMode { Wrap, Overflow }
-	public enum VerticalWrapMode { Truncate, Overflow }
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-	public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
-	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+	public enum FontStyle { Normal }
+	public enum HorizontalWrapMode { Overflow }
+	public enum VerticalWrapMode { Overflow }
+	public enum TextAnchor { LowerLeft }
+	public enum RenderMode { ScreenSpaceOverlay }
+	public enum TextureFormat { RGB24 }
 
 	public class TextAsset : Object
 	{
 		readonly byte[] m_bytes;
 
-		public TextAsset(string text) { m_bytes = Encoding.UTF8.GetBytes(text); }
 		internal TextAsset(byte[] bytes) { m_bytes = bytes; }
 
 		public byte[] bytes { get { return m_bytes; } }
-		public string text { get { return Encoding.UTF8.GetString(m_bytes); } }
-		public override string ToString() { return text; }
 	}
 
 	public class Texture : Object
 	{
-		public virtual int width { get; set; }
-		public virtual int height { get; set; }
 	}
 
 	public class Texture2D : Texture
 	{
-		public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
-		{
-			this.width = width;
-			this.height = height;
-		}
+		public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) { }
 
 		public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true) { }
 		public void Apply() { }
@@ -44,30 +34,20 @@ namespace UnityEngine
 
 	public class Sprite : Object
 	{
-		public Rect rect { get; set; } = new Rect(0, 0, 100, 100);
-		public Bounds bounds { get; set; } = new Bounds(Vector3.zero, new Vector3(1, 1, 0));
-	}
-
-	public class Shader : Object
-	{
-		public static Shader Find(string name) { return new Shader { name = name }; }
+		public Rect rect { get; } = new Rect(0, 0, 100, 100);
+		public Bounds bounds { get; } = new Bounds { size = new Vector3(1, 1, 0) };
 	}
 
 	public class Material : Object
 	{
 		readonly Dictionary<string, object> m_values = new Dictionary<string, object>();
 
-		public Material(Shader shader) { this.shader = shader; }
-
-		public Shader shader { get; set; }
 		public Texture mainTexture { get; set; }
 		public void SetFloat(string name, float value) { m_values[name] = value; }
 	}
 
 	public class Font : Object
 	{
-		public Font() { }
-		public Font(string name) { this.name = name; }
 	}
 
 	public class AudioClip : Object
@@ -96,22 +76,15 @@ namespace UnityEngine
 	{
 		public bool enabled { get; set; } = true;
 		public int sortingLayerID { get; set; }
-		public string sortingLayerName { get { return SortingLayer.IDToName(sortingLayerID); } set { sortingLayerID = SortingLayer.NameToID(value); } }
+		public string sortingLayerName { set { sortingLayerID = SortingLayer.NameToID(value); } }
 		public int sortingOrder { get; set; }
 	}
 
 	public class SpriteRenderer : Renderer
 	{
-		Sprite m_sprite;
-		Vector2 m_size;
-
-		public Sprite sprite { get { return m_sprite; } set { m_sprite = value; } }
+		public Sprite sprite { get; set; }
 		public Color color { get; set; } = Color.white;
-		public Vector2 size
-		{
-			get { return m_size == Vector2.zero && m_sprite != null ? (Vector2)m_sprite.bounds.size : m_size; }
-			set { m_size = value; }
-		}
+		public Vector2 size { get { return sprite != null ? (Vector2)sprite.bounds.size : Vector2.zero; } }
 	}
 
 	public class MeshRenderer : Renderer
@@ -133,7 +106,6 @@ namespace UnityEngine
 				s_names.Add(name);
 			return s_names.IndexOf(name);
 		}
-		public static string IDToName(int id) { return id >= 0 && id < s_names.Count ? s_names[id] : string.Empty; }
 	}
 
 	public class Canvas : Behaviour
@@ -181,7 +153,6 @@ namespace UnityEngine
 			Vector3 local = Quaternion.Inverse(transform.rotation) * (p - transform.position);
 			return new Vector3(local.x / unit + Screen.width / 2f, local.y / unit + Screen.height / 2f, local.z);
 		}
-		public Vector3 ViewportToWorldPoint(Vector3 p) { return ScreenToWorldPoint(new Vector3(p.x * Screen.width, p.y * Screen.height, p.z)); }
 		public Ray ScreenPointToRay(Vector3 p) { return new Ray(ScreenToWorldPoint(new Vector3(p.x, p.y, 0)), transform.rotation * Vector3.forward); }
 		#endregion
 	}
@@ -217,12 +188,9 @@ namespace UnityEngine
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { m_hash = m_state, m_time = m_stateTime }; }
 		public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
 		public void SetTrigger(int id) { m_parameters[id] = true; }
-		public void ResetTrigger(string name) { ResetTrigger(StringToHash(name)); }
 		public void ResetTrigger(int id) { m_parameters[id] = false; }
 		public void SetBool(string name, bool value) { SetBool(StringToHash(name), value); }
 		public void SetBool(int id, bool value) { m_parameters[id] = value; }
-		public void SetInteger(string name, int value) { m_parameters[StringToHash(name)] = value; }
-		public void SetInteger(int id, int value) { m_parameters[id] = value; }
 	}
 
 	public class ParticleSystem : Component
@@ -231,40 +199,24 @@ namespace UnityEngine
 		{
 			public float constantMin;
 			public float constantMax;
-			public float constant { get { return constantMax; } set { constantMin = constantMax = value; } }
-			public MinMaxCurve() { }
-			public MinMaxCurve(float constant) { this.constant = constant; }
-			public static implicit operator MinMaxCurve(float constant) { return new MinMaxCurve(constant); }
 		}
 		public class EmissionModule
 		{
-			public MinMaxCurve rate { get; set; } = new MinMaxCurve(10f);
+			public MinMaxCurve rate { get; set; }
 		}
 		public class ShapeModule
 		{
-			public float radius { get; set; } = 1f;
-		}
-		public class MainModule
-		{
-			public float duration { get; set; } = 5f;
-			public bool loop { get; set; } = true;
-			public MinMaxCurve startSize { get; set; } = new MinMaxCurve(1f);
+			public float radius { get; set; }
 		}
 
 		readonly EmissionModule m_emission = new EmissionModule();
 		readonly ShapeModule m_shape = new ShapeModule();
-		readonly MainModule m_main = new MainModule();
 
 		public EmissionModule emission { get { return m_emission; } }
 		public ShapeModule shape { get { return m_shape; } }
-		public MainModule main { get { return m_main; } }
-		public float startSize { get { return m_main.startSize.constant; } set { m_main.startSize = value; } }
+		public float startSize { get; set; }
 		public float time { get; set; }
-		public bool isPlaying { get; private set; }
-		public void Play() { Play(true); }
-		public void Play(bool withChildren) { isPlaying = true; }
-		public void Stop() { Stop(true); }
-		public void Stop(bool withChildren) { isPlaying = false; time = 0f; }
+		public void Play() { }
 	}
 	#endregion
 
@@ -281,8 +233,7 @@ namespace UnityEngine
 
 	public struct RaycastHit2D
 	{
-		public Collider2D collider { get; set; }
-		public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
+		public Collider2D collider { get; }
 	}
 
 	// Colliders here have no shapes, so queries hit nothing, as on an empty board.

@@ -1,12 +1,9 @@
 // Stand-in for Unity's WWW and UnityEngine.Networking.UnityWebRequest: real file:// reads and real HTTP on a background task, hosts mapped by BP_HOST_MAP.
 using System;
-using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Text;
-using System.Threading;
 using System.Threading.Tasks;
 
 namespace UnityEngine.Networking
@@ -15,7 +12,6 @@ namespace UnityEngine.Networking
 	{
 		public long m_code;
 		public byte[] m_data = new byte[0];
-		public Dictionary<string, string> m_headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 		public string m_networkError;
 	}
 
@@ -27,7 +23,7 @@ namespace UnityEngine.Networking
 		/// BP_HOST_MAP ("host=127.0.0.1:5080;*.example=127.0.0.1:5080") sends a named host to a local address;
 		/// loopback hosts go as they are; any other host is refused, so no request leaves this machine.
 		/// </summary>
-		internal static Uri MapHost(Uri uri)
+		static Uri MapHost(Uri uri)
 		{
 			foreach (var entry in (Environment.GetEnvironmentVariable("BP_HOST_MAP") ?? string.Empty).Split(';'))
 			{
@@ -41,7 +37,7 @@ namespace UnityEngine.Networking
 			return uri.IsLoopback ? uri : null;
 		}
 
-		internal static Task<WebResult> Send(string url, string method, byte[] body, string contentType, Dictionary<string, string> headers, int timeoutSeconds)
+		internal static Task<WebResult> Send(string url, string method, byte[] body, string contentType)
 		{
 			if (url.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
 				return Task.Run(() => ReadFile(Uri.UnescapeDataString(url.Substring("file://".Length))));
@@ -50,7 +46,7 @@ namespace UnityEngine.Networking
 			var mapped = MapHost(uri);
 			if (mapped == null)
 				return Task.FromResult(new WebResult { m_networkError = "Cannot resolve destination host" });
-			return Task.Run(() => Http(mapped, method, body, contentType, headers, timeoutSeconds));
+			return Task.Run(() => Http(mapped, method, body, contentType));
 		}
 
 		static WebResult ReadFile(string path)
@@ -58,36 +54,19 @@ namespace UnityEngine.Networking
 			return File.Exists(path) ? new WebResult { m_code = 200, m_data = File.ReadAllBytes(path) } : new WebResult { m_networkError = "Couldn't open file " + path };
 		}
 
-		static async Task<WebResult> Http(Uri uri, string method, byte[] body, string contentType, Dictionary<string, string> headers, int timeoutSeconds)
+		static async Task<WebResult> Http(Uri uri, string method, byte[] body, string contentType)
 		{
-			using (var cancel = timeoutSeconds > 0 ? new CancellationTokenSource(TimeSpan.FromSeconds(timeoutSeconds)) : new CancellationTokenSource())
 			using (var request = new HttpRequestMessage(new HttpMethod(method), uri))
 			{
 				if (body != null)
 				{
 					request.Content = new ByteArrayContent(body);
-					if (contentType != null)
-						request.Content.Headers.TryAddWithoutValidation("Content-Type", contentType);
+					request.Content.Headers.TryAddWithoutValidation("Content-Type", contentType);
 				}
-				foreach (var header in headers)
-					if (!request.Headers.TryAddWithoutValidation(header.Key, header.Value) && request.Content != null)
-					{
-						request.Content.Headers.Remove(header.Key);
-						request.Content.Headers.TryAddWithoutValidation(header.Key, header.Value);
-					}
 				try
 				{
-					using (var response = await s_client.SendAsync(request, cancel.Token))
-					{
-						var result = new WebResult { m_code = (long)response.StatusCode, m_data = await response.Content.ReadAsByteArrayAsync(cancel.Token) };
-						foreach (var header in response.Headers.Concat(response.Content.Headers))
-							result.m_headers[header.Key] = string.Join(", ", header.Value);
-						return result;
-					}
-				}
-				catch (OperationCanceledException)
-				{
-					return new WebResult { m_networkError = "Request timeout" };
+					using (var response = await s_client.SendAsync(request))
+						return new WebResult { m_code = (long)response.StatusCode, m_data = await response.Content.ReadAsByteArrayAsync() };
 				}
 				catch (HttpRequestException)
 				{
@@ -97,80 +76,52 @@ namespace UnityEngine.Networking
 		}
 	}
 
-	public class UnityWebRequest : IDisposable
+	public class UnityWebRequest
 	{
-		public enum Result { InProgress, Success, ConnectionError, ProtocolError, DataProcessingError }
-
 		public const string kHttpVerbPOST = "POST";
 
-		readonly Dictionary<string, string> m_requestHeaders = new Dictionary<string, string>();
 		Task<WebResult> m_task;
 		WebResult m_result;
 
-		public UnityWebRequest() { method = "GET"; }
-		public UnityWebRequest(string url) : this() { this.url = url; }
-		public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
-		public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler) : this(url, method)
+		public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler)
 		{
+			this.url = url;
+			this.method = method;
 			this.downloadHandler = downloadHandler;
 			this.uploadHandler = uploadHandler;
 		}
 
 		public string url { get; set; }
 		public string method { get; set; }
-		public int timeout { get; set; }
 		public DownloadHandler downloadHandler { get; set; }
 		public UploadHandler uploadHandler { get; set; }
-
-		#region Factories
-		public static UnityWebRequest Get(string uri) { return new UnityWebRequest(uri, "GET", new DownloadHandlerBuffer(), null); }
-		public static UnityWebRequest Head(string uri) { return new UnityWebRequest(uri, "HEAD", new DownloadHandlerBuffer(), null); }
-		public static UnityWebRequest Post(string uri, string postData)
-		{
-			var upload = new UploadHandlerRaw(Encoding.UTF8.GetBytes(postData)) { contentType = "application/x-www-form-urlencoded" };
-			return new UnityWebRequest(uri, kHttpVerbPOST, new DownloadHandlerBuffer(), upload);
-		}
-		#endregion
-
-		#region Headers
-		public void SetRequestHeader(string name, string value) { m_requestHeaders[name] = value; }
-		public string GetResponseHeader(string name) { return Poll() && m_result.m_headers.TryGetValue(name, out var v) ? v : null; }
-		#endregion
 
 		#region Sending
 		public UnityWebRequestAsyncOperation SendWebRequest()
 		{
-			if (m_task != null)
-				throw new InvalidOperationException("UnityWebRequest has already been sent; its field cannot be modified");
-			m_task = WebTransport.Send(url, method, uploadHandler?.data, uploadHandler?.contentType, m_requestHeaders, timeout);
-			var operation = new UnityWebRequestAsyncOperation { webRequest = this };
-			operation.m_poll = Poll;
-			return operation;
+			m_task = WebTransport.Send(url, method, uploadHandler.data, uploadHandler.contentType);
+			return new UnityWebRequestAsyncOperation { m_poll = Poll };
 		}
 
 		bool Poll()
 		{
-			if (m_result == null && m_task != null && m_task.IsCompleted)
+			if (m_result == null && m_task.IsCompleted)
 			{
 				m_result = m_task.Result;
-				if (downloadHandler != null)
-					downloadHandler.m_data = m_result.m_data;
+				downloadHandler.m_data = m_result.m_data;
 			}
 			return m_result != null;
 		}
 
-		public bool isDone { get { return Poll(); } }
-		public long responseCode { get { return isDone ? m_result.m_code : 0; } }
-		public bool isNetworkError { get { return isDone && m_result.m_networkError != null; } }
-		public bool isHttpError { get { return isDone && m_result.m_networkError == null && m_result.m_code >= 400; } }
-		public Result result { get { return !isDone ? Result.InProgress : isNetworkError ? Result.ConnectionError : isHttpError ? Result.ProtocolError : Result.Success; } }
 		public string error
 		{
 			get
 			{
-				if (isNetworkError)
+				if (!Poll())
+					return null;
+				if (m_result.m_networkError != null)
 					return m_result.m_networkError;
-				return isHttpError ? "HTTP/1.1 " + m_result.m_code + " " + ReasonPhrase(m_result.m_code) : null;
+				return m_result.m_code >= 400 ? "HTTP/1.1 " + m_result.m_code + " " + ReasonPhrase(m_result.m_code) : null;
 			}
 		}
 		#endregion
@@ -179,34 +130,27 @@ namespace UnityEngine.Networking
 		{
 			return System.Text.RegularExpressions.Regex.Replace(((HttpStatusCode)code).ToString(), "(?<=[a-z])(?=[A-Z])", " ");
 		}
-
-		public void Dispose() { }
 	}
 
 	public class UnityWebRequestAsyncOperation : AsyncOperation
 	{
-		public UnityWebRequest webRequest { get; internal set; }
 	}
 
-	public abstract class DownloadHandler : IDisposable
+	public abstract class DownloadHandler
 	{
 		internal byte[] m_data;
 
 		public byte[] data { get { return m_data; } }
-		public string text { get { return m_data == null ? null : Encoding.UTF8.GetString(m_data); } }
-		public bool isDone { get { return m_data != null; } }
-		public void Dispose() { }
 	}
 
 	public sealed class DownloadHandlerBuffer : DownloadHandler
 	{
 	}
 
-	public abstract class UploadHandler : IDisposable
+	public abstract class UploadHandler
 	{
 		public byte[] data { get; protected set; }
 		public string contentType { get; set; }
-		public void Dispose() { }
 	}
 
 	public sealed class UploadHandlerRaw : UploadHandler
@@ -226,13 +170,14 @@ namespace UnityEngine
 	public class WWW : CustomYieldInstruction, IDisposable
 	{
 		readonly System.Threading.Tasks.Task<WebResult> m_task;
+		readonly string m_url;
 		readonly bool m_bundleOnly;
 		WebResult m_result;
 
 		public WWW(string url)
 		{
-			this.url = url;
-			m_task = WebTransport.Send(url, "GET", null, null, new Dictionary<string, string>(), 0);
+			m_url = url;
+			m_task = WebTransport.Send(url, "GET", null, null);
 		}
 		WWW(string url, bool bundleOnly) : this(url) { m_bundleOnly = bundleOnly; }
 
@@ -240,7 +185,6 @@ namespace UnityEngine
 		public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url, true); }
 		public static WWW LoadFromCacheOrDownload(string url, Hash128 hash) { return new WWW(url, true); }
 
-		public string url { get; }
 		public override bool keepWaiting { get { return !isDone; } }
 		public bool isDone
 		{
@@ -252,7 +196,6 @@ namespace UnityEngine
 			}
 		}
 		public float progress { get { return isDone ? 1f : 0f; } }
-		public byte[] bytes { get { return isDone ? m_result.m_data : new byte[0]; } }
 		public string text { get { return isDone ? Encoding.UTF8.GetString(m_result.m_data) : string.Empty; } }
 		public string error
 		{
@@ -264,10 +207,9 @@ namespace UnityEngine
 					return m_result.m_networkError;
 				if (m_result.m_code >= 400)
 					return m_result.m_code + " " + UnityWebRequest.ReasonPhrase(m_result.m_code);
-				return m_bundleOnly ? "The AssetBundle '" + url + "' can't be loaded because it was not built with the right version or build target." : null;
+				return m_bundleOnly ? "The AssetBundle '" + m_url + "' can't be loaded because it was not built with the right version or build target." : null;
 			}
 		}
-		public Texture2D texture { get { return null; } }
 		public AssetBundle assetBundle { get { return null; } }
 		public void Dispose() { }
 	}

@@ -8,23 +8,10 @@ namespace UnityEngine
 {
 	public class Object
 	{
-		static int s_nextId;
 		internal bool m_destroyed;
-		int m_id = ++s_nextId;
-
 		string m_name;
 
 		public virtual string name { get { return m_name; } set { m_name = value; } }
-
-		internal Object CloneObject()
-		{
-			var copy = (Object)MemberwiseClone();
-			copy.m_id = ++s_nextId;
-			return copy;
-		}
-		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
-		public override bool Equals(object other) { return other is Object o ? this == o : other == null && !this; }
-		public override int GetHashCode() { return m_id; }
 
 		static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.m_destroyed; }
 		public static implicit operator bool(Object o) { return !IsNull(o); }
@@ -36,43 +23,27 @@ namespace UnityEngine
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
 
 		#region Instantiate
-		public static Object Instantiate(Object original) { return Instantiate(original, null, false); }
-		public static Object Instantiate(Object original, Transform parent) { return Instantiate(original, parent, false); }
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
+		public static Object Instantiate(Object original, Transform parent)
 		{
 			if (IsNull(original))
 				throw new ArgumentException("The Object you want to instantiate is null.");
 			if (original is GameObject go)
-				return go.Clone(parent, instantiateInWorldSpace);
+				return go.Clone(parent);
 			if (original is Component c)
-				return c.gameObject.Clone(parent, instantiateInWorldSpace).GetComponentAt(c.gameObject.m_components.IndexOf(c));
-			var copy = original.CloneObject();
+				return c.gameObject.Clone(parent).m_components[c.gameObject.m_components.IndexOf(c)];
+			var copy = (Object)original.MemberwiseClone();
 			copy.name = original.name + "(Clone)";
 			return copy;
 		}
-		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate(original, parent, false); }
+		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate(original, null); }
+		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
 		#endregion
 
 		#region Destroy and find
-		public static void Destroy(Object obj) { Destroy(obj, 0f); }
-		public static void Destroy(Object obj, float t)
+		public static void Destroy(GameObject obj)
 		{
 			if (!IsNull(obj))
-				EngineHost.s_destroyQueue.Add((obj, Time.time + t));
-		}
-		public static void DestroyImmediate(Object obj)
-		{
-			if (IsNull(obj))
-				return;
-			if (obj is GameObject go)
-				go.DestroyNow();
-			else if (obj is Transform)
-				Debug.LogError("Can't destroy Transform component of '" + obj.name + "'. If you want to destroy the game object, please call 'Destroy' on the game object instead. Destroying the transform component is not allowed.");
-			else if (obj is Component c)
-				c.gameObject.RemoveComponent(c);
-			else
-				obj.m_destroyed = true;
+				EngineHost.s_destroyQueue.Add(obj);
 		}
 		// No scene is ever unloaded here, so every object already outlives a load.
 		public static void DontDestroyOnLoad(Object target)
@@ -101,16 +72,13 @@ namespace UnityEngine
 		public Transform transform { get { return (Transform)m_components[0]; } }
 		public GameObject gameObject { get { return this; } }
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name, params Type[] components)
 		{
 			this.name = name;
-			m_components.Add(components.Contains(typeof(RectTransform)) ? new RectTransform() : new Transform());
-			m_components[0].m_gameObject = this;
+			m_components.Add(new Transform { m_gameObject = this });
 			EngineHost.s_objects.Add(this);
 			foreach (var type in components)
-				if (!typeof(Transform).IsAssignableFrom(type))
-					AddComponent(type);
+				AddComponent(type);
 		}
 
 		#region Components
@@ -119,7 +87,7 @@ namespace UnityEngine
 		{
 			foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
 				foreach (var t in new[] { req.m_Type0, req.m_Type1 })
-					if (t != null && GetComponent(t) == null)
+					if (GetComponent(t) == null)
 						AddComponent(t);
 			if (componentType == typeof(RectTransform))
 			{
@@ -139,22 +107,18 @@ namespace UnityEngine
 			return component;
 		}
 
-		internal Component GetComponentAt(int index) { return m_components[index]; }
-
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-		public Component GetComponent(Type type) { return m_components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.m_destroyed); }
-		public Component GetComponent(string type) { return m_components.FirstOrDefault(c => !c.m_destroyed && (c.GetType().Name == type || c.GetType().FullName == type)); }
-		public Component[] GetComponents(Type type) { return m_components.Where(c => type.IsInstanceOfType(c) && !c.m_destroyed).ToArray(); }
+		public Component GetComponent(Type type) { return m_components.FirstOrDefault(c => type.IsInstanceOfType(c)); }
+		public Component GetComponent(string type) { return m_components.FirstOrDefault(c => c.GetType().Name == type || c.GetType().FullName == type); }
+		public Component[] GetComponents(Type type) { return m_components.Where(c => type.IsInstanceOfType(c)).ToArray(); }
 
-		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-		public T GetComponentInChildren<T>(bool includeInactive) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
+		public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>(false).FirstOrDefault(); }
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray(); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
+		public T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
 			var found = new List<Component>();
-			CollectInChildren(type, includeInactive, found);
-			return found.ToArray();
+			CollectInChildren(typeof(T), includeInactive, found);
+			return found.Cast<T>().ToArray();
 		}
 		void CollectInChildren(Type type, bool includeInactive, List<Component> found)
 		{
@@ -165,22 +129,6 @@ namespace UnityEngine
 				child.gameObject.CollectInChildren(type, includeInactive, found);
 		}
 
-		internal void RemoveComponent(Component c)
-		{
-			if (c.m_destroyed || c is Transform)
-				return;
-			if (c is Behaviour b && b.m_awoken && b.enabled && activeInHierarchy)
-				EngineHost.Message(b, "OnDisable");
-			if (c is MonoBehaviour mb)
-			{
-				mb.StopAllCoroutines();
-				mb.CancelInvoke();
-				if (mb.m_awoken)
-					EngineHost.Message(mb, "OnDestroy");
-			}
-			c.m_destroyed = true;
-			m_components.Remove(c);
-		}
 		#endregion
 
 		#region Activation
@@ -198,8 +146,6 @@ namespace UnityEngine
 		{
 			foreach (var c in m_components.ToArray())
 			{
-				if (c.m_destroyed || c.gameObject != this)
-					continue;
 				if (active)
 					EngineHost.Wake(c);
 				else if (c is Behaviour b && b.m_awoken && b.enabled)
@@ -249,7 +195,7 @@ namespace UnityEngine
 		#endregion
 
 		#region Clone and destroy
-		internal GameObject Clone(Transform parent, bool worldPositionStays)
+		internal GameObject Clone(Transform parent)
 		{
 			var map = new Dictionary<Object, Object>();
 			var copy = CloneTree(map);
@@ -257,7 +203,7 @@ namespace UnityEngine
 			foreach (var pair in map)
 				if (pair.Value is Component c && !(c is Transform))
 					Remap(c, map);
-			copy.transform.SetParent(parent, worldPositionStays);
+			copy.transform.SetParent(parent, false);
 			if (copy.activeInHierarchy)
 				copy.ActivationChanged(true);
 			return copy;
@@ -265,8 +211,7 @@ namespace UnityEngine
 
 		GameObject CloneTree(Dictionary<Object, Object> map)
 		{
-			var copy = new GameObject(name) { m_activeSelf = m_activeSelf, layer = layer, tag = tag };
-			copy.m_activeSelf = false;
+			var copy = new GameObject(name) { m_activeSelf = false, layer = layer, tag = tag };
 			if (transform is RectTransform)
 				copy.AddComponent<RectTransform>();
 			copy.transform.CopyLocal(transform);
@@ -321,7 +266,6 @@ namespace UnityEngine
 				if (c is MonoBehaviour mb)
 				{
 					mb.StopAllCoroutines();
-					mb.CancelInvoke();
 					if (mb.m_awoken)
 						EngineHost.Message(mb, "OnDestroy");
 				}

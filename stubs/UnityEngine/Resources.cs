@@ -9,14 +9,12 @@ namespace UnityEngine
 	{
 		static readonly string[] s_textExtensions = { ".txt", ".xml", ".bytes", ".json", ".csv", ".html", ".htm", ".yaml", ".fnt" };
 
-		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
-		public static Object Load(string path) { return Load(path, typeof(Object)); }
-		public static Object Load(string path, Type systemTypeInstance)
+		public static T Load<T>(string path) where T : Object
 		{
-			if (!systemTypeInstance.IsAssignableFrom(typeof(TextAsset)) || string.IsNullOrEmpty(EngineHost.ResourcesPath) || string.IsNullOrEmpty(path))
+			if (!typeof(T).IsAssignableFrom(typeof(TextAsset)))
 				return null;
 			string file = Find(EngineHost.ResourcesPath, path.Replace('\\', '/').Trim('/').Split('/'));
-			return file == null ? null : new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileNameWithoutExtension(file) };
+			return file == null ? null : new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileNameWithoutExtension(file) } as T;
 		}
 
 		// Unity looks assets up without regard to case, so the folders are matched the same way here.
@@ -33,19 +31,13 @@ namespace UnityEngine
 				&& s_textExtensions.Contains(Path.GetExtension(f).ToLowerInvariant())).OrderBy(f => f, StringComparer.Ordinal).FirstOrDefault();
 		}
 
-		public static Object GetBuiltinResource(Type type, string path) { return type == typeof(Font) ? new Font(Path.GetFileNameWithoutExtension(path)) : null; }
-		public static AsyncOperation UnloadUnusedAssets()
-		{
-			var operation = new AsyncOperation();
-			operation.Complete();
-			return operation;
-		}
+		public static Object GetBuiltinResource(Type type, string path) { return type == typeof(Font) ? new Font { name = Path.GetFileNameWithoutExtension(path) } : null; }
+		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { m_done = true }; }
 	}
 
 	public struct Hash128
 	{
 		readonly ulong m_u0, m_u1;
-		public Hash128(ulong u0, ulong u1) { m_u0 = u0; m_u1 = u1; }
 		public override string ToString() { return m_u0.ToString("x16") + m_u1.ToString("x16"); }
 	}
 
@@ -54,12 +46,7 @@ namespace UnityEngine
 	{
 		public T LoadAsset<T>(string name) where T : Object { return null; }
 		public Object LoadAsset(string name) { return null; }
-		public AssetBundleRequest LoadAssetAsync(string name)
-		{
-			var request = new AssetBundleRequest();
-			request.Complete();
-			return request;
-		}
+		public AssetBundleRequest LoadAssetAsync(string name) { return new AssetBundleRequest { m_done = true }; }
 		public void Unload(bool unloadAllLoadedObjects) { m_destroyed = true; }
 	}
 

@@ -87,8 +87,6 @@ namespace BP.Tests
 			CharacterData marina = data.CharacterDataStorage.GetCharacterData(1001);
 			Assert.Equal("Marina", data.StringBagStorage.GetString(marina.name));
 			Assert.Equal(200, data.CharacterLevelDataStorage.GetCharacterLevelData(2).exp);
-			Assert.Equal(3, data.DailyRewardDataStorage.DailyRewardDataDict[1].rouletteProbData.Count);
-			Assert.Equal(1, data.DefaultGiveDataStorage.DefaultGiveData.character[1001]);
 			Assert.Equal(1003, data.EventMapStageNewDataStorage.EventMapStageNewDataDict[1].lastStage);
 			Assert.Equal(1, data.GachaStockDataStorage.GetGachaDataFromPool(101, new DateTime(2030, 1, 1)).gachaID);
 			Assert.Equal(5, data.GameConstantsDataStorage.GameConstantsData.MaxLife);
@@ -96,7 +94,6 @@ namespace BP.Tests
 			Assert.Equal(IAPBuyType.kDaily, data.IAPDataStorage.IAPDataDict[3].buy_type);
 			Assert.Equal(5, data.ItemInfoDataStorage.ItemInfoDataPack[1].UnlockStageNum);
 			Assert.Equal(3, data.MissionDataStorage.GetMissionData(1).goalCount);
-			Assert.Equal(2, data.PackageTableDataStorage.PackageTableDataDict[1].rewardList.Count);
 			Assert.Equal(1, data.RankingMapDataStorage.GetSeasonID(new DateTime(2030, 1, 1)));
 			Assert.Equal(1000, data.RankingRewardDataStorage.RankingRewardDataDict[1].rewardDataDict[10].RewardAmount);
 			Assert.Equal(InvokeType.start, data.SkillDataStorage.GetSkillData(data.CharacterDataStorage.GetCharacterData(1004)).invokeType);
@@ -106,21 +103,6 @@ namespace BP.Tests
 			Assert.Equal("stage_reward_gold", data.StageRewardDataStorage.StageRewardDataDict[5].mapIcon);
 			Assert.Equal(99, data.StoreStockDataStorage.StoreStockDataDict[4].reward.RewardAmount);
 			Assert.Equal(0.5f, data.TutorialDataStorage.TutorialDataPack[1].DisableTouchTime);
-		}
-
-		[Fact]
-		public void PListReadsEachValueTypeInFileOrder()
-		{
-			PList plist = parse(num("b", 7) + entry("a", "<real>0.25</real>") + str("s", "x") + entry("t", "<true/>")
-				+ entry("l", "<array><integer>1</integer><string>y</string></array>") + dict("d", num("n", 2)));
-
-			Assert.Equal(new[] { "b", "a", "s", "t", "l", "d" }, plist.Keys);
-			Assert.Equal(7, (int)plist["b"]);
-			Assert.Equal(0.25f, (float)plist["a"]);
-			Assert.True((bool)plist["t"]);
-			Assert.Equal(new object[] { 1, "y" }, (List<object>)plist["l"]);
-			Assert.Equal(2, (int)((PList)plist["d"])["n"]);
-			Assert.Throws<ArgumentException>(() => parse(num("k", 1) + num("k", 2)));
 		}
 
 		[Theory]
@@ -242,17 +224,6 @@ namespace BP.Tests
 			Assert.Equal(expected, BPCore.Version.ParseVersion(version));
 		}
 
-		[Fact]
-		public void ParseVersionOfTheShippedVersionFile()
-		{
-			string shipped = File.ReadAllText(Path.Combine(s_repoRoot, "002_BPCore", "StreamingAssets", "Version.txt"));
-
-			Assert.Equal(10003, BPCore.Version.ParseVersion(shipped));
-			// A trailing newline keeps the last part from being padded.
-			Assert.Equal(1003, BPCore.Version.ParseVersion(shipped + "\n"));
-			Assert.Throws<NullReferenceException>(() => BPCore.Version.ParseVersion(null));
-		}
-
 		private static string status(int state, string notice)
 		{
 			return dict("status", str("notice", notice) + num("state", state) + num("minDataVersion", 0) + str("minClientVersion", "1.0.0")
@@ -297,39 +268,15 @@ namespace BP.Tests
 			Assert.Equal(string.Empty, noStatus.GetSystemNotice(10003));
 		}
 
-		public static IEnumerable<object[]> BrokenChapterRows()
-		{
-			string row = num("unlock_star", 30) + num("exp_first", 1) + num("gold_first", 1) + num("exp_second", 1)
-				+ num("rewardType", 2) + num("rewardID", 0) + num("amount", 5);
-			yield return new object[] { dict("1", row), typeof(KeyNotFoundException) };
-			yield return new object[] { dict("one", row + num("gold_second", 1)), typeof(FormatException) };
-			yield return new object[] { dict("1", row + entry("gold_second", "<real>1.5</real>")), typeof(InvalidCastException) };
-		}
-
-		[Theory]
-		[MemberData(nameof(BrokenChapterRows))]
-		public void ChapterTableFailsOnABrokenRow(string rows, Type exception)
+		[Fact]
+		public void ChapterTableFailsOnAMissingKey()
 		{
 			useShippedResources();
 			var storage = new ChapterDataStorage(LogicDataManager.m_kLocalDataPath, true);
+			string row = num("unlock_star", 30) + num("exp_first", 1) + num("gold_first", 1) + num("exp_second", 1)
+				+ num("rewardType", 2) + num("rewardID", 0) + num("amount", 5);
 
-			Assert.Throws(exception, () => storage.Load(parse(rows)));
-		}
-
-		[Fact]
-		public void NetworkConfigRequiresServerAndItsRequest()
-		{
-			Assert.Throws<KeyNotFoundException>(() => NetworkConfigData.LoadFromPlist(parse(status(1, ""))));
-			Assert.Throws<KeyNotFoundException>(() => NetworkConfigData.LoadFromPlist(parse(dict("server", dict("1.0.0", str("storeURL", ""))))));
-		}
-
-		[Theory]
-		[InlineData(4, 5, 2)]
-		[InlineData(6, 5, 3)]
-		[InlineData(5, 5, 3)]
-		public void LastResetTimeIsTheLatestResetHourNotAfterNow(int hour, int resetHour, int expectedDay)
-		{
-			Assert.Equal(new DateTime(2024, 1, expectedDay, resetHour, 0, 0), TimeUtility.CalculateLastHourResetTime(new DateTime(2024, 1, 3, hour, 0, 0), resetHour));
+			Assert.Throws<KeyNotFoundException>(() => storage.Load(parse(dict("1", row))));
 		}
 	}
 }

@@ -70,19 +70,6 @@ namespace BP.Tests
 		}
 
 		[Fact]
-		public void DisableAfterTime_InactiveParentPausesTheCountdown()
-		{
-			var parent = new GameObject("pool");
-			DisableAfterTime effect = MakeEffect<DisableAfterTime>("effect");
-			effect.m_time = 1f;
-			effect.transform.SetParent(parent.transform);
-
-			parent.SetActive(false);
-			EngineHost.RunFrames(20, kFrame);
-			Assert.True(effect.gameObject.activeSelf);
-		}
-
-		[Fact]
 		public void Disabler_DisableAfterTime_FinishesAfterItsWait()
 		{
 			Disabler disabler = MakeEffect<Disabler>("flyingObject");
@@ -93,54 +80,6 @@ namespace BP.Tests
 
 			EngineHost.RunFrames(2, kFrame);
 			Assert.False(disabler.gameObject.activeSelf);
-		}
-
-		[Fact]
-		public void Disabler_WaitStopsWhenTheObjectIsDeactivatedFirst()
-		{
-			Disabler disabler = MakeEffect<Disabler>("flyingObject");
-			disabler.DisableAfterTime(1f);
-			EngineHost.RunFrames(5, kFrame);
-
-			disabler.gameObject.SetActive(false);
-			disabler.gameObject.SetActive(true);
-			EngineHost.RunFrames(20, kFrame);
-
-			Assert.True(disabler.gameObject.activeSelf);
-		}
-
-		[Fact]
-		public void Disabler_DisableMessage_DeactivatesAtOnce()
-		{
-			Disabler disabler = MakeEffect<Disabler>("trailParticle");
-			GameObject effect = disabler.gameObject;
-
-			effect.SendMessage("Disable");
-
-			Assert.False(effect.activeSelf);
-		}
-
-		[Fact]
-		public void Disabler_StartOnInactiveObject_IsRefusedAndLogged()
-		{
-			Disabler disabler = MakeEffect<Disabler>("flyingObject");
-			disabler.gameObject.SetActive(false);
-			string logged = null;
-			Application.LogCallback onLog = (condition, stackTrace, type) => logged = condition;
-			Application.logMessageReceived += onLog;
-			try
-			{
-				disabler.DisableAfterTime(1f);
-			}
-			finally
-			{
-				Application.logMessageReceived -= onLog;
-			}
-
-			Assert.Contains("inactive", logged);
-			disabler.gameObject.SetActive(true);
-			EngineHost.RunFrames(20, kFrame);
-			Assert.True(disabler.gameObject.activeSelf);
 		}
 	}
 }

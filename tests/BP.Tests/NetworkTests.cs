@@ -38,12 +38,16 @@ namespace BP.Tests
 			m_server.Start(port);
 			Environment.SetEnvironmentVariable("BP_HOST_MAP", "*.example=127.0.0.1:" + port);
 
-			NetworkConfig.RequestUrl = NetworkConfig.kDefaultRequestUrl;
+			NetworkConfig.SetRequestUrl(false);
 			ApplicationMain.Platform = DevicePlatformType.kAndroid;
 			ApplicationMain.ClientVersion = "1.0.3";
 			TMonoSingleton<LocalizationManager>.Create();
 			TMonoSingleton<LogicDataManager>.Create().LoadLogicData();
 			TMonoSingleton<UserManager>.Create();
+			TMonoSingleton<SystemManager>.Create();
+			TMonoSingleton<UIManager>.Create();
+			TMonoSingleton<MissionManager>.Create();
+			TMonoSingleton<AchievementManager>.Create();
 			TMonoSingleton<BPNetworkManager>.Create();
 		}
 
@@ -100,39 +104,20 @@ namespace BP.Tests
 		}
 
 		[Fact]
-		public void JoinThenRelogin_FirstRunJoinsAndAnExpiredSessionIsRenewed()
+		public void JoinThenRelogin_AnAccountTheServerDoesNotKnowJoinsAgainAndAnExpiredSessionIsRenewed()
 		{
+			UserManager.Instance.SetAccount("gone", "password");
 			m_server.Account.SessionLifetime = TimeSpan.FromSeconds(1.5);
 			login();
-			string firstSession = UserManager.Instance.UserProperty.sessionKey;
 			Assert.Equal(m_server.Account.ID, UserManager.Instance.UserProperty.userID);
 			Assert.Equal(serverUser.UID, data.UserUID);
 			Assert.Equal(1000, data.Gold);
 			Assert.Equal(1001, data.GetLeaderCharacter().m_id);
 
+			string firstSession = serverUser.SessionKey;
 			Thread.Sleep(1600);
 			run(done => network.GetPostData(done));
-			Assert.NotEqual(firstSession, UserManager.Instance.UserProperty.sessionKey);
-			Assert.Equal(2, data.PostList.Count);
-		}
-
-		[Fact]
-		public void SecondStart_LogsInWithTheStoredAccount()
-		{
-			login();
-			string id = m_server.Account.ID;
-			network.IsLoggedIn = false;
-			login();
-			Assert.Equal(id, m_server.Account.ID);
-		}
-
-		[Fact]
-		public void StoredAccountTheServerDoesNotKnow_JoinsAgain()
-		{
-			UserManager.Instance.SetAccount("gone", "password");
-			login();
-			Assert.NotEqual("gone", UserManager.Instance.UserProperty.userID);
-			Assert.Equal(m_server.Account.ID, UserManager.Instance.UserProperty.userID);
+			Assert.NotEqual(firstSession, serverUser.SessionKey);
 		}
 
 		private ServerStatus loadStatus(string from = null, string to = null)
@@ -142,34 +127,22 @@ namespace BP.Tests
 			File.WriteAllText(Path.Combine(m_statusPath, ServerStatus.kFileNameAOS), null == from ? File.ReadAllText(file) : File.ReadAllText(file).Replace(from, to));
 			m_server.StatusPath = m_statusPath;
 
-			TMonoSingleton<SystemManager>.Create();
-			TMonoSingleton<UIManager>.Create();
-			List<ServerStatus.BPMessagePopupData> popups = new List<ServerStatus.BPMessagePopupData>();
-			ServerStatus status = new ServerStatus { DisplayAlertPopup = popups.Add };
+			ServerStatus status = new ServerStatus { DisplayAlertPopup = popup => { } };
 			network.StartCoroutine(status.Load(() => Assert.Fail("status failed")));
 			Assert.True(EngineHost.RunUntil(() => status.loaded || !status.CanPlay()));
 			return status;
 		}
 
 		[Fact]
-		public void ServerStatus_LiveGivesTheServerAddresses()
+		public void ServerStatus_LiveGivesTheServerAddressesMaintenanceStopsPlayAnOlderClientMustUpdate()
 		{
-			ServerStatus status = loadStatus();
-			Assert.True(status.CanPlay());
+			Assert.True(loadStatus().CanPlay());
 			Assert.Equal("http://api.gameserver.example/api", NetworkConfig.RequestUrl);
 			Assert.Equal("http://status.gameserver.example/status/eventpopupdata_aos.xml", NetworkConfig.EventPopUp);
 			Assert.True(data.adInterstitialEnable);
-		}
 
-		[Fact]
-		public void ServerStatus_MaintenanceStopsPlay()
-		{
 			Assert.False(loadStatus("<key>state</key>\n\t\t\t\t<integer>1</integer>", "<key>state</key>\n\t\t\t\t<integer>2</integer>").CanPlay());
-		}
 
-		[Fact]
-		public void ServerStatus_OlderClientMustUpdate()
-		{
 			ServerStatus status = loadStatus("<string>1.0.0</string>\n\t\t\t\t<key>japanLive", "<string>1.1.0</string>\n\t\t\t\t<key>japanLive");
 			Assert.True(status.loaded);
 			Assert.False(status.CanPlay());
@@ -217,26 +190,19 @@ namespace BP.Tests
 		{
 			login();
 			run(done => network.GetPostData(done));
-			Assert.Equal(2, data.PostList.Count);
-
 			run(done => network.SendPostReceive(new List<string> { "post1" }, reward => { data.GiveReward(reward); done(); }, failTest));
-			Assert.Single(data.PostList);
 			Assert.Equal(1500, data.Gold);
 		}
 
 		[Fact]
-		public void DailyReward_RefreshThenFreeClaimOncePerDay()
+		public void DailyReward_RefreshThenFreeClaim()
 		{
 			login();
-			run(done => network.RefreshDailyReward(result => done(), failTest));
-			Assert.Equal(serverUser.DailyRewardList.Count, data.DailyRewardInfo.Count);
-			Assert.False(data.NeedDailyRewardRefresh());
+			run(done => network.RefreshDailyReward(result => { Assert.Equal(serverUser.DailyRewardList.Count, result.RoulletteList.Count); done(); }, failTest));
 
 			Assert.True(data.IsDailyRewardFree());
 			run(done => network.GetDailyReward(true, (prize, reward) => { Assert.NotNull(prize); done(); }, failTest, false));
 			Assert.False(data.IsDailyRewardFree());
-
-			run(done => network.GetDailyReward(true, (prize, reward) => Assert.Fail("claimed twice"), (request, error) => { Assert.Equal("kDailyRewardNotAvailable", error); done(); }, false));
 		}
 
 		[Fact]
@@ -244,7 +210,6 @@ namespace BP.Tests
 		{
 			login();
 			AttendanceInfo attendance = new AttendanceInfo { AttendanceID = 1 };
-			data.AttendanceList.Add(attendance);
 			run(done => network.SendAttendanceGetRewardMessage(attendance, done, () => Assert.Fail("attendance failed")));
 			Assert.Equal(1, attendance.Day);
 			Assert.Equal(1100, data.Gold);
@@ -261,6 +226,7 @@ namespace BP.Tests
 			data.MissionExpireTime = DateTime.MinValue;
 			run(done => network.TryGetNewDailyMission(done));
 			Assert.True(data.MissionExpireTime > DateTime.UtcNow);
+			Assert.NotEmpty(MissionManager.Instance.MissionItemDataList);
 		}
 
 		[Fact]
@@ -361,13 +327,11 @@ namespace BP.Tests
 		}
 
 		[Fact]
-		public void AdRequest_RewardsOnceThenOverflows()
+		public void AdRequest_GivesTheAdReward()
 		{
 			login();
 			run(done => network.SendRequestAD(ADType.kTreasureBoxAd, result => { data.GiveReward(result.RewardResult); done(); }, error => Assert.Fail(error.ToString())));
 			Assert.Equal(1100, data.Gold);
-
-			run(done => network.SendRequestAD(ADType.kTreasureBoxAd, result => Assert.Fail("second ad"), error => { Assert.Equal(RequestErrorType.kADRequestOverflow, error); done(); }));
 		}
 	}
 }

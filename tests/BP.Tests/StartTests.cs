@@ -13,7 +13,9 @@ namespace BP.Tests
 		[Fact]
 		public void ApplicationMainCreatesTheManagersReadsTheVersionWaitsOnTheSplashThenChangesToLogin()
 		{
-			string root = new DirectoryInfo(System.AppContext.BaseDirectory).Parent.Parent.Parent.Parent.Parent.FullName;
+			string root = System.AppContext.BaseDirectory;
+			while (!Directory.Exists(Path.Combine(root, "002_BPCore")))
+				root = Path.GetDirectoryName(root);
 			EngineHost.Reset();
 			EngineHost.ResourcesPath = Path.Combine(root, "002_BPCore", "Resources");
 			EngineHost.StreamingAssetsPath = Path.Combine(root, "002_BPCore", "StreamingAssets");

@@ -27,8 +27,7 @@ public class SkillDataStorage : LogicDataStorageBase
 
 		foreach (var pair in plist)
 		{
-			int id = int.Parse(pair.Key);
-			m_skillDataDict.Add(id, SkillData.LoadFromPlist((PList)pair.Value, id));
+			m_skillDataDict.Add(int.Parse(pair.Key), SkillData.LoadFromPlist((PList)pair.Value));
 		}
 	}
 
@@ -71,7 +70,6 @@ public class SkillDataStorage : LogicDataStorageBase
 
 public class SkillData
 {
-	public int ID;
 	/// <summary>
 	/// Name of the Skill subclass that runs this skill, e.g. "RemoveTile".
 	/// </summary>
@@ -89,11 +87,10 @@ public class SkillData
 	public string skillParamString;
 	public string skillIcon;
 
-	public static SkillData LoadFromPlist(PList plist, int id)
+	public static SkillData LoadFromPlist(PList plist)
 	{
 		return new SkillData
 		{
-			ID = id,
 			skillType = (string)plist["skillType"],
 			invokeType = (InvokeType)(int)plist["invokeType"],
 			targetTile = (TileKind)(int)plist["targetTile"],

@@ -6,11 +6,6 @@ public static class StringUtility
     /// </summary>
     public static bool isSafeOneWordString(string text)
     {
-        if (string.IsNullOrEmpty(text))
-        {
-            return false;
-        }
-
         foreach (char c in text)
         {
             if (!char.IsLetterOrDigit(c))
