@@ -249,7 +249,7 @@ public class ClientDataManager : TMonoSingleton<ClientDataManager>
     }
 
     /// <summary>
-    /// Seconds until the next life, 0 when lives are full. Lives refilled since the last refresh
+    /// Seconds until the next life, -1 when lives are full. Lives refilled since the last refresh
     /// are added first.
     /// </summary>
     public int GetLifeRemainTime()
@@ -259,7 +259,7 @@ public class ClientDataManager : TMonoSingleton<ClientDataManager>
         if (LifeInfo.Value >= constants.MaxLife)
         {
             LifeInfo.LastRefreshTime = now;
-            return 0;
+            return -1;
         }
 
         TimeSpan interval = TimeSpan.FromMinutes(constants.LifeRefreshMinute);
@@ -269,7 +269,7 @@ public class ClientDataManager : TMonoSingleton<ClientDataManager>
             LifeInfo.Value = Math.Min(constants.MaxLife, LifeInfo.Value + refills * constants.LifeRefreshAmount);
             LifeInfo.LastRefreshTime += TimeSpan.FromTicks(interval.Ticks * refills);
             if (LifeInfo.Value >= constants.MaxLife)
-                return 0;
+                return -1;
         }
 
         return (int)(LifeInfo.LastRefreshTime + interval - now).TotalSeconds;
@@ -425,10 +425,16 @@ public class ClientDataManager : TMonoSingleton<ClientDataManager>
         return StageClearInfos.Find(x => x.PlayType == type && x.Stage == stage);
     }
 
+    /// <summary>
+    /// A normal stage raised to three stars by an ad counts as three.
+    /// </summary>
     public int GetStarTier(PlayType type, int stage)
     {
         StageClearInfo info = getStageClearInfo(type, stage);
-        return null == info ? 0 : info.Star;
+        if (null == info)
+            return 0;
+
+        return PlayType.kNormal == type && StageStarADList.Contains(stage) ? 3 : info.Star;
     }
 
     public int GetBestScore(PlayType type, int stage)
@@ -456,7 +462,7 @@ public class ClientDataManager : TMonoSingleton<ClientDataManager>
         foreach (StageClearInfo info in StageClearInfos)
         {
             if (info.PlayType == PlayType.kNormal && LogicDataManager.Instance.ChapterDataStorage.GetChapterID(info.Stage) == chapter)
-                stars += info.Star;
+                stars += GetStarTier(PlayType.kNormal, info.Stage);
         }
 
         return stars;
@@ -477,11 +483,16 @@ public class ClientDataManager : TMonoSingleton<ClientDataManager>
 
     /// <summary>
     /// Called with the last cleared stage before a new one is recorded: a friend standing on the
-    /// stage just cleared has been beaten.
+    /// stage just cleared has been beaten, and the ranking-up screen is told who.
     /// </summary>
     public void CheckBeatLevel(int previousLastClearedStage)
     {
-        IsBeatLevel = FriendInfoList.Exists(x => x.LastClearStage == previousLastClearedStage + 1);
+        FriendInfo beaten = FriendInfoList.Find(x => x.LastClearStage == previousLastClearedStage);
+        IsBeatLevel = null != beaten;
+
+        UIRankingUp rankingUp = UIManager.Instance.GetUI(UIType.kRankingUp) as UIRankingUp;
+        if (IsBeatLevel && null != rankingUp)
+            rankingUp.SetBeatLevelInfo(previousLastClearedStage + 1, beaten);
     }
 
     /// <summary>

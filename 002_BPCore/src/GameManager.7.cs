@@ -37,10 +37,23 @@ public partial class GameManager : TMonoSingleton<GameManager>
 		m_tileWrapperBoardView = FindObjectOfType<TileWrapperBoardView>();
 		m_tileUnderlayBoardView = FindObjectOfType<TileUnderlayBoardView>();
 		m_underlayObjectBoardView = FindObjectOfType<UnderlayObjectBoardView>();
-		RestartStage();
+		ResetStage();
 	}
 
+	/// <summary>
+	/// Plays the stage again in the game scene: the game UI takes the new goals and the goal popup
+	/// starts play, as on entering the scene.
+	/// </summary>
 	public void RestartStage()
+	{
+		ResetStage();
+		var uiGame = TMonoSingleton<UIManager>.Instance.GetUI(UIType.kGame);
+		if (uiGame != null)
+			uiGame.Open();
+		TMonoSingleton<UIManager>.Instance.Open(UIType.kStartGoalPopUp);
+	}
+
+	private void ResetStage()
 	{
 		StopAllCoroutines();
 		StopHint();

@@ -62,6 +62,8 @@ namespace BPGameServer
 		private string m_facebookID;
 		private DateTime m_sessionExpireTime;
 		private PlayInfo m_playing;
+		private StageClearRequestMessage m_lastClear;
+		private RewardResultInfo m_lastClearReward;
 		private int m_continueCount;
 		private int m_lastUID;
 
@@ -172,6 +174,8 @@ namespace BPGameServer
 			ID = "guest" + now.Ticks;
 			m_password = Guid.NewGuid().ToString("N");
 			m_facebookID = null;
+			m_lastClear = null;
+			m_lastClearReward = null;
 			m_posts.Clear();
 
 			Dictionary<string, object> give = table("DefaultGive");
@@ -193,6 +197,7 @@ namespace BPGameServer
 			User.AttendanceList = new List<AttendanceInfo>();
 			User.ADRequestInfoList = new List<ADRequestInfo>();
 			User.ChapterRewardReceivedList = new List<int>();
+			User.StageStarADList = new List<int>();
 			User.AchievementList = new List<AchievementInfo>();
 			foreach (KeyValuePair<string, object> item in (Dictionary<string, object>)give["item"])
 				addItem(int.Parse(item.Key), (int)item.Value);
@@ -260,7 +265,7 @@ namespace BPGameServer
 		/// </summary>
 		private UserUpdateInfo update(List<ItemInfo> items = null)
 		{
-			return new UserUpdateInfo { Gold = User.Gold, Cash = User.Cash, LifeInfo = User.LifeInfo, UnlimitedLife = User.UnlimitedLife, ItemInfos = items };
+			return new UserUpdateInfo { Gold = User.Gold, Cash = User.Cash, LifeInfo = new RefreshableInfo { Value = User.LifeInfo.Value, LastRefreshTime = User.LifeInfo.LastRefreshTime }, UnlimitedLife = User.UnlimitedLife, ItemInfos = items };
 		}
 
 		private void pay(int currencyType, int price)
@@ -424,9 +429,12 @@ namespace BPGameServer
 			{
 				bool isFirstClear = request.Stage > User.LastClearStage;
 				User.LastClearStage = Math.Max(User.LastClearStage, request.Stage);
-				User.StarScore.Value = User.StageClearInfos.FindAll(x => PlayType.kNormal == x.PlayType).ConvertAll(x => x.Star).Sum();
+				User.StarScore.Value = stars(0);
 				reward = give((int)RewardType.kGold, 0, (int)row("ChapterData", (request.Stage - 1) / 15 + 1, RequestErrorType.kStageClearInvalidStage)[isFirstClear ? "gold_first" : "gold_second"]);
 			}
+
+			m_lastClear = request;
+			m_lastClearReward = reward;
 
 			return new StageClearResultMessage { StageClearInfo = clear, RewardResult = reward, UserUpdate = userUpdate };
 		}
@@ -436,11 +444,20 @@ namespace BPGameServer
 			Dictionary<string, object> chapter = row("ChapterData", request.Chapter, RequestErrorType.kChapterRewardNotAvailable);
 			if (User.ChapterRewardReceivedList.Contains(request.Chapter))
 				throw new GameError(RequestErrorType.kChapterRewardAlreadyReceived);
-			if (User.StageClearInfos.FindAll(x => PlayType.kNormal == x.PlayType && (x.Stage - 1) / 15 + 1 == request.Chapter).ConvertAll(x => x.Star).Sum() < (int)chapter["unlock_star"])
+			if (stars(request.Chapter) < (int)chapter["unlock_star"])
 				throw new GameError(RequestErrorType.kChapterRewardNotAvailable);
 
 			User.ChapterRewardReceivedList.Add(request.Chapter);
 			return new ChapterRewardResult { RewardResult = give(chapter, "amount"), ChapterRewardReceivedList = User.ChapterRewardReceivedList };
+		}
+
+		/// <summary>
+		/// Stars of the normal stages of one chapter, or of all with chapter 0; a stage raised to
+		/// three stars by an ad counts three.
+		/// </summary>
+		private int stars(int chapter)
+		{
+			return User.StageClearInfos.FindAll(x => PlayType.kNormal == x.PlayType && (0 == chapter || (x.Stage - 1) / 15 + 1 == chapter)).ConvertAll(x => User.StageStarADList.Contains(x.Stage) ? 3 : x.Star).Sum();
 		}
 
 		private object rankingFriends(RankingFriendsRequestMessage request)
@@ -815,13 +832,30 @@ namespace BPGameServer
 			info.LastRequestTime = now;
 		}
 
+		/// <summary>
+		/// The ads after a clear act on the last clear: its reward paid again, or its stage raised
+		/// to three stars. The new-user ad pays the new-user reward; the others what their policy
+		/// gives.
+		/// </summary>
 		private object ad(ADRequest request)
 		{
 			countAD(request.ADType);
 
 			object policy;
 			RewardResultInfo reward = new RewardResultInfo();
-			if (table("ADPolicy").TryGetValue(((int)request.ADType).ToString(), out policy) && 0 != (int)((Dictionary<string, object>)policy)["rewardType"])
+			if (ADType.kStageRewardX2 == request.ADType && null != m_lastClearReward)
+			{
+				reward = give((int)RewardType.kGold, 0, m_lastClearReward.Gold);
+				m_lastClearReward = null;
+			}
+			else if (ADType.kStageStar == request.ADType && null != m_lastClear && PlayType.kNormal == m_lastClear.PlayType && !User.StageStarADList.Contains(m_lastClear.Stage))
+			{
+				User.StageStarADList.Add(m_lastClear.Stage);
+				User.StarScore.Value = stars(0);
+			}
+			else if (ADType.kContinue == request.ADType)
+				reward = give(constant("NewUserRewardType"), constant("NewUserRewardID"), constant("NewUserRewardAmount"));
+			else if (table("ADPolicy").TryGetValue(((int)request.ADType).ToString(), out policy) && 0 != (int)((Dictionary<string, object>)policy)["rewardType"])
 				reward = give((Dictionary<string, object>)policy, "rewardAmount");
 
 			return new ADResult { RewardResult = reward };

@@ -183,6 +183,36 @@ namespace BP.Tests
 			Assert.Equal(0, Goal(TileKind.normal, kFire));
 		}
 
+		private class GoalPopUp : IUI
+		{
+			public int m_openCount;
+			public bool OnBackPressed() { return false; }
+			public void Display(int type) { }
+			public void Open() { m_openCount++; }
+			public void Close() { }
+			public void Initialize() { }
+			public void Dispose() { }
+			public bool IsActive() { return m_openCount > 0; }
+			public UIType GetUIType() { return UIType.kStartGoalPopUp; }
+		}
+
+		[Fact]
+		public void RetryingInTheGameSceneResetsTheStageAndShowsTheGoalsAgain()
+		{
+			var goalPopUp = new GoalPopUp();
+			UIManager.Instance.AddUI(goalPopUp, UIType.kStartGoalPopUp);
+			Play(1);
+			Touch(At(4, 0));
+
+			Game.SetGameStateInvaild();
+			Game.RestartStage();
+			Assert.Equal(1, goalPopUp.m_openCount);
+			Assert.Equal(GameState.Ready, Game.GameState);
+			Assert.Equal(20, Game.m_clearConditionChecker.RemainMoves);
+			Assert.Equal(0, Game.CurrentScore);
+			Assert.Equal(10, Goal(TileKind.normal, kFire));
+		}
+
 		[Fact]
 		public void ConveyorBeltsCarryEachTileOneCellAlong_ALoopGoesRoundAndARunPushesItsLastTileOff()
 		{

@@ -105,6 +105,23 @@ namespace BP.Tests
 			Assert.Equal(0.5f, data.TutorialDataStorage.TutorialDataPack[1].DisableTouchTime);
 		}
 
+		[Fact]
+		public void StoreStockSellsEveryBuyPopupRewardSingleAndInFives()
+		{
+			LogicDataManager data = createManager();
+			data.LoadLogicData();
+
+			// UIBuyItemPopUp shows a single and a 5-pack for lives and items 1 to 8.
+			var rewards = Enumerable.Range(1, 8).Select(id => ((int)BPProtocol.RewardType.kItem, id)).Append(((int)BPProtocol.RewardType.kLife, 1));
+			foreach (var (type, id) in rewards)
+			{
+				foreach (int amount in new[] { 1, 5 })
+				{
+					Assert.Contains(data.StoreStockDataStorage.StoreStockDataDict.Values, x => x.reward.RewardType == type && x.reward.RewardId == id && x.amount == amount);
+				}
+			}
+		}
+
 		[Theory]
 		[InlineData(1, 1)]
 		[InlineData(15, 1)]

@@ -327,6 +327,22 @@ namespace BP.Tests
 		}
 
 		[Fact]
+		public void StageAds_PayTheLastClearAgainAndCountItsStageAsThreeStars()
+		{
+			login();
+			run(done => network.SendStageEnter(1, PlayType.kNormal, null, done, failTest, false));
+			run(done => network.SendStageClear(PlayType.kNormal, 1, 1000, 1, new PlayLogInfo(), result => done(), failTest));
+			int gold = serverUser.Gold;
+			run(done => network.SendRequestAD(ADType.kStageRewardX2, result => { Assert.True(result.RewardResult.Gold > 0); Assert.Equal(gold + result.RewardResult.Gold, serverUser.Gold); done(); }, error => Assert.Fail(error.ToString())));
+
+			run(done => network.SendRequestAD(ADType.kStageStar, result => done(), error => Assert.Fail(error.ToString())));
+			data.StageStarADList.Add(1);
+			Assert.Equal(3, data.GetStarTier(PlayType.kNormal, 1));
+			Assert.Equal(3, data.GetChapterTotalStar(1));
+			Assert.Equal(3, serverUser.StarScore.Value);
+		}
+
+		[Fact]
 		public void AdRequest_GivesTheAdReward()
 		{
 			login();
