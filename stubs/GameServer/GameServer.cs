@@ -1,4 +1,4 @@
-// Stand-in for the game's server: the status and event-popup files over HTTP, and one in-memory account answering each protocol request on 127.0.0.1.
+// Stand-in for the game's server: the status and event-popup files and the asset bundles over HTTP, and one in-memory account answering each protocol request on 127.0.0.1.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -20,6 +20,7 @@ namespace BPGameServer
 
 		private readonly PrecompiledSerializer m_serializer = new PrecompiledSerializer();
 		private HttpListener m_listener;
+		private GameBundles m_bundles;
 
 		public GameServer()
 		{
@@ -47,6 +48,7 @@ namespace BPGameServer
 
 		public void Start(int port)
 		{
+			m_bundles = new GameBundles(Path.Combine(AppContext.BaseDirectory, "Resources"));
 			m_listener = new HttpListener();
 			m_listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
 			m_listener.Start();
@@ -89,6 +91,10 @@ namespace BPGameServer
 				{
 					body = File.ReadAllBytes(Path.Combine(StatusPath, Path.GetFileName(path)));
 					context.Response.ContentType = "text/xml";
+				}
+				else
+				{
+					body = m_bundles.Find(StatusPath, path);
 				}
 
 				context.Response.StatusCode = null == body ? 404 : 200;

@@ -98,6 +98,7 @@ namespace UnityEngine
 			s_fixedTime = 0;
 			Time.Reset();
 			PlayerPrefs.DeleteAll();
+			Caching.Clear();
 		}
 		#endregion
 

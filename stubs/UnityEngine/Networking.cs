@@ -40,7 +40,7 @@ namespace UnityEngine.Networking
 		internal static Task<WebResult> Send(string url, string method, byte[] body, string contentType)
 		{
 			if (url.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
-				return Task.Run(() => ReadFile(Uri.UnescapeDataString(url.Substring("file://".Length))));
+				return Task.Run(() => ReadFile(Uri.UnescapeDataString(url.Substring("file://".Length).Split('?')[0])));
 			if (!Uri.TryCreate(url, UriKind.Absolute, out var uri) || (uri.Scheme != "http" && uri.Scheme != "https"))
 				return Task.FromResult(new WebResult { m_networkError = url.StartsWith("jar:") ? "Couldn't open file " + url : "Cannot resolve destination host" });
 			var mapped = MapHost(uri);
@@ -173,17 +173,31 @@ namespace UnityEngine
 		readonly string m_url;
 		readonly bool m_bundleOnly;
 		WebResult m_result;
+		AssetBundle m_assetBundle;
 
 		public WWW(string url)
 		{
 			m_url = url;
 			m_task = WebTransport.Send(url, "GET", null, null);
 		}
-		WWW(string url, bool bundleOnly) : this(url) { m_bundleOnly = bundleOnly; }
 
-		// No bundle can be read here, so a download meant as a bundle ends with Unity's error for a bundle it cannot load.
-		public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url, true); }
-		public static WWW LoadFromCacheOrDownload(string url, Hash128 hash) { return new WWW(url, true); }
+		// A bundle cached under this hash loads without a request; a downloaded one is cached once it reads as a bundle.
+		WWW(string url, Hash128 hash)
+		{
+			m_url = url;
+			m_bundleOnly = true;
+			byte[] cached = Caching.Find(url, hash);
+			m_task = cached != null ? System.Threading.Tasks.Task.FromResult(new WebResult { m_code = 200, m_data = cached })
+				: WebTransport.Send(url, "GET", null, null).ContinueWith(t =>
+				{
+					if (t.Result.m_networkError == null && t.Result.m_code < 400 && AssetBundle.Read(t.Result.m_data, null) != null)
+						Caching.Keep(url, hash, t.Result.m_data);
+					return t.Result;
+				});
+		}
+
+		public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url, new Hash128(0, (ulong)version)); }
+		public static WWW LoadFromCacheOrDownload(string url, Hash128 hash) { return new WWW(url, hash); }
 
 		public override bool keepWaiting { get { return !isDone; } }
 		public bool isDone
@@ -207,10 +221,19 @@ namespace UnityEngine
 					return m_result.m_networkError;
 				if (m_result.m_code >= 400)
 					return m_result.m_code + " " + UnityWebRequest.ReasonPhrase(m_result.m_code);
-				return m_bundleOnly ? "The AssetBundle '" + m_url + "' can't be loaded because it was not built with the right version or build target." : null;
+				return m_bundleOnly && assetBundle == null ? "The AssetBundle '" + m_url + "' can't be loaded because it was not built with the right version or build target." : null;
 			}
 		}
-		public AssetBundle assetBundle { get { return null; } }
+		// Read once from the downloaded bytes; null while loading, after an error, or when the bytes are not a bundle.
+		public AssetBundle assetBundle
+		{
+			get
+			{
+				if (ReferenceEquals(m_assetBundle, null) && isDone && m_result.m_networkError == null && m_result.m_code < 400)
+					m_assetBundle = AssetBundle.Read(m_result.m_data, System.IO.Path.GetFileName(m_url.Split('?')[0]));
+				return m_assetBundle;
+			}
+		}
 		public void Dispose() { }
 	}
 }

@@ -1,7 +1,10 @@
-// Stand-in for Unity's Resources, AssetBundle and Caching: text assets are read from EngineHost.ResourcesPath; art, prefabs and bundles are missing assets (null).
+// Stand-in for Unity's Resources, AssetBundle and Caching: text assets are read from EngineHost.ResourcesPath, art and prefabs are missing assets (null); bundles are zip archives of the stand-in's own format.
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
+using System.Text;
 
 namespace UnityEngine
 {
@@ -38,14 +41,61 @@ namespace UnityEngine
 	public struct Hash128
 	{
 		readonly ulong m_u0, m_u1;
+
+		internal Hash128(ulong u0, ulong u1)
+		{
+			m_u0 = u0;
+			m_u1 = u1;
+		}
+
+		internal static Hash128 Parse(string hex)
+		{
+			return new Hash128(Convert.ToUInt64(hex.Substring(0, 16), 16), Convert.ToUInt64(hex.Substring(16, 16), 16));
+		}
+
 		public override string ToString() { return m_u0.ToString("x16") + m_u1.ToString("x16"); }
 	}
 
-	// No bundle file can be read here; a bundle only exists if code makes one, and it holds no assets.
+	/// <summary>
+	/// A bundle in the stand-in's own format: a zip archive whose entries are the assets, each named by its asset
+	/// name. Text and binary assets load as TextAssets; the entry "AssetBundleManifest" of a manifest bundle loads as
+	/// the manifest. Names are matched without regard to case, as Unity does.
+	/// </summary>
 	public class AssetBundle : Object
 	{
-		public T LoadAsset<T>(string name) where T : Object { return null; }
-		public Object LoadAsset(string name) { return null; }
+		readonly Dictionary<string, byte[]> m_assets = new Dictionary<string, byte[]>(StringComparer.OrdinalIgnoreCase);
+
+		// Null when the bytes are not a bundle, as Unity gives no bundle for them.
+		internal static AssetBundle Read(byte[] data, string name)
+		{
+			AssetBundle bundle = new AssetBundle { name = name };
+			try
+			{
+				using (var zip = new ZipArchive(new MemoryStream(data), ZipArchiveMode.Read))
+					foreach (var entry in zip.Entries)
+						using (var stream = new MemoryStream())
+						{
+							using (var input = entry.Open())
+								input.CopyTo(stream);
+							bundle.m_assets[entry.FullName] = stream.ToArray();
+						}
+			}
+			catch (InvalidDataException)
+			{
+				return null;
+			}
+			return bundle;
+		}
+
+		public T LoadAsset<T>(string name) where T : Object { return LoadAsset(name) as T; }
+		public Object LoadAsset(string name)
+		{
+			if (!m_assets.TryGetValue(name, out var data))
+				return null;
+			if (string.Equals(name, "AssetBundleManifest", StringComparison.OrdinalIgnoreCase))
+				return new AssetBundleManifest(Encoding.UTF8.GetString(data)) { name = name };
+			return new TextAsset(data) { name = name };
+		}
 		public AssetBundleRequest LoadAssetAsync(string name) { return new AssetBundleRequest { m_done = true }; }
 		public void Unload(bool unloadAllLoadedObjects) { m_destroyed = true; }
 	}
@@ -54,15 +104,54 @@ namespace UnityEngine
 	{
 	}
 
+	/// <summary>
+	/// The manifest's text: a line "name hash" for each bundle, the hash as 32 hex digits.
+	/// </summary>
 	public class AssetBundleManifest : Object
 	{
-		public string[] GetAllAssetBundles() { return new string[0]; }
-		public Hash128 GetAssetBundleHash(string assetBundleName) { return new Hash128(); }
+		readonly List<KeyValuePair<string, Hash128>> m_bundles = new List<KeyValuePair<string, Hash128>>();
+
+		internal AssetBundleManifest(string text)
+		{
+			foreach (var line in text.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries))
+			{
+				string[] parts = line.Trim().Split(' ');
+				m_bundles.Add(new KeyValuePair<string, Hash128>(parts[0], Hash128.Parse(parts[1])));
+			}
+		}
+
+		public string[] GetAllAssetBundles() { return m_bundles.Select(b => b.Key).ToArray(); }
+		// A name the manifest lacks gives the all-zero hash, which no download is cached under.
+		public Hash128 GetAssetBundleHash(string assetBundleName) { return m_bundles.FirstOrDefault(b => b.Key == assetBundleName).Value; }
 	}
 
+	/// <summary>
+	/// Remembers each bundle downloaded through WWW.LoadFromCacheOrDownload, by its URL (less the query) and hash, for
+	/// the run; a cached bundle loads again without a request.
+	/// </summary>
 	public static class Caching
 	{
+		static readonly Dictionary<string, KeyValuePair<Hash128, byte[]>> s_cache = new Dictionary<string, KeyValuePair<Hash128, byte[]>>();
+
 		public static bool ready { get { return true; } }
-		public static bool IsVersionCached(string url, Hash128 hash) { return false; }
+		public static bool IsVersionCached(string url, Hash128 hash) { return Find(url, hash) != null; }
+
+		internal static byte[] Find(string url, Hash128 hash)
+		{
+			lock (s_cache)
+				return s_cache.TryGetValue(url.Split('?')[0], out var cached) && cached.Key.Equals(hash) ? cached.Value : null;
+		}
+
+		internal static void Keep(string url, Hash128 hash, byte[] data)
+		{
+			lock (s_cache)
+				s_cache[url.Split('?')[0]] = new KeyValuePair<Hash128, byte[]>(hash, data);
+		}
+
+		internal static void Clear()
+		{
+			lock (s_cache)
+				s_cache.Clear();
+		}
 	}
 }
