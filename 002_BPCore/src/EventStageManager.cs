@@ -14,15 +14,12 @@ public class EventStageManager : TMonoSingleton<EventStageManager>
 	public BPCore.Logic.EventMapData CurrentEventMapData { get; private set; }
 
 	/// <summary>
-	/// Event and ranking stage specs come from the "stagedata" bundle, or from Resources when no
-	/// bundle holds them.
+	/// Event and ranking stage specs come from the downloaded "stagedata" bundle.
 	/// </summary>
 	public override void Initialize()
 	{
-		if (m_stageDataTextAsset == null && AssetBundleDownLoader.Instance != null)
-			m_stageDataTextAsset = AssetBundleDownLoader.Instance.GetAsset<TextAsset>("stagedata", "EventStageData");
 		if (m_stageDataTextAsset == null)
-			m_stageDataTextAsset = Resources.Load<TextAsset>("EventStageData");
+			m_stageDataTextAsset = AssetBundleDownLoader.Instance.GetAsset<TextAsset>("stagedata", "EventStageData");
 
 		m_stageSpecs = StageManager.LoadData(m_stageDataTextAsset);
 	}

@@ -26,14 +26,12 @@ public class StageManager : TMonoSingleton<StageManager>
 	}
 
 	/// <summary>
-	/// The stage data comes from the "stagedata" bundle, or from Resources when no bundle holds it.
+	/// The stage data comes from the downloaded "stagedata" bundle.
 	/// </summary>
 	public override void Initialize()
 	{
-		if (m_stageDataTextAsset == null && AssetBundleDownLoader.Instance != null)
-			m_stageDataTextAsset = AssetBundleDownLoader.Instance.GetAsset<TextAsset>("stagedata", "StageData");
 		if (m_stageDataTextAsset == null)
-			m_stageDataTextAsset = Resources.Load<TextAsset>("StageData");
+			m_stageDataTextAsset = AssetBundleDownLoader.Instance.GetAsset<TextAsset>("stagedata", "StageData");
 
 		m_stageSpecs = LoadData(m_stageDataTextAsset);
 	}

@@ -52,6 +52,7 @@ namespace BP.Tests
 			using (var file = File.Create(Path.Combine(m_dir, "StageData.bytes")))
 				ProtoBuf.Serializer.Serialize(file, stages);
 			EngineHost.ResourcesPath = m_dir;
+			BundlePatch.RunLocal(m_dir);
 
 			// Effects off: the effect prefabs are missing here, and with effects off none is asked for.
 			TMonoSingleton<QualityManager>.Create().ApplyFramerate(Quality.Low);

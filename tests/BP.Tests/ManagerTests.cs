@@ -40,7 +40,7 @@ namespace BP.Tests
 		}
 
 		/// <summary>
-		/// Runs the action with Resources reading a stage data file that holds the given stage numbers.
+		/// Runs the action with the "stagedata" bundle patched in, holding a stage data file with the given stage numbers.
 		/// </summary>
 		private static void withStageData(string fileName, int[] stageNumbers, Action action)
 		{
@@ -52,15 +52,13 @@ namespace BP.Tests
 			using (FileStream file = File.Create(Path.Combine(dir, fileName + ".bytes")))
 				ProtoBuf.Serializer.Serialize(file, records);
 
-			string resourcesPath = EngineHost.ResourcesPath;
-			EngineHost.ResourcesPath = dir;
 			try
 			{
+				BundlePatch.RunLocal(dir);
 				action();
 			}
 			finally
 			{
-				EngineHost.ResourcesPath = resourcesPath;
 				Directory.Delete(dir, true);
 			}
 		}
@@ -193,7 +191,7 @@ namespace BP.Tests
 			// With the stage editor present the manager loads nothing by itself.
 			TMonoSingleton<StageEditorManager>.Create();
 			BonusStageManager bonusStages = TMonoSingleton<BonusStageManager>.Create();
-			withStageData("BonusStageData", new[] { 1, 2 }, () => bonusStages.LoadData(Resources.Load<TextAsset>("BonusStageData")));
+			withStageData("BonusStageData", new[] { 1, 2 }, () => bonusStages.LoadData(AssetBundleDownLoader.Instance.GetAsset<TextAsset>("stagedata", "BonusStageData")));
 
 			Assert.Equal(2, bonusStages.GetStageSpec(2).Number);
 			Assert.Null(bonusStages.GetStageSpec(3));

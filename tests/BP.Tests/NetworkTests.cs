@@ -149,6 +149,37 @@ namespace BP.Tests
 		}
 
 		[Fact]
+		public void Patch_TheManifestsBundlesDownloadAndTheStagesAndTablesLoadFromThem()
+		{
+			loadStatus();
+			BundlePatch.Run();
+
+			AssetBundleDownLoader downloader = AssetBundleDownLoader.Instance;
+			Assert.True(AssetBundleDownLoader.UseAssetBundle);
+			Assert.Equal(File.ReadAllBytes(Path.Combine(EngineHost.ResourcesPath, "BonusStageData.bytes")), downloader.GetAsset<TextAsset>("stagedata", "BonusStageData").bytes);
+			Assert.Null(downloader.GetAsset<TextAsset>("bgdata", "BonusStageData"));
+			Assert.Equal(new[] { 1, 2 }, TMonoSingleton<BonusStageManager>.Create().BonusStageSpecs.ConvertAll(x => x.Number));
+
+			// The tables now come from the "logicdata" bundle.
+			LogicDataManager.Instance.LoadLogicData();
+			Assert.Equal(5, LogicDataManager.Instance.GameConstantsDataStorage.GameConstantsData.MaxLife);
+
+			// The downloaded bundles are cached, so the next check finds no new version.
+			bool? newVersion = null;
+			downloader.StartCoroutine(downloader.CheckNewVersion(x => newVersion = x));
+			Assert.True(EngineHost.RunUntil(() => newVersion.HasValue));
+			Assert.False(newVersion.Value);
+		}
+
+		[Fact]
+		public void Patch_AnUnreachableBundleAddressFallsBackToTheSecond()
+		{
+			loadStatus("cdn.gameserver.example", "cdn.gameserver.invalid");
+			BundlePatch.Run();
+			Assert.NotNull(AssetBundleDownLoader.Instance.GetAsset<TextAsset>("stagedata", "StageData"));
+		}
+
+		[Fact]
 		public void StageEnterAndContinue_TakeTheLifeBoosterAndContinuePrice()
 		{
 			login();
