@@ -391,6 +391,7 @@ namespace BPProtocol
     public PlayType PlayType { get; set; }
     public int Stage { get; set; }
     public List<ItemInfo> ItemInfos { get; set; }
+    public bool IsADBooster { get; set; }
   }
 
   public class StageEnterResultMessage
@@ -415,6 +416,8 @@ namespace BPProtocol
     public List<CharacterInfo> CharacterInfos { get; set; }
     public List<ScoreInfo> ScoreInfos { get; set; }
     public UserUpdateInfo UserUpdate { get; set; }
+    public List<MissionInfo> MissionInfos { get; set; }
+    public List<AchievementInfo> AchievementInfos { get; set; }
   }
 
   public class StageContinueRequestMessage

@@ -5330,6 +5330,8 @@ public sealed partial class PrecompiledSerializer : TypeModel
 				ProtoWriter.EndSubItem(token, writer);
 			}
 		}
+		ProtoWriter.WriteFieldHeader(4, WireType.Variant, writer);
+		ProtoWriter.WriteBoolean(obj.IsADBooster, writer);
 	}
 
 	private static StageEnterRequestMessage Read(StageEnterRequestMessage obj, ProtoReader reader)
@@ -5359,6 +5361,7 @@ public sealed partial class PrecompiledSerializer : TypeModel
 					while (reader.TryReadFieldHeader(fieldNumber));
 					break;
 				}
+				case 4: obj.IsADBooster = reader.ReadBoolean(); break;
 				default: reader.SkipField(); break;
 			}
 		}
@@ -5506,6 +5509,26 @@ public sealed partial class PrecompiledSerializer : TypeModel
 			PrecompiledSerializer.Write(obj.UserUpdate, writer);
 			ProtoWriter.EndSubItem(token, writer);
 		}
+		if (obj.MissionInfos != null)
+		{
+			foreach (MissionInfo item in obj.MissionInfos)
+			{
+				ProtoWriter.WriteFieldHeader(6, WireType.String, writer);
+				SubItemToken token = ProtoWriter.StartSubItem(item, writer);
+				PrecompiledSerializer.Write(item, writer);
+				ProtoWriter.EndSubItem(token, writer);
+			}
+		}
+		if (obj.AchievementInfos != null)
+		{
+			foreach (AchievementInfo item in obj.AchievementInfos)
+			{
+				ProtoWriter.WriteFieldHeader(7, WireType.String, writer);
+				SubItemToken token = ProtoWriter.StartSubItem(item, writer);
+				PrecompiledSerializer.Write(item, writer);
+				ProtoWriter.EndSubItem(token, writer);
+			}
+		}
 	}
 
 	private static StageClearResultMessage Read(StageClearResultMessage obj, ProtoReader reader)
@@ -5565,6 +5588,32 @@ public sealed partial class PrecompiledSerializer : TypeModel
 					SubItemToken token = ProtoReader.StartSubItem(reader);
 					obj.UserUpdate = PrecompiledSerializer.Read(obj.UserUpdate, reader);
 					ProtoReader.EndSubItem(token, reader);
+					break;
+				}
+				case 6:
+				{
+					List<MissionInfo> list = obj.MissionInfos ?? (obj.MissionInfos = new List<MissionInfo>());
+					int fieldNumber = reader.FieldNumber;
+					do
+					{
+						SubItemToken token = ProtoReader.StartSubItem(reader);
+						list.Add(PrecompiledSerializer.Read((MissionInfo)null, reader));
+						ProtoReader.EndSubItem(token, reader);
+					}
+					while (reader.TryReadFieldHeader(fieldNumber));
+					break;
+				}
+				case 7:
+				{
+					List<AchievementInfo> list = obj.AchievementInfos ?? (obj.AchievementInfos = new List<AchievementInfo>());
+					int fieldNumber = reader.FieldNumber;
+					do
+					{
+						SubItemToken token = ProtoReader.StartSubItem(reader);
+						list.Add(PrecompiledSerializer.Read((AchievementInfo)null, reader));
+						ProtoReader.EndSubItem(token, reader);
+					}
+					while (reader.TryReadFieldHeader(fieldNumber));
 					break;
 				}
 				default: reader.SkipField(); break;
