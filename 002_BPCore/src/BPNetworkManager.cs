@@ -48,6 +48,7 @@ public class BPNetworkManager : TMonoSingleton<BPNetworkManager>
         { typeof(CharacterCollectionCompleteRequest), MessageType.kCharacterCollectionCompleteRequest },
         { typeof(StoreStockBuyRequestMessage), MessageType.kStoreStockBuyRequest },
         { typeof(AchievementRewardRequest), MessageType.kAchievementRewardRequest },
+        { typeof(MissionRewardRequest), MessageType.kMissionRewardRequest },
         { typeof(MissionInfoRequest), MessageType.kMissionInfoRequest },
         { typeof(ShareRewardRequest), MessageType.kShareRewardRequest },
         { typeof(AttendanceRewardRequest), MessageType.kAttendanceRewardRequest },
@@ -296,11 +297,11 @@ public class BPNetworkManager : TMonoSingleton<BPNetworkManager>
     #region Stages
     /// <summary>
     /// The server takes the life and the boosters; isADBooster marks the entry of a random
-    /// booster earned by an ad, whose use the caller records.
+    /// booster earned by an ad, which the server counts and the caller records.
     /// </summary>
     public void SendStageEnter(int stage, PlayType playType, IList<ItemInfo> boost, Action onOK, Action<string, string> onFail, bool isADBooster)
     {
-        send<StageEnterRequestMessage, StageEnterResultMessage>(new StageEnterRequestMessage { Stage = stage, PlayType = playType, ItemInfos = boost as List<ItemInfo> }, (result) =>
+        send<StageEnterRequestMessage, StageEnterResultMessage>(new StageEnterRequestMessage { Stage = stage, PlayType = playType, ItemInfos = boost as List<ItemInfo>, IsADBooster = isADBooster }, (result) =>
         {
             clientData.ApplyUserUpdate(result.UserUpdate);
             clientData.CurrentPlayingStage = stage;
@@ -321,7 +322,8 @@ public class BPNetworkManager : TMonoSingleton<BPNetworkManager>
     }
 
     /// <summary>
-    /// Records the clear; its reward is kept until the map scene is back.
+    /// Records the clear; its reward is kept until the map scene is back. The missions and
+    /// achievements that the clear moved show their progress and completion notices.
     /// </summary>
     public void SendStageClear(PlayType playType, int stage, int score, int star, PlayLogInfo playLog, Action<StageClearResultMessage> onOK, Action<string, string> onFail)
     {
@@ -331,6 +333,10 @@ public class BPNetworkManager : TMonoSingleton<BPNetworkManager>
             clientData.ApplyUserUpdate(result.UserUpdate);
             clientData.SetStageClearInfo(result.StageClearInfo);
             clientData.AddRewardAfterSceneChange(result.RewardResult);
+            foreach (MissionInfo mission in result.MissionInfos ?? new List<MissionInfo>())
+                MissionManager.Instance.UpdateProgress(mission.MissionID, mission.Count, mission.Rewarded);
+            foreach (AchievementInfo achievement in result.AchievementInfos ?? new List<AchievementInfo>())
+                AchievementManager.Instance.UpdateProgress(achievement.AchievementID, achievement.Count, achievement.Rewarded);
             onOK(result);
         }, onFail);
     }
@@ -524,6 +530,19 @@ public class BPNetworkManager : TMonoSingleton<BPNetworkManager>
         });
     }
 
+    public void TryGetMissionReward(int missionID)
+    {
+        send<MissionRewardRequest, MissionRewardResult>(new MissionRewardRequest { MissionID = missionID }, (result) =>
+        {
+            MissionManager.Instance.ClearMission(missionID);
+            clientData.GiveReward(result.RewardResult);
+
+            UIMainState mainState = UIManager.Instance.GetUI(UIType.kMainState) as UIMainState;
+            if (null != mainState)
+                mainState.UpdateMissionItems(missionID);
+        });
+    }
+
     public void TryGetNewDailyMission(Action onOK)
     {
         send<MissionInfoRequest, MissionInfoResult>(new MissionInfoRequest(), (result) =>
@@ -536,6 +555,7 @@ public class BPNetworkManager : TMonoSingleton<BPNetworkManager>
 
     /// <summary>
     /// The caller takes the price off locally after onOK; the bought reward is already applied.
+    /// The server's balances after the buy then replace the client's.
     /// </summary>
     public void TryStoreStockBuy(int stockID, Action onOK, Action<string, string> onFail)
     {
@@ -543,6 +563,7 @@ public class BPNetworkManager : TMonoSingleton<BPNetworkManager>
         {
             clientData.GiveReward(result.RewardResult);
             onOK();
+            clientData.ApplyUserUpdate(result.UserUpdate);
         }, onFail);
     }
 

@@ -117,10 +117,12 @@ public class ClientDataManager : TMonoSingleton<ClientDataManager>
     }
 
     /// <summary>
-    /// What a request cost: the server's balances after it, before any reward it gave.
+    /// What a request cost: the server's balances after it, before any reward it gave. They
+    /// already hold the rewards still waiting for the map scene, which are given here first.
     /// </summary>
     public void ApplyUserUpdate(UserUpdateInfo update)
     {
+        GiveRewardAfterSceneChange();
         Gold = update.Gold;
         Cash = update.Cash;
         LifeInfo = update.LifeInfo;

@@ -46,6 +46,12 @@ public class UIMissionItem : MonoBehaviour
 		m_completeGo.SetActive(!m_itemData.IsAlreadyCleared && m_itemData.CurrentMissionProgress >= m_itemData.MaxMissionProgress);
 	}
 
+	public void TryGetReward()
+	{
+		TMonoSingleton<SoundManager>.Instance.PlayFX(SoundType.UIButtonTouched, false);
+		TMonoSingleton<BPNetworkManager>.Instance.TryGetMissionReward(m_itemData.MissionData.ID);
+	}
+
 	public void ShowCompleteAnimation()
 	{
 		m_clearedGo.GetComponent<Animator>().Play(AnimatorHash.Action);

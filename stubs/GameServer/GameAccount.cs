@@ -38,6 +38,7 @@ namespace BPGameServer
 			{ MessageType.kCharacterCollectionCompleteRequest, typeof(CharacterCollectionCompleteRequest) },
 			{ MessageType.kStoreStockBuyRequest, typeof(StoreStockBuyRequestMessage) },
 			{ MessageType.kAchievementRewardRequest, typeof(AchievementRewardRequest) },
+			{ MessageType.kMissionRewardRequest, typeof(MissionRewardRequest) },
 			{ MessageType.kMissionInfoRequest, typeof(MissionInfoRequest) },
 			{ MessageType.kShareRewardRequest, typeof(ShareRewardRequest) },
 			{ MessageType.kAttendanceRewardRequest, typeof(AttendanceRewardRequest) },
@@ -46,6 +47,7 @@ namespace BPGameServer
 		};
 
 		private const int m_kMissionCount = 3;
+		private const int m_kRouletteCount = 8;
 
 		public string ID;
 		/// <summary>
@@ -58,6 +60,7 @@ namespace BPGameServer
 		private readonly Dictionary<string, Dictionary<string, object>> m_tables = new Dictionary<string, Dictionary<string, object>>();
 		private readonly Random m_random = new Random(1);
 		private readonly List<PostInfo> m_posts = new List<PostInfo>();
+		private readonly List<float> m_rouletteProbs = new List<float>();
 		private string m_password;
 		private string m_facebookID;
 		private DateTime m_sessionExpireTime;
@@ -99,7 +102,8 @@ namespace BPGameServer
 				case UserSetProfileRequestMessage m: return setProfile(m);
 				case UserInfoRequestMessage m: return userInfo(m);
 				case StageEnterRequestMessage m: return stageEnter(m);
-				case StageClearRequestMessage m: return stageClear(m);
+				// stars(0) is read before stageClear runs, so countClear can tell the stars the clear raised.
+				case StageClearRequestMessage m: return countClear(m, stars(0), (StageClearResultMessage)stageClear(m));
 				case StageContinueRequestMessage m: return stageContinue(m);
 				case ChapterRewardRequest m: return chapterReward(m);
 				case RankingFriendsRequestMessage m: return rankingFriends(m);
@@ -121,6 +125,7 @@ namespace BPGameServer
 				case CharacterCollectionCompleteRequest m: return completeCollection(m);
 				case StoreStockBuyRequestMessage m: return buyStoreStock(m);
 				case AchievementRewardRequest m: return achievementReward(m);
+				case MissionRewardRequest m: return missionReward(m);
 				case MissionInfoRequest _: return missionInfo();
 				case ShareRewardRequest _: return share();
 				case AttendanceRewardRequest m: return attendance(m);
@@ -165,6 +170,22 @@ namespace BPGameServer
 				DateTime reset = now.Date.AddHours(constant("DailyRefreshTime"));
 				return reset > now ? reset.AddDays(-1) : reset;
 			}
+		}
+
+		/// <summary>
+		/// An index drawn with the given odds.
+		/// </summary>
+		private int pick(List<float> odds)
+		{
+			double value = m_random.NextDouble() * odds.Sum();
+			for (int i = 0; i < odds.Count - 1; ++i)
+			{
+				value -= odds[i];
+				if (value < 0)
+					return i;
+			}
+
+			return odds.Count - 1;
 		}
 		#endregion
 
@@ -379,6 +400,8 @@ namespace BPGameServer
 				throw new GameError(RequestErrorType.kStageEnterStageNotUnlocked);
 			if (User.UnlimitedLife <= now && User.LifeInfo.Value < 1)
 				throw new GameError(RequestErrorType.kStageEnterUserLifeNotEnough);
+			if (request.IsADBooster)
+				countAD(ADType.kRandomBooster);
 
 			List<ItemInfo> used = new List<ItemInfo>();
 			foreach (ItemInfo boost in request.ItemInfos ?? used)
@@ -437,6 +460,59 @@ namespace BPGameServer
 			m_lastClearReward = reward;
 
 			return new StageClearResultMessage { StageClearInfo = clear, RewardResult = reward, UserUpdate = userUpdate };
+		}
+
+		/// <summary>
+		/// Counts a clear and its play log toward the missions and achievements not yet rewarded,
+		/// and returns those that moved with the clear's result.
+		/// </summary>
+		private object countClear(StageClearRequestMessage request, int starsBefore, StageClearResultMessage result)
+		{
+			int starsGained = stars(0) - starsBefore;
+			result.MissionInfos = new List<MissionInfo>();
+			foreach (MissionInfo mission in User.MissionList.FindAll(x => !x.Rewarded))
+			{
+				int count = progress(row("MissionTable", mission.MissionID, RequestErrorType.kMissionInvalidID), mission.Count, request, starsGained);
+				if (count != mission.Count)
+				{
+					mission.Count = count;
+					result.MissionInfos.Add(mission);
+				}
+			}
+
+			result.AchievementInfos = new List<AchievementInfo>();
+			foreach (AchievementInfo achievement in User.AchievementList.FindAll(x => !x.Rewarded))
+			{
+				int count = progress(row("AchievementTable", achievement.AchievementID, RequestErrorType.kAchievementInvalidID), achievement.Count, request, starsGained);
+				if (count != achievement.Count)
+				{
+					achievement.Count = count;
+					result.AchievementInfos.Add(achievement);
+				}
+			}
+
+			return result;
+		}
+
+		/// <summary>
+		/// A condition's count after one clear, by the goal type of its table row.
+		/// </summary>
+		private static int progress(Dictionary<string, object> goal, int count, StageClearRequestMessage request, int starsGained)
+		{
+			PlayLogInfo log = request.PlayLog ?? new PlayLogInfo();
+			switch ((int)goal["goalType"])
+			{
+				case 1: return count + starsGained;                                    // getStars
+				case 3: return count + (3 == request.Star ? 1 : 0);                    // getThreeStarTimes
+				case 4: return count + 1;                                              // clearLevelTimes
+				case 6: return count + (PlayType.kBonus == request.PlayType ? 1 : 0);  // completeBonusLevels
+				case 7: return count + log.BrokenBlocks;                               // brokenBlocks
+				case 8: return count + log.CreatedPowerBlocks;                         // createdPowerBlocks
+				case 18: return count + log.UseSkills;                                 // useSkills
+				case 21: return count + log.ClearLevelLastTouch;                       // clearLevelLastTouch
+				case 22: return Math.Max(count, log.BrokenBlocksOneTouch);             // brokenBlocksOneTouch
+				default: return count;
+			}
 		}
 
 		private object chapterReward(ChapterRewardRequest request)
@@ -554,15 +630,38 @@ namespace BPGameServer
 
 		#region Characters
 		/// <summary>
-		/// Draws grade-1 characters; those beyond the free slots go to the mailbox.
+		/// Draws from the stock's pool, where a unit pool (gachaType 3xx) holds the characters of
+		/// one element: a grade by the stock's odds among the grades the pool holds, then one of
+		/// its characters. Those beyond the free slots go to the mailbox.
 		/// </summary>
 		private object gacha(CharacterGachaBuyRequest request)
 		{
 			Dictionary<string, object> stock = row("GachaStock", request.StockID, RequestErrorType.kCharacterGachaInvalidStockID);
+			int gachaType = (int)stock["gachaType"];
+			Dictionary<int, List<int>> pool = new Dictionary<int, List<int>>();
+			foreach (KeyValuePair<string, object> data in table("Character"))
+			{
+				Dictionary<string, object> character = (Dictionary<string, object>)data.Value;
+				object prob;
+				if ((3 != gachaType / 100 || gachaType % 100 == (int)character["type"]) && stock.TryGetValue("prob" + character["grade"], out prob) && Convert.ToSingle(prob) > 0)
+				{
+					if (!pool.ContainsKey((int)character["grade"]))
+						pool.Add((int)character["grade"], new List<int>());
+					pool[(int)character["grade"]].Add(int.Parse(data.Key));
+				}
+			}
+
+			if (0 == pool.Count)
+				throw new GameError(RequestErrorType.kCharacterGachaInvalidProbData);
+
+			List<int> grades = pool.Keys.ToList();
+			List<float> odds = grades.ConvertAll(x => Convert.ToSingle(stock["prob" + x]));
 			int count = request.IsTen ? 10 : 1;
 			if (request.UseCoupon)
 			{
-				addItem(101 == (int)stock["gachaType"] ? 9 : 10, -1);
+				if (0 == (int)stock["couponID"])
+					throw new GameError(RequestErrorType.kCharacterGachaCouponNotAllow);
+				addItem((int)stock["couponID"], -1);
 				count = 1;
 			}
 			else if (request.IsAD)
@@ -575,17 +674,11 @@ namespace BPGameServer
 				pay((int)stock["priceType"], (int)stock[request.IsTen ? "priceValueTen" : "priceValue"]);
 			}
 
-			List<int> pool = new List<int>();
-			foreach (KeyValuePair<string, object> data in table("Character"))
-			{
-				if (1 == (int)((Dictionary<string, object>)data.Value)["grade"])
-					pool.Add(int.Parse(data.Key));
-			}
-
 			CharacterGachaBuyResult result = new CharacterGachaBuyResult { UserUpdate = update(User.ItemInfos), CharacterInfos = new List<CharacterInfo>(), PostCharacterInfos = new List<CharacterInfo>() };
 			for (int i = 0; i < count; ++i)
 			{
-				int dataID = pool[m_random.Next(pool.Count)];
+				List<int> characters = pool[grades[pick(odds)]];
+				int dataID = characters[m_random.Next(characters.Count)];
 				if (User.CharacterInfos.Count < User.CharacterSlot)
 				{
 					result.CharacterInfos.Add(newCharacter(dataID));
@@ -735,19 +828,26 @@ namespace BPGameServer
 				pay(constant("DailyRewardRefreshPriceType"), constant("DailyRewardRefreshPrice"));
 			}
 
-			int index = m_random.Next(User.DailyRewardList.Count);
+			int index = pick(m_rouletteProbs);
 			RewardInfo prize = User.DailyRewardList[index];
 			UserUpdateInfo userUpdate = update();
 			return new DailyRewardClaimResult { RewardIndex = index, Reward = prize, RewardResult = give((int)prize.RewardType, prize.TypeID, prize.Amount), LastDailyRewardClaimTime = User.LastDailyRewardClaimTime, UserUpdate = userUpdate };
 		}
 
+		/// <summary>
+		/// The roulette's eight prizes, each drawn from the table by its probSelect; a spin lands
+		/// on one by their probRoulette.
+		/// </summary>
 		private object refreshDailyReward()
 		{
+			List<object> prizes = (List<object>)table("DailyRewardClient")["1"];
 			User.DailyRewardList = new List<RewardInfo>();
-			foreach (object prize in (List<object>)table("DailyRewardClient")["1"])
+			m_rouletteProbs.Clear();
+			for (int i = 0; i < m_kRouletteCount; ++i)
 			{
-				Dictionary<string, object> data = (Dictionary<string, object>)prize;
+				Dictionary<string, object> data = (Dictionary<string, object>)prizes[pick(prizes.ConvertAll(x => (float)(int)((Dictionary<string, object>)x)["probSelect"]))];
 				User.DailyRewardList.Add(new RewardInfo { RewardType = (RewardType)(int)data["rewardType"], TypeID = (int)data["rewardID"], Amount = (int)data["amount"] });
+				m_rouletteProbs.Add((int)data["probRoulette"]);
 			}
 
 			User.DailyRewardExpireTime = lastResetTime.AddDays(1);
@@ -786,6 +886,24 @@ namespace BPGameServer
 		}
 
 		/// <summary>
+		/// Pays a mission of the day's list once its count reaches the goal, and only once.
+		/// </summary>
+		private object missionReward(MissionRewardRequest request)
+		{
+			Dictionary<string, object> data = row("MissionTable", request.MissionID, RequestErrorType.kMissionInvalidID);
+			MissionInfo info = User.MissionList.Find(x => x.MissionID == request.MissionID);
+			if (null == info)
+				throw new GameError(RequestErrorType.kMissionNotExists);
+			if (info.Rewarded)
+				throw new GameError(RequestErrorType.kMissionAlreadyCleared);
+			if (info.Count < (int)data["goalCount"])
+				throw new GameError(RequestErrorType.kMissionNotCompleted);
+
+			info.Rewarded = true;
+			return new MissionRewardResult { MissionInfo = info, RewardResult = give(data, "rewardValue") };
+		}
+
+		/// <summary>
 		/// The day's missions: the all-clear mission and the first others of the table, new after
 		/// each daily reset.
 		/// </summary>
@@ -806,11 +924,16 @@ namespace BPGameServer
 			return new MissionInfoResult { MissionList = User.MissionList, MissionExpireTime = User.MissionExpireTime };
 		}
 
+		/// <summary>
+		/// The user update is taken after the reward: the client applies it last, after its own
+		/// deduction of the price.
+		/// </summary>
 		private object buyStoreStock(StoreStockBuyRequestMessage request)
 		{
 			Dictionary<string, object> stock = row("StoreStock", request.StockID, RequestErrorType.kStoreStockInvalidId);
 			pay((int)stock["priceType"], (int)stock["priceValue"]);
-			return new StoreStockBuyResultMessage { RewardResult = give(stock, "amount") };
+			RewardResultInfo reward = give(stock, "amount");
+			return new StoreStockBuyResultMessage { RewardResult = reward, UserUpdate = update(User.ItemInfos) };
 		}
 
 		/// <summary>

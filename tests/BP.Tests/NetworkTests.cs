@@ -1,8 +1,10 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading;
 using BPCore.Logic;
 using BPGameServer;
@@ -149,6 +151,49 @@ namespace BP.Tests
 		}
 
 		[Fact]
+		public void RandomBoosterAd_IsCountedAndRefusedPastItsDailyLimit()
+		{
+			login();
+			for (int i = 0; i < 3; ++i)
+				run(done => network.SendStageEnter(1, PlayType.kNormal, null, done, failTest, true));
+			run(done => network.SendStageEnter(1, PlayType.kNormal, null, () => Assert.Fail("entered"), (request, error) =>
+			{
+				Assert.Equal("kADRequestOverflow", error);
+				done();
+			}, true));
+			Assert.Equal(2, data.LifeInfo.Value);
+		}
+
+		[Fact]
+		public void StageClear_ThePlayLogMovesMissionsAndAchievementsAndTheirCompletionIsNoticed()
+		{
+			login();
+			NoticeManager notices = TMonoSingleton<NoticeManager>.Create();
+			notices.StopShow();
+			serverUser.AchievementList.Find(x => 3 == x.AchievementID).Count = 19;
+			run(done => network.SendStageEnter(1, PlayType.kNormal, null, done, failTest, false));
+			run(done => network.SendStageClear(PlayType.kNormal, 1, 1000, 1, new PlayLogInfo { BrokenBlocks = 100 }, result => done(), failTest));
+
+			Assert.Equal(1, MissionManager.Instance.MissionItemDataDict[2].CurrentMissionProgress);
+			Assert.Equal(100, MissionManager.Instance.MissionItemDataDict[3].CurrentMissionProgress);
+			Assert.Equal(1, AchievementManager.Instance.AchievementItemDataDict[1].CurrentProgress);
+			Assert.Equal(20, AchievementManager.Instance.AchievementItemDataDict[3].CurrentProgress);
+			Assert.Equal(2, ((ICollection)typeof(NoticeManager).GetField("m_noticeQueue", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(notices)).Count);
+		}
+
+		[Fact]
+		public void ClearRetryThenMap_LeaveTheClientsGoldEqualToTheServers()
+		{
+			login();
+			run(done => network.SendStageEnter(1, PlayType.kNormal, null, done, failTest, false));
+			run(done => network.SendStageClear(PlayType.kNormal, 1, 1000, 1, new PlayLogInfo(), result => done(), failTest));
+			run(done => network.SendStageEnter(1, PlayType.kNormal, null, done, failTest, false));
+			data.GiveRewardAfterSceneChange();
+			Assert.Equal(1500, serverUser.Gold);
+			Assert.Equal(serverUser.Gold, data.Gold);
+		}
+
+		[Fact]
 		public void StageEnterAndContinue_TakeTheLifeBoosterAndContinuePrice()
 		{
 			login();
@@ -230,6 +275,19 @@ namespace BP.Tests
 		}
 
 		[Fact]
+		public void MissionReward_ACompleteMissionPaysOnceAndASecondClaimIsRefused()
+		{
+			login();
+			serverUser.MissionList.Find(x => 2 == x.MissionID).Count = 3;
+			network.TryGetMissionReward(2);
+			Assert.True(EngineHost.RunUntil(() => 1100 == data.Gold));
+			Assert.True(MissionManager.Instance.MissionItemDataDict[2].IsAlreadyCleared);
+
+			network.TryGetMissionReward(2);
+			Assert.False(EngineHost.RunUntil(() => 1100 != serverUser.Gold || 1100 != data.Gold, 1));
+		}
+
+		[Fact]
 		public void CharacterLevelUp_RaisesTheLevelForGold()
 		{
 			login();
@@ -282,11 +340,14 @@ namespace BP.Tests
 		}
 
 		[Fact]
-		public void StoreStockBuy_GivesTheStockReward()
+		public void StoreStockBuy_GivesTheStockRewardAndLeavesTheServersBalances()
 		{
 			login();
-			run(done => network.TryStoreStockBuy(1, done, failTest));
+			serverUser.Cash = 100;
+			run(done => network.TryStoreStockBuy(1, () => { data.DecreaseCurrency(CurrencyType.kCash, 10); done(); }, failTest));
 			Assert.Equal(6, data.LifeInfo.Value);
+			Assert.Equal(90, data.Cash);
+			Assert.Equal(serverUser.Cash, data.Cash);
 		}
 
 		[Fact]
