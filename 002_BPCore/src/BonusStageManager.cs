@@ -89,8 +89,6 @@ public class BonusStageManager : TMonoSingleton<BonusStageManager>
 
         if ( m_stageDataTextAsset == null )
             m_stageDataTextAsset = AssetBundleDownLoader.Instance.GetAsset<TextAsset>( "stagedata", "BonusStageData" );
-        if ( m_stageDataTextAsset == null )
-            m_stageDataTextAsset = Resources.Load<TextAsset>( "BonusStageData" );
 
         LoadData( m_stageDataTextAsset );
     }

@@ -272,7 +272,7 @@ public partial class GameManager : TMonoSingleton<GameManager>
 
 			SingletonInstance<SoundManager>.Instance.PlayFX(SoundType.UISkillUsed);
 			// TileRandom relies on ActivateForAll's return value instead of the lists.
-			StartCoroutine(tileList != null ? SkillMatchProcess(skill, tileList, 1.0f) : SkillMatchProcess(skill, tileWrapperList ?? new List<TileWrapper>(), 1.0f));
+			StartCoroutine(SkillMatchProcess(skill.IsDestroySkill(), tileList, tileWrapperList, tileUnderlayList, 1.0f));
 		}
 
 		// Counts only skills that actually ran. Every failure path returns before this line.
@@ -367,7 +367,7 @@ public partial class GameManager : TMonoSingleton<GameManager>
 			}
 
 			SingletonInstance<SoundManager>.Instance.PlayFX(SoundType.UISkillUsed);
-			StartCoroutine(tileList != null ? SkillMatchProcess(currentSkill, tileList, 1.0f) : SkillMatchProcess(currentSkill, wrapperList ?? new List<TileWrapper>(), 1.0f));
+			StartCoroutine(SkillMatchProcess(currentSkill.IsDestroySkill(), tileList, wrapperList, underlayList, 1.0f));
 		}
 
 		m_currentSkillUseCountForServer++;
@@ -714,7 +714,7 @@ public partial class GameManager : TMonoSingleton<GameManager>
 			var goal = ui == null? Vector3.zero : ui.GetGoalImagePosition(magicBoxTile);
 
 			var waypoint = TileUtility.GetRandomWaypoint(magicBoxTile.m_linkedGameObject.transform.position, goal);
-			if (effect != null) effect.transform.DOPath(new Vector3[] { waypoint, goal }, 0.7f, PathType.CatmullRom, PathMode.Full3D, 10)
+			effect.transform.DOPath(new Vector3[] { waypoint, goal }, 0.7f, PathType.CatmullRom, PathMode.Full3D, 10)
 				.SetEase(Ease.InOutQuart)
 				.OnComplete(() =>
 				{

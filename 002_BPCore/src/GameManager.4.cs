@@ -164,7 +164,7 @@ public partial class GameManager : TMonoSingleton<GameManager>
             Vector3 targetPosition = (uiGame == null) ? Vector3.zero : uiGame.GetGoalImagePosition(selectedTile.m_kind, selectedTile.m_colorInfo);
             GameObject effect = TMonoSingleton<EffectManager>.Instance.ShowEffect(EffectType.TrailParticleAfterBlackhole, selectedTile.m_linkedGameObject.transform);
             Vector3 randPosition = TileUtility.GetRandomWaypoint(selectedTile.m_linkedGameObject.transform.position, targetPosition);
-            if (effect != null) effect.transform.DOPath(new Vector3[] { randPosition, targetPosition }, 0.7f, PathType.CatmullRom, PathMode.Full3D).SetEase(Ease.InOutQuart).OnComplete(() =>
+            effect.transform.DOPath(new Vector3[] { randPosition, targetPosition }, 0.7f, PathType.CatmullRom, PathMode.Full3D).SetEase(Ease.InOutQuart).OnComplete(() =>
             {
                 effect.SendMessage("Disable");
                 // The none/none arguments appear to ask the UI for a general refresh rather than a

@@ -322,7 +322,7 @@ public partial class GameManager : TMonoSingleton<GameManager>
                 var randomWaypointPosition = TileUtility.GetRandomWaypoint(selectedTilePosition, targetPosition);
                 // The goal UI refreshes only when the trail reaches the goal, so the count changes
                 // as the particle lands.
-                if (effect != null) effect.transform.DOPath(new Vector3[] { randomWaypointPosition, targetPosition }, 0.7f, PathType.CatmullRom, PathMode.TopDown2D, 10)
+                effect.transform.DOPath(new Vector3[] { randomWaypointPosition, targetPosition }, 0.7f, PathType.CatmullRom, PathMode.TopDown2D, 10)
                     .SetEase(Ease.InQuad)
                     .OnComplete(() =>
                     {

@@ -1,6 +1,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using BPCore.Logic;
+using BPProtocol;
 using DG.Tweening;
 using PelbeLor.Library;
 using UnityEngine;
@@ -75,10 +77,26 @@ public partial class GameManager : TMonoSingleton<GameManager>
 		m_iceTileCreatedByMagicHat = false;
 		m_inputable = false;
 		TMonoSingleton<ScoreCalculator>.Instance.InitScoreByType();
+		TMonoSingleton<ScoreCalculator>.Instance.InitScoreBonus(GetSlotCharacter(CharacterType.Fire), GetSlotCharacter(CharacterType.Wind), GetSlotCharacter(CharacterType.Water),
+			GetSlotCharacter(CharacterType.Dark), GetSlotCharacter(CharacterType.Ground), GetSlotCharacter(CharacterType.Light));
 		TMonoSingleton<MissionManager>.Instance.ResetProgres();
 
 		InitializeStage(TMonoSingleton<StageManager>.Instance.CurrentStageType, TMonoSingleton<StageManager>.Instance.CurrentStageNum);
 		m_gameState = GameState.Ready;
+	}
+
+	/// <summary>
+	/// The first character of the element in the player's slots, the leader first.
+	/// </summary>
+	private Character GetSlotCharacter(CharacterType type)
+	{
+		for (int slot = (int)TopCharacterSlot.SlotNum.Leader; slot <= (int)TopCharacterSlot.SlotNum.Top; slot++)
+		{
+			var character = ClientDataManager.Instance.GetCharacterIn(slot);
+			if (character != null && LogicDataManager.Instance.CharacterDataStorage.GetCharacterData(character.m_id).type == (int)type)
+				return character;
+		}
+		return null;
 	}
 
 	/// <summary>
@@ -421,6 +439,71 @@ public partial class GameManager : TMonoSingleton<GameManager>
 
 		if (CheckMissionSuccess())
 			yield break;
+
+		yield return StartCoroutine(ShuffleProcess());
+		if (m_shuffleFailed)
+			yield break;
+
+		UpdateTileOverlayState();
+		m_gameState = GameState.Playing;
+		m_inputable = true;
+	}
+	#endregion
+
+	#region Skills
+	/// <summary>
+	/// This overload is for a skill aimed at random targets: the picked wrappers, underlays and
+	/// tiles are all hit, in that order, so a tile under a picked wrapper breaks too. Any list may be
+	/// null. Like the other skill overloads it uses up no move.
+	/// </summary>
+	protected IEnumerator SkillMatchProcess(bool isDestroySkill, List<Tile> matchedTiles, List<TileWrapper> matchedTileWrappers, List<TileUnderlay> matchedTileUnderlays, float preDelay)
+	{
+		matchedTiles = matchedTiles ?? new List<Tile>();
+		matchedTileWrappers = matchedTileWrappers ?? new List<TileWrapper>();
+		matchedTileUnderlays = matchedTileUnderlays ?? new List<TileUnderlay>();
+		m_inputable = false;
+		m_gameState = GameState.SkillProcessing;
+
+		yield return Yielders.WaitForSeconds(preDelay - 0.5f);
+		ShootCharacterToTiles(matchedTiles, matchedTileWrappers, matchedTileUnderlays);
+		yield return Yielders.WaitForSeconds(0.5f);
+
+		foreach (var tile in matchedTiles)
+			TMonoSingleton<EffectManager>.Instance.ShowEffect(EffectType.SkillTargetEffect, tile.m_linkedGameObject.transform);
+		foreach (var wrapper in matchedTileWrappers)
+			TMonoSingleton<EffectManager>.Instance.ShowEffect(EffectType.SkillTargetEffect, wrapper.m_linkedGameObject.transform);
+		foreach (var underlay in matchedTileUnderlays)
+			TMonoSingleton<EffectManager>.Instance.ShowEffect(EffectType.SkillTargetEffect, underlay.m_linkedGameObject.transform);
+
+		if (isDestroySkill)
+		{
+			MatchDestroyProcess(ref matchedTileWrappers);
+			m_tileBoard.RemoveTileWrappers(matchedTileWrappers);
+			foreach (var underlay in matchedTileUnderlays)
+			{
+				if (DestroyUnderlay(underlay.m_row, underlay.m_column, DestroyBy.Default) != DestroyResult.Fail)
+					m_tileBoard.RemoveTileUnderlay(underlay.m_row, underlay.m_column);
+			}
+
+			MatchDestroyProcess(null, ref matchedTiles, 0);
+			yield return StartCoroutine(MatchViewProcess(matchedTiles, new List<TileUnderlay>()));
+			m_tileBoard.RemoveTiles(matchedTiles);
+			m_clearConditionChecker.AddMatchedTileResult(matchedTiles);
+			ShowMatchResult(matchedTiles.Count + matchedTileWrappers.Count + matchedTileUnderlays.Count);
+			yield return StartCoroutine(RefillProcess());
+			yield return StartCoroutine(ToyMatchProcess());
+			yield return StartCoroutine(UnderlayObjectRevealProcess());
+
+			var uiGame = TMonoSingleton<UIManager>.Instance.GetUI(UIType.kGame) as UIGame;
+			if (uiGame != null)
+			{
+				uiGame.UpdateGameGoal(TileKind.none, TileColorInfo.none);
+				uiGame.UpdateStarRate();
+			}
+
+			if (CheckMissionSuccess() || CheckMissionFailed())
+				yield break;
+		}
 
 		yield return StartCoroutine(ShuffleProcess());
 		if (m_shuffleFailed)
@@ -823,10 +906,15 @@ public partial class GameManager : TMonoSingleton<GameManager>
 	}
 
 	/// <summary>
-	/// Counts the cleared tiles for the missions and cheers a big clear.
+	/// Adds the combo score of the obstacles the move broke, counts the cleared tiles for the
+	/// missions and cheers a big clear.
 	/// </summary>
 	protected void ShowMatchResult(int count)
 	{
+		int comboScore = TMonoSingleton<ScoreCalculator>.Instance.GetScore();
+		if (comboScore > 0)
+			UpdateCurrentScore(comboScore);
+
 		TMonoSingleton<MissionManager>.Instance.AddBrokenBlock(count);
 		TMonoSingleton<MissionManager>.Instance.RecordBlockDestroyCountInOneMove(count);
 		if (count >= ColorCubeMinCount)
@@ -970,13 +1058,52 @@ public partial class GameManager : TMonoSingleton<GameManager>
 			return;
 		}
 
+		var stageType = TMonoSingleton<StageManager>.Instance.CurrentStageType;
+		var stageNum = TMonoSingleton<StageManager>.Instance.CurrentStageNum;
+		bool isFirstClear = stageType == PlayType.kNormal && stageNum > ClientDataManager.Instance.LastClearedStage;
+		int starTier = ClientDataManager.Instance.GetStarTier(stageType, stageNum);
+		int bestScore = ClientDataManager.Instance.GetBestScore(stageType, stageNum);
 		var playLog = TMonoSingleton<MissionManager>.Instance.ReportProgressToServer(m_currentUsedMoveCountForServer, m_clearConditionChecker.RemainMoves, m_currentSkillUseCountForServer);
-		network.SendStageClear(TMonoSingleton<StageManager>.Instance.CurrentStageType, TMonoSingleton<StageManager>.Instance.CurrentStageNum, CurrentScore, m_currentStarRate, playLog, (result) =>
+		network.SendStageClear(stageType, stageNum, CurrentScore, m_currentStarRate, playLog, (result) =>
 		{
+			if (stageType == PlayType.kNormal)
+				ClientDataManager.Instance.StarScore.Value += ClientDataManager.Instance.GetStarTier(stageType, stageNum) - starTier;
+
+			StageRewardData stageReward;
+			if (isFirstClear && LogicDataManager.Instance.StageRewardDataStorage.StageRewardDataDict.TryGetValue(stageNum, out stageReward) && !string.IsNullOrEmpty(stageReward.mapIcon))
+				TMonoSingleton<StageMapManager>.Instance.SetGiveNormalStageReward(result.RewardResult);
+
+			CheckRankingUp(stageNum, bestScore, result.ScoreInfos);
+
 			var uiResult = TMonoSingleton<UIManager>.Instance.Open(UIType.kPopUpResult) as UIResultPopUp;
-			if (uiResult != null && result.CharacterInfos != null)
+			if (uiResult != null)
+			{
+				uiResult.SetClearRewardText(result.RewardResult == null ? 0 : result.RewardResult.Gold);
 				uiResult.SetCharacterStatusTo(result.CharacterInfos);
-		}, (requestType, message) => TMonoSingleton<UIManager>.Instance.OpenErrorMessage(requestType, message, string.Empty, () => ShowResult(true)));
+			}
+		}, (requestType, message) => TMonoSingleton<UIManager>.Instance.OpenErrorMessage(requestType, message, string.Empty));
+	}
+
+	/// <summary>
+	/// A score that passes friends' scores it stayed under before ranks the player up past the best
+	/// of them, who is shown on the ranking-up screen.
+	/// </summary>
+	private void CheckRankingUp(int stageNum, int bestScore, List<ScoreInfo> scoreInfos)
+	{
+		ScoreInfo passed = null;
+		int myRanking = 1;
+		foreach (var scoreInfo in scoreInfos ?? new List<ScoreInfo>())
+		{
+			if (scoreInfo.Score >= CurrentScore)
+				myRanking++;
+			else if (scoreInfo.Score >= bestScore && (passed == null || scoreInfo.Score > passed.Score))
+				passed = scoreInfo;
+		}
+
+		ClientDataManager.Instance.IsRankingUp = passed != null;
+		var rankingUp = TMonoSingleton<UIManager>.Instance.GetUI(UIType.kRankingUp) as UIRankingUp;
+		if (passed != null && rankingUp != null)
+			rankingUp.SetRankingUpInfo(stageNum, myRanking, myRanking + 1, passed);
 	}
 	#endregion
 }

@@ -312,6 +312,14 @@ public enum SceneTransitionAnimationType
 
     Count
 }
+
+/// <summary>
+/// Reward ids of the store's life rows; the one-life row rewards id 1.
+/// </summary>
+public enum LifeRewardType
+{
+    OneLife = 1,
+}
 #endregion enum
 
 #region interface

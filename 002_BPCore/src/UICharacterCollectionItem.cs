@@ -58,8 +58,8 @@ public class UICharacterCollectionItem : PooledScrollRectElement<CharacterCollec
 
         m_textTitle.text = LogicDataManager.Instance.StringBagStorage.GetString(m_collectionData.title);
         m_textRewardValue.text = m_collectionData.rewardData.RewardAmount.ToString();
-        // Both crystal reward types are passed as crystal to the sprite lookup.
-        bool isCrystal = m_collectionData.rewardData.RewardType == (int)RewardType.kCash || m_collectionData.rewardData.RewardType == (int)RewardType.kCash;
+        // A cash reward is passed as crystal to the sprite lookup.
+        bool isCrystal = m_collectionData.rewardData.RewardType == (int)RewardType.kCash;
 
         m_imageReward.sprite = SpriteManager.Instance.GetRewardSprite((RewardType)m_collectionData.rewardData.RewardType, m_collectionData.rewardData.RewardId, isCrystal);
 

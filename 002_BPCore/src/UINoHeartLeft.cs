@@ -52,7 +52,7 @@ public class UINoHeartLeft : global::UIPopupBase
 
 		// Picks the first store entry that rewards exactly one life; when none exists the field
 		// stays null and the price widgets keep their prefab values.
-		m_storeStockData = TMonoSingleton<LogicDataManager>.Instance.StoreStockDataStorage.StoreStockDataDict.Where(x => x.Value.reward.RewardType == (int)RewardType.kLife && x.Value.reward.RewardId == 1).FirstOrDefault().Value;
+		m_storeStockData = TMonoSingleton<LogicDataManager>.Instance.StoreStockDataStorage.StoreStockDataDict.Where(x => x.Value.reward.RewardType == (int)RewardType.kLife && x.Value.reward.RewardId == (int)LifeRewardType.OneLife).FirstOrDefault().Value;
 		if (m_storeStockData != null)
 		{
 			CurrencyType currencyType = (CurrencyType)m_storeStockData.priceType;

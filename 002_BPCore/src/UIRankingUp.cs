@@ -493,7 +493,7 @@ public class UIRankingUp : UIBase
                 return;
             }
 
-            // Both branches give STAGE_RANKINGUP.
+            // Both branches give kScoreFriend.
             PlatformMessageType pType = m_isCurrentRankinupPanel == true ? PlatformMessageType.kScoreFriend: PlatformMessageType.kScoreFriend;
 
             TMonoSingleton<SPASSNSManager>.Instance.FeedShare(title, content, destUserInfo, () =>

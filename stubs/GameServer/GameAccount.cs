@@ -53,6 +53,10 @@ namespace BPGameServer
 		/// </summary>
 		public UserLoginResultMessage User;
 		public TimeSpan SessionLifetime = TimeSpan.FromHours(1);
+		/// <summary>
+		/// The stages the account's friends cleared, with their best scores, by friend UID.
+		/// </summary>
+		public readonly Dictionary<string, List<StageClearInfo>> FriendStageClearInfos = new Dictionary<string, List<StageClearInfo>>();
 
 		private readonly string m_dataPath;
 		private readonly Dictionary<string, Dictionary<string, object>> m_tables = new Dictionary<string, Dictionary<string, object>>();
@@ -436,7 +440,7 @@ namespace BPGameServer
 			m_lastClear = request;
 			m_lastClearReward = reward;
 
-			return new StageClearResultMessage { StageClearInfo = clear, RewardResult = reward, UserUpdate = userUpdate };
+			return new StageClearResultMessage { StageClearInfo = clear, RewardResult = reward, ScoreInfos = friendScores(request.PlayType, request.Stage), UserUpdate = userUpdate };
 		}
 
 		private object chapterReward(ChapterRewardRequest request)
@@ -458,6 +462,19 @@ namespace BPGameServer
 		private int stars(int chapter)
 		{
 			return User.StageClearInfos.FindAll(x => PlayType.kNormal == x.PlayType && (0 == chapter || (x.Stage - 1) / 15 + 1 == chapter)).ConvertAll(x => User.StageStarADList.Contains(x.Stage) ? 3 : x.Star).Sum();
+		}
+
+		private List<ScoreInfo> friendScores(PlayType playType, int stage)
+		{
+			List<ScoreInfo> scores = new List<ScoreInfo>();
+			foreach (KeyValuePair<string, List<StageClearInfo>> friend in FriendStageClearInfos)
+			{
+				StageClearInfo clear = friend.Value.Find(x => x.PlayType == playType && x.Stage == stage);
+				if (null != clear)
+					scores.Add(new ScoreInfo { UID = friend.Key, Score = clear.Score });
+			}
+
+			return scores;
 		}
 
 		private object rankingFriends(RankingFriendsRequestMessage request)
