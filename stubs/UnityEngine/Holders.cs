@@ -237,13 +237,14 @@ namespace UnityEngine
 			float[] o = { origin.x, origin.y }, d = { direction.x, direction.y }, c = { center.x, center.y };
 			float[] half = { Mathf.Abs(boxSize.x * scale.x) / 2f, Mathf.Abs(boxSize.y * scale.y) / 2f };
 			float near = 0f, far = float.PositiveInfinity;
+			distance = 0f;
 			for (int axis = 0; axis < 2; axis++)
 			{
 				float low = c[axis] - half[axis], high = c[axis] + half[axis];
 				if (d[axis] == 0f)
 				{
 					if (o[axis] < low || o[axis] > high)
-						near = float.PositiveInfinity;
+						return false;
 					continue;
 				}
 				float t1 = (low - o[axis]) / d[axis], t2 = (high - o[axis]) / d[axis];

@@ -27,6 +27,13 @@ namespace BP.Tests
 		public BoardTests()
 		{
 			EngineHost.Reset();
+			string dir = AppContext.BaseDirectory;
+			while (!Directory.Exists(Path.Combine(dir, "002_BPCore", "Resources")))
+				dir = Path.GetDirectoryName(dir);
+			EngineHost.ResourcesPath = Path.Combine(dir, "002_BPCore", "Resources");
+			TMonoSingleton<LocalizationManager>.Create();
+			TMonoSingleton<LogicDataManager>.Create().LoadLogicData();
+
 			var stages = new List<ProtoBufClientData.StageSpec>
 			{
 				Stage(1, 20, 10, kBoard),
@@ -53,8 +60,9 @@ namespace BP.Tests
 				ProtoBuf.Serializer.Serialize(file, stages);
 			EngineHost.ResourcesPath = m_dir;
 
-			// Effects off: the effect prefabs are missing here, and with effects off none is asked for.
-			TMonoSingleton<QualityManager>.Create().ApplyFramerate(Quality.Low);
+			// Effects on. The effect box prefab is editor content, so it is handed to the manager as the
+			// scene holds it: a blank prefab for each effect, which disables itself when told.
+			TMonoSingleton<QualityManager>.Create();
 			try
 			{
 				TMonoSingleton<EffectManager>.Create();
@@ -62,6 +70,18 @@ namespace BP.Tests
 			catch (ArgumentException)
 			{
 			}
+			var effectBox = new GameObject("EffectBox").AddComponent<EffectBox>();
+			var effectPrefabs = new GameObject("EffectPrefabs");
+			effectPrefabs.SetActive(false);
+			foreach (var field in typeof(EffectBox).GetFields().Where(x => x.FieldType == typeof(GameObject)))
+			{
+				var effect = new GameObject(field.Name, typeof(Disabler), typeof(TMPro.TextMeshPro));
+				effect.transform.SetParent(effectPrefabs.transform);
+				field.SetValue(effectBox, effect);
+			}
+			effectBox.Initialize();
+			effectBox.transform.SetParent(EffectManager.Instance.transform);
+			EffectManager.Instance.m_effectBox = effectBox;
 			TMonoSingleton<SystemManager>.Create();
 			TMonoSingleton<UIManager>.Create();
 			TMonoSingleton<SoundManager>.Create();
@@ -79,7 +99,8 @@ namespace BP.Tests
 			var pivot = new GameObject("TileBoardPivot", typeof(Animator)) { tag = "TileBoardPivot" };
 			var board = new GameObject("Board", typeof(TileBackgroundView), typeof(TileWrapperBoardView), typeof(TileUnderlayBoardView), typeof(UnderlayObjectBoardView));
 			board.transform.SetParent(pivot.transform);
-			var tilePrefab = new GameObject("Tile", typeof(Animator), typeof(Rigidbody2D), typeof(TileView));
+			var tilePrefab = new GameObject("Tile", typeof(Animator), typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(TileView));
+			tilePrefab.GetComponent<BoxCollider2D>().size = new Vector2(80f, 80f);
 			tilePrefab.SetActive(false);
 			board.AddComponent<TileBoardView>().m_tilePrefab = tilePrefab;
 		}
@@ -307,6 +328,8 @@ namespace BP.Tests
 			Assert.Equal(0, Goal(TileKind.UpperlayerWrap));
 			Assert.Equal(1, Goal(TileKind.UnderlayerBoard));
 			Assert.Equal(8, Goal(TileKind.normal, kFire));
+			// Three Fire tiles score 120, and the fence and the wrap broken in one move a combo of 60.
+			Assert.Equal(180, Game.CurrentScore);
 		}
 
 		[Fact]
@@ -389,6 +412,35 @@ namespace BP.Tests
 				stars.Add(Game.CurrentStarRate);
 			}
 			Assert.Equal(new[] { 0, 1, 2, 2, 3 }, stars);
+		}
+
+		[Fact]
+		public void AHammerAimedAtATileRemovesItAndUsesOneHammer_AimedAtNoTileItUsesNone()
+		{
+			Play(1);
+			ClientDataManager.Instance.GiveReward(new RewardResultInfo { ItemInfos = new List<ItemInfo> { new ItemInfo { ItemID = (int)IngameItemType.hammer, Count = 2 } } }, false);
+			var lone = At(0, 4);
+			Game.UseIngameItemDrill();
+			Touch(lone);
+			Assert.DoesNotContain(lone, Game.m_tileBoard.m_tiles);
+			Assert.Equal(1, ClientDataManager.Instance.GetItemCount(IngameItemType.hammer));
+
+			Game.UseIngameItemDrill();
+			Game.OnInputEnd(Camera.main.WorldToScreenPoint(new Vector3(0f, 300f, 0f)));
+			Assert.Equal(GameState.Playing, Game.GameState);
+			Assert.Equal(1, ClientDataManager.Instance.GetItemCount(IngameItemType.hammer));
+		}
+
+		[Fact]
+		public void AStagePlayedWithAFireLeaderScoresFireBlocksWithItsBonus()
+		{
+			// Character 1005 is Fire with a block bonus of 10, and level 1 adds 1; one Fire kind is owned.
+			ClientDataManager.Instance.SetCharacters(new List<CharacterInfo> { new CharacterInfo { UID = "leader", DataID = 1005, Level = 1, SlotIndex = 1 } });
+			Play(1);
+			Assert.Equal(12, ScoreCalculator.Instance.GetScoreBonus(BPCore.Logic.CharacterType.Fire));
+			Assert.Equal(0, ScoreCalculator.Instance.GetScoreBonus(BPCore.Logic.CharacterType.Water));
+			Touch(At(4, 0));
+			Assert.Equal(134, Game.CurrentScore);
 		}
 	}
 }
