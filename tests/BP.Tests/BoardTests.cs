@@ -42,6 +42,7 @@ namespace BP.Tests
 				Stage(4, 20, 10, "WAGW", "AGWA", "FFWA", "GWAG"),
 				Stage(5, 20, 10, kBoard),
 				Stage(6, 5, 10, "FFWA"),
+				Stage(7, 20, 10, "FFA", "WAG"),
 			};
 			// Belts: a loop at the top right and a straight run along the bottom, both turning right first.
 			foreach (var (row, column, direction) in new[] { (0, 2, TileDirectionInfo.right), (0, 3, TileDirectionInfo.down), (1, 3, TileDirectionInfo.left), (1, 2, TileDirectionInfo.up), (3, 0, TileDirectionInfo.right), (3, 1, TileDirectionInfo.right), (3, 2, TileDirectionInfo.right) })
@@ -54,6 +55,10 @@ namespace BP.Tests
 				stages[4].ClearCondition.m_clearConditionDictionary[ClearCondition.GetKey((int)kind, 0)] = 1;
 			stages[4].ClearCondition.m_clearConditionDictionary[ClearCondition.GetKey((int)TileKind.UnderlayerBoard, 0)] = 2;
 			stages[5].SpawnInfos = new List<TileInfo> { new TileInfo { kind = (int)TileKind.NormalLightObject, rate = 1 } };
+			stages[6].Tiles[5].kind = (int)TileKind.NormalLightObject;
+			stages[6].Tiles[5].color = (int)TileColorInfo.none;
+			stages[6].Wrappers.Add(new TileInfo { row = 0, column = 0, kind = (int)TileKind.UpperlayerWrap, count = 1 });
+			stages[6].Underlays.Add(new TileInfo { row = 1, column = 0, kind = (int)TileKind.UnderlayerBoard, count = 1 });
 
 			Directory.CreateDirectory(m_dir);
 			using (var file = File.Create(Path.Combine(m_dir, "StageData.bytes")))
@@ -441,6 +446,104 @@ namespace BP.Tests
 			Assert.Equal(0, ScoreCalculator.Instance.GetScoreBonus(BPCore.Logic.CharacterType.Water));
 			Touch(At(4, 0));
 			Assert.Equal(134, Game.CurrentScore);
+		}
+
+		private static void Wire(object target, string field, object value)
+		{
+			target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(target, value);
+		}
+
+		private static readonly Dictionary<char, Type> kParts = new Dictionary<char, Type>
+		{
+			{ 'I', typeof(UnityEngine.UI.Image) }, { 'A', typeof(Animator) }, { 'T', typeof(TMPro.TextMeshProUGUI) }, { 'G', typeof(UnityEngine.UI.Toggle) },
+			{ 'B', typeof(UnityEngine.UI.Button) }, { 'R', typeof(RectTransform) }, { 'N', typeof(UISpriteNumber) },
+		};
+
+		/// <summary>
+		/// Builds what a prefab holds: a child at each path, with the components that the letters
+		/// after the colon name.
+		/// </summary>
+		private static GameObject Build(GameObject root, IEnumerable<string> paths)
+		{
+			foreach (var entry in paths)
+			{
+				var parts = entry.Split(':');
+				var node = root.transform;
+				foreach (var name in parts[0].Split('/'))
+				{
+					var child = node.Find(name);
+					if (child == null)
+					{
+						child = new GameObject(name).transform;
+						child.SetParent(node);
+					}
+					node = child;
+				}
+				foreach (var part in parts.Length > 1 ? parts[1] : string.Empty)
+					node.gameObject.AddComponent(kParts[part]);
+			}
+			return root;
+		}
+
+		/// <summary>
+		/// The game screen as the game scene holds it, with the leader's slots above the board.
+		/// </summary>
+		private static UIGame GameScreen()
+		{
+			var slots = new GameObject("TopCharacterSlot").AddComponent<TopCharacterSlot>();
+			foreach (var name in new[] { "Left", "TopLeft", "Top", "TopRight", "Right", "Leader" })
+			{
+				Wire(slots, name + "Slot", Build(new GameObject(name + "Slot"), new string[0]).transform);
+				Wire(slots, name + "SlotInfo", new GameObject(name + "SlotInfo").AddComponent<CharacterSlotInfo>());
+			}
+			var uiRoot = Build(new GameObject("UI Root"), new[] { "TopmostCanvas/SkipArea", "Canvas" });
+
+			var paths = new List<string> { "Top/MoveBack/UISpriteNumber:AN", "Top/ScoreLayout/StarRate:R", "Top/ScoreLayout/ScoreSlider:R", "Top/ScoreLayout/Score:T",
+				"Top/TopDisable/Text:T", "Top/TopDisable/ItemImage:I", "Bottom/ItemLayOut/ItemDisablePanel", "Bottom/InGameButtons/MenuTouchDisabled:B",
+				"RemainMoveAlert:A", "MoveCountPlusEffect:A", "Bottom/ColorSelectPanel:A", "Bottom/ColorSelectPanel/Dummy", "Bottom/TextSkip",
+				"Bottom/SkillBack:IA", "Bottom/SkillBack/NoSkill:I", "Bottom/SkillBack/Button:IB", "Bottom/SkillBack/Button/SkillFillTop:AI", "Bottom/SkillBack/GlowEffect:I",
+				"Bottom/SkillBack/Button/GlowEffect2:I", "Bottom/SkillBack/GlowEffect3:I", "Bottom/SkillBack/TargetBack/Target:I", "Bottom/SkillBack/TargetBack/SkillImage:I" };
+			for (int i = 0; i < 6; i++)
+			{
+				paths.AddRange(new[] { $"Top/GoalBack/Item{i % 4}:IA", $"Top/GoalBack/Item{i % 4}/Item:I", $"Top/GoalBack/Item{i % 4}/ItemNum:T", $"Top/GoalBack/Item{i % 4}/Clear" });
+				paths.AddRange(new[] { $"Top/ScoreLayout/StarRate/StarRate{i % 3}:R", $"Top/ScoreLayout/StarRate/StarRate{i % 3}/ScoreImage", $"Bottom/ColorSelectPanel/Button{i}" });
+				paths.AddRange(new[] { $"Bottom/ItemLayOut/ItemToggle{i % 5}:G", $"Bottom/ItemLayOut/ItemToggle{i % 5}/EnableBackground:I", $"Bottom/ItemLayOut/ItemToggle{i % 5}/DisableImage",
+					$"Bottom/ItemLayOut/ItemToggle{i % 5}/EnableBackground/Label:T", $"Bottom/ItemLayOut/ItemToggle{i % 5}/EnableBackground/CircleParticle", $"Bottom/ItemLayOut/ItemToggle{i % 5}/EnableBackground/ItemImage:I" });
+			}
+			paths.AddRange(new[] { "Top/MoveBack/UISpriteNumber/Digit0:RI", "Top/MoveBack/UISpriteNumber/Digit1:RI", "Top/MoveBack/UISpriteNumber/Minus:RI" });
+			var screen = Build(new GameObject("UIGame"), paths.Distinct()).AddComponent<UIGame>();
+			screen.transform.SetParent(uiRoot.transform.Find("Canvas"));
+			var moves = screen.transform.Find("Top/MoveBack/UISpriteNumber").GetComponent<UISpriteNumber>();
+			moves.m_digitCount = 2;
+			moves.m_numberSprites = moves.m_alertNumberSprites = Enumerable.Range(0, 10).Select(x => new Sprite()).ToList();
+			Wire(screen, "m_imageIngameBackground", new GameObject("Background").AddComponent<UnityEngine.UI.Image>());
+			return screen;
+		}
+
+		[Fact]
+		public void ARandomTargetSkillHitsThePickedTileWrapperAndUnderlay()
+		{
+			TMonoSingleton<SpriteManager>.Create();
+			ClientDataManager.Instance.MaxPlayAbleStage = 99;
+			var screen = GameScreen();
+			screen.Initialize();
+			// Character 1002's leader skill removes up to 8 random targets; stage 7 holds three.
+			ClientDataManager.Instance.SetCharacters(new List<CharacterInfo> { new CharacterInfo { UID = "leader", DataID = 1002, Level = 1, SlotIndex = 1 } });
+			Play(7);
+			UIManager.Instance.AddUI(screen, UIType.kGame);
+			UIManager.Instance.Open(UIType.kGame);
+			var lightObject = At(1, 2);
+			var wrapper = Game.m_tileBoard.GetTileWrapperAt(0, 0);
+			var underlay = Game.m_tileBoard.GetTileUnderlayAt(1, 0);
+
+			ClientDataManager.Instance.GetCurrentCharacter().Skill.MatchProgress(TileKind.normal, TileColorInfo.none, 25);
+			Assert.True(Game.SkillProcess());
+			Assert.True(EngineHost.RunUntil(() => Game.Inputable));
+			Assert.DoesNotContain(lightObject, Game.m_tileBoard.m_tiles);
+			Assert.Null(Game.m_tileBoard.GetTileWrapperAt(0, 0));
+			Assert.False(wrapper.m_linkedGameObject.activeSelf);
+			Assert.Null(Game.m_tileBoard.GetTileUnderlayAt(1, 0));
+			Assert.False(underlay.m_linkedGameObject.activeSelf);
 		}
 	}
 }
