@@ -2,6 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using BPGameServer;
 using BPProtocol;
 using PelbeLor.Library;
 using ProtoBufClientData;
@@ -23,6 +26,7 @@ namespace BP.Tests
 		private static readonly string[] kBoard = { "AGWAF", "GWAGW", "WAGWA", "FGWAA", "FFAGW" };
 
 		private readonly string m_dir = Path.Combine(Path.GetTempPath(), "bp-board-" + Guid.NewGuid().ToString("N"));
+		private GameServer m_server;
 
 		public BoardTests()
 		{
@@ -43,6 +47,7 @@ namespace BP.Tests
 				Stage(5, 20, 10, kBoard),
 				Stage(6, 5, 10, "FFWA"),
 				Stage(7, 20, 10, "FFA", "WAG"),
+				Stage(10, 3, 3, kBoard),
 			};
 			// Belts: a loop at the top right and a straight run along the bottom, both turning right first.
 			foreach (var (row, column, direction) in new[] { (0, 2, TileDirectionInfo.right), (0, 3, TileDirectionInfo.down), (1, 3, TileDirectionInfo.left), (1, 2, TileDirectionInfo.up), (3, 0, TileDirectionInfo.right), (3, 1, TileDirectionInfo.right), (3, 2, TileDirectionInfo.right) })
@@ -112,6 +117,8 @@ namespace BP.Tests
 
 		public void Dispose()
 		{
+			if (m_server != null)
+				m_server.Stop();
 			EngineHost.Reset();
 			Directory.Delete(m_dir, true);
 		}
@@ -456,7 +463,7 @@ namespace BP.Tests
 		private static readonly Dictionary<char, Type> kParts = new Dictionary<char, Type>
 		{
 			{ 'I', typeof(UnityEngine.UI.Image) }, { 'A', typeof(Animator) }, { 'T', typeof(TMPro.TextMeshProUGUI) }, { 'G', typeof(UnityEngine.UI.Toggle) },
-			{ 'B', typeof(UnityEngine.UI.Button) }, { 'R', typeof(RectTransform) }, { 'N', typeof(UISpriteNumber) },
+			{ 'B', typeof(UnityEngine.UI.Button) }, { 'R', typeof(RectTransform) }, { 'N', typeof(UISpriteNumber) }, { 'S', typeof(UIResultCharacterSlot) },
 		};
 
 		/// <summary>
@@ -544,6 +551,81 @@ namespace BP.Tests
 			Assert.False(wrapper.m_linkedGameObject.activeSelf);
 			Assert.Null(Game.m_tileBoard.GetTileUnderlayAt(1, 0));
 			Assert.False(underlay.m_linkedGameObject.activeSelf);
+		}
+
+		/// <summary>
+		/// Logs in to the server stand-in with stages 1 to 9 cleared and enters stage 10, a first
+		/// clear with a map reward that one touch wins, as the stage popup does before the game scene.
+		/// </summary>
+		private GameServer Server
+		{
+			get { return m_server ?? (m_server = new GameServer()); }
+		}
+
+		private UserLoginResultMessage EnterStage10()
+		{
+			var probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			Server.Start(port);
+			Environment.SetEnvironmentVariable("BP_HOST_MAP", "*.example=127.0.0.1:" + port);
+			NetworkConfig.SetRequestUrl(false);
+			ApplicationMain.Platform = DevicePlatformType.kAndroid;
+			ApplicationMain.ClientVersion = "1.0.3";
+			TMonoSingleton<UserManager>.Create();
+			TMonoSingleton<AchievementManager>.Create();
+			TMonoSingleton<StageMapManager>.Create();
+			TMonoSingleton<BPNetworkManager>.Create().initNetwork();
+			Assert.True(EngineHost.RunUntil(() => BPNetworkManager.Instance.IsLoggedIn));
+
+			var user = Server.Account.User;
+			user.LastClearStage = ClientDataManager.Instance.LastClearedStage = 9;
+			ClientDataManager.Instance.MaxPlayAbleStage = 10;
+			bool entered = false;
+			BPNetworkManager.Instance.SendStageEnter(10, PlayType.kNormal, null, () => entered = true, (request, error) => Assert.Fail(error), false);
+			Assert.True(EngineHost.RunUntil(() => entered));
+			Play(10);
+			return user;
+		}
+
+		[Fact]
+		public void AFirstClearGivesTheMapItsRewardAndTheResultScreenItsGold_AndKeepsTheServersStarScore()
+		{
+			TMonoSingleton<SpriteManager>.Create();
+			var uiRoot = Build(new GameObject("UI Root"), new[] { "Canvas", "CanvasOverUI/AlphaTouchDisabled" });
+			Wire(UIManager.Instance, "m_touchDisabledBack", uiRoot.transform.Find("CanvasOverUI/AlphaTouchDisabled").gameObject);
+			var paths = new List<string> { "ClearSet/ScoreLayout/TextScore:T", "ClearSet/Details/LeaderBonus/Text:T", "ClearSet/Details/Gold/Text:T" };
+			for (int i = 0; i < 6; i++)
+				paths.AddRange(new[] { $"FailSet/ResultGoal/Grid/Item{i % 4}:I", $"FailSet/ResultGoal/Grid/Item{i % 4}/Text:T", $"FailSet/ResultGoal/Grid/Item{i % 4}/Clear",
+					$"FailSet/ResultGoal/Grid/Item{i % 4}/Fail", $"ClearSet/Stars/Star{i % 3}", $"ClearSet/Details/CharacterStatus/CharacterSlot{i}:S" });
+			var result = Build(new GameObject("UIResultPopUp", typeof(Animator)), paths.Distinct()).AddComponent<UIResultPopUp>();
+			result.transform.SetParent(uiRoot.transform.Find("Canvas"));
+			Wire(result, "m_textStageLevelForClear", new GameObject("Level").AddComponent<TMPro.TextMeshProUGUI>());
+			foreach (var field in new[] { "m_buttonCancel", "m_tryAgainButtonGo", "m_ShareButtonGo", "m_adButton", "m_disabledAdButton", "m_adBoosterStartButton", "m_adStarRateMaxButtonGo" })
+				Wire(result, field, new GameObject(field));
+			result.Initialize();
+			result.gameObject.SetActive(false);
+			UIManager.Instance.AddUI(result, UIType.kPopUpResult);
+
+			var user = EnterStage10();
+			Touch(At(4, 0));
+			Assert.True(EngineHost.RunUntil(() => result.IsActive()));
+			var reward = StageMapManager.Instance.GetGiveNormalStageReward();
+			Assert.True(reward.Gold > 0);
+			Assert.Equal(string.Format("{0:N0}", reward.Gold), result.transform.Find("ClearSet/Details/Gold/Text").GetComponent<TMPro.TextMeshProUGUI>().text);
+			Assert.Equal(user.StarScore.Value, ClientDataManager.Instance.StarScore.Value);
+			Assert.Equal(Game.CurrentStarRate, ClientDataManager.Instance.StarScore.Value);
+		}
+
+		[Fact]
+		public void AClearThatPassesAFriendsScoreRanksUp()
+		{
+			Server.Account.FriendStageClearInfos["friend"] = new List<StageClearInfo> { new StageClearInfo { PlayType = PlayType.kNormal, Stage = 10, Score = 100 } };
+			EnterStage10();
+			Touch(At(4, 0));
+			Assert.True(EngineHost.RunUntil(() => ClientDataManager.Instance.IsRankingUp));
+			Assert.True(Game.CurrentScore > 100);
 		}
 	}
 }
