@@ -2,6 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using BPGameServer;
 using BPProtocol;
 using PelbeLor.Library;
 using ProtoBufClientData;
@@ -23,10 +26,18 @@ namespace BP.Tests
 		private static readonly string[] kBoard = { "AGWAF", "GWAGW", "WAGWA", "FGWAA", "FFAGW" };
 
 		private readonly string m_dir = Path.Combine(Path.GetTempPath(), "bp-board-" + Guid.NewGuid().ToString("N"));
+		private GameServer m_server;
 
 		public BoardTests()
 		{
 			EngineHost.Reset();
+			string dir = AppContext.BaseDirectory;
+			while (!Directory.Exists(Path.Combine(dir, "002_BPCore", "Resources")))
+				dir = Path.GetDirectoryName(dir);
+			EngineHost.ResourcesPath = Path.Combine(dir, "002_BPCore", "Resources");
+			TMonoSingleton<LocalizationManager>.Create();
+			TMonoSingleton<LogicDataManager>.Create().LoadLogicData();
+
 			var stages = new List<ProtoBufClientData.StageSpec>
 			{
 				Stage(1, 20, 10, kBoard),
@@ -35,6 +46,8 @@ namespace BP.Tests
 				Stage(4, 20, 10, "WAGW", "AGWA", "FFWA", "GWAG"),
 				Stage(5, 20, 10, kBoard),
 				Stage(6, 5, 10, "FFWA"),
+				Stage(7, 20, 10, "FFA", "WAG"),
+				Stage(10, 3, 3, kBoard),
 			};
 			// Belts: a loop at the top right and a straight run along the bottom, both turning right first.
 			foreach (var (row, column, direction) in new[] { (0, 2, TileDirectionInfo.right), (0, 3, TileDirectionInfo.down), (1, 3, TileDirectionInfo.left), (1, 2, TileDirectionInfo.up), (3, 0, TileDirectionInfo.right), (3, 1, TileDirectionInfo.right), (3, 2, TileDirectionInfo.right) })
@@ -47,6 +60,10 @@ namespace BP.Tests
 				stages[4].ClearCondition.m_clearConditionDictionary[ClearCondition.GetKey((int)kind, 0)] = 1;
 			stages[4].ClearCondition.m_clearConditionDictionary[ClearCondition.GetKey((int)TileKind.UnderlayerBoard, 0)] = 2;
 			stages[5].SpawnInfos = new List<TileInfo> { new TileInfo { kind = (int)TileKind.NormalLightObject, rate = 1 } };
+			stages[6].Tiles[5].kind = (int)TileKind.NormalLightObject;
+			stages[6].Tiles[5].color = (int)TileColorInfo.none;
+			stages[6].Wrappers.Add(new TileInfo { row = 0, column = 0, kind = (int)TileKind.UpperlayerWrap, count = 1 });
+			stages[6].Underlays.Add(new TileInfo { row = 1, column = 0, kind = (int)TileKind.UnderlayerBoard, count = 1 });
 
 			Directory.CreateDirectory(m_dir);
 			using (var file = File.Create(Path.Combine(m_dir, "StageData.bytes")))
@@ -54,8 +71,9 @@ namespace BP.Tests
 			EngineHost.ResourcesPath = m_dir;
 			BundlePatch.RunLocal(m_dir);
 
-			// Effects off: the effect prefabs are missing here, and with effects off none is asked for.
-			TMonoSingleton<QualityManager>.Create().ApplyFramerate(Quality.Low);
+			// Effects on. The effect box prefab is editor content, so it is handed to the manager as the
+			// scene holds it: a blank prefab for each effect, which disables itself when told.
+			TMonoSingleton<QualityManager>.Create();
 			try
 			{
 				TMonoSingleton<EffectManager>.Create();
@@ -63,6 +81,18 @@ namespace BP.Tests
 			catch (ArgumentException)
 			{
 			}
+			var effectBox = new GameObject("EffectBox").AddComponent<EffectBox>();
+			var effectPrefabs = new GameObject("EffectPrefabs");
+			effectPrefabs.SetActive(false);
+			foreach (var field in typeof(EffectBox).GetFields().Where(x => x.FieldType == typeof(GameObject)))
+			{
+				var effect = new GameObject(field.Name, typeof(Disabler), typeof(TMPro.TextMeshPro));
+				effect.transform.SetParent(effectPrefabs.transform);
+				field.SetValue(effectBox, effect);
+			}
+			effectBox.Initialize();
+			effectBox.transform.SetParent(EffectManager.Instance.transform);
+			EffectManager.Instance.m_effectBox = effectBox;
 			TMonoSingleton<SystemManager>.Create();
 			TMonoSingleton<UIManager>.Create();
 			TMonoSingleton<SoundManager>.Create();
@@ -80,13 +110,16 @@ namespace BP.Tests
 			var pivot = new GameObject("TileBoardPivot", typeof(Animator)) { tag = "TileBoardPivot" };
 			var board = new GameObject("Board", typeof(TileBackgroundView), typeof(TileWrapperBoardView), typeof(TileUnderlayBoardView), typeof(UnderlayObjectBoardView));
 			board.transform.SetParent(pivot.transform);
-			var tilePrefab = new GameObject("Tile", typeof(Animator), typeof(Rigidbody2D), typeof(TileView));
+			var tilePrefab = new GameObject("Tile", typeof(Animator), typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(TileView));
+			tilePrefab.GetComponent<BoxCollider2D>().size = new Vector2(80f, 80f);
 			tilePrefab.SetActive(false);
 			board.AddComponent<TileBoardView>().m_tilePrefab = tilePrefab;
 		}
 
 		public void Dispose()
 		{
+			if (m_server != null)
+				m_server.Stop();
 			EngineHost.Reset();
 			Directory.Delete(m_dir, true);
 		}
@@ -308,6 +341,8 @@ namespace BP.Tests
 			Assert.Equal(0, Goal(TileKind.UpperlayerWrap));
 			Assert.Equal(1, Goal(TileKind.UnderlayerBoard));
 			Assert.Equal(8, Goal(TileKind.normal, kFire));
+			// Three Fire tiles score 120, and the fence and the wrap broken in one move a combo of 60.
+			Assert.Equal(180, Game.CurrentScore);
 		}
 
 		[Fact]
@@ -390,6 +425,208 @@ namespace BP.Tests
 				stars.Add(Game.CurrentStarRate);
 			}
 			Assert.Equal(new[] { 0, 1, 2, 2, 3 }, stars);
+		}
+
+		[Fact]
+		public void AHammerAimedAtATileRemovesItAndUsesOneHammer_AimedAtNoTileItUsesNone()
+		{
+			Play(1);
+			ClientDataManager.Instance.GiveReward(new RewardResultInfo { ItemInfos = new List<ItemInfo> { new ItemInfo { ItemID = (int)IngameItemType.hammer, Count = 2 } } }, false);
+			var lone = At(0, 4);
+			Game.UseIngameItemDrill();
+			Touch(lone);
+			Assert.DoesNotContain(lone, Game.m_tileBoard.m_tiles);
+			Assert.Equal(1, ClientDataManager.Instance.GetItemCount(IngameItemType.hammer));
+
+			Game.UseIngameItemDrill();
+			Game.OnInputEnd(Camera.main.WorldToScreenPoint(new Vector3(0f, 300f, 0f)));
+			Assert.Equal(GameState.Playing, Game.GameState);
+			Assert.Equal(1, ClientDataManager.Instance.GetItemCount(IngameItemType.hammer));
+		}
+
+		[Fact]
+		public void AStagePlayedWithAFireLeaderScoresFireBlocksWithItsBonus()
+		{
+			// Character 1005 is Fire with a block bonus of 10, and level 1 adds 1; one Fire kind is owned.
+			ClientDataManager.Instance.SetCharacters(new List<CharacterInfo> { new CharacterInfo { UID = "leader", DataID = 1005, Level = 1, SlotIndex = 1 } });
+			Play(1);
+			Assert.Equal(12, ScoreCalculator.Instance.GetScoreBonus(BPCore.Logic.CharacterType.Fire));
+			Assert.Equal(0, ScoreCalculator.Instance.GetScoreBonus(BPCore.Logic.CharacterType.Water));
+			Touch(At(4, 0));
+			Assert.Equal(134, Game.CurrentScore);
+		}
+
+		private static void Wire(object target, string field, object value)
+		{
+			target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(target, value);
+		}
+
+		private static readonly Dictionary<char, Type> kParts = new Dictionary<char, Type>
+		{
+			{ 'I', typeof(UnityEngine.UI.Image) }, { 'A', typeof(Animator) }, { 'T', typeof(TMPro.TextMeshProUGUI) }, { 'G', typeof(UnityEngine.UI.Toggle) },
+			{ 'B', typeof(UnityEngine.UI.Button) }, { 'R', typeof(RectTransform) }, { 'N', typeof(UISpriteNumber) }, { 'S', typeof(UIResultCharacterSlot) },
+		};
+
+		/// <summary>
+		/// Builds what a prefab holds: a child at each path, with the components that the letters
+		/// after the colon name.
+		/// </summary>
+		private static GameObject Build(GameObject root, IEnumerable<string> paths)
+		{
+			foreach (var entry in paths)
+			{
+				var parts = entry.Split(':');
+				var node = root.transform;
+				foreach (var name in parts[0].Split('/'))
+				{
+					var child = node.Find(name);
+					if (child == null)
+					{
+						child = new GameObject(name).transform;
+						child.SetParent(node);
+					}
+					node = child;
+				}
+				foreach (var part in parts.Length > 1 ? parts[1] : string.Empty)
+					node.gameObject.AddComponent(kParts[part]);
+			}
+			return root;
+		}
+
+		/// <summary>
+		/// The game screen as the game scene holds it, with the leader's slots above the board.
+		/// </summary>
+		private static UIGame GameScreen()
+		{
+			var slots = new GameObject("TopCharacterSlot").AddComponent<TopCharacterSlot>();
+			foreach (var name in new[] { "Left", "TopLeft", "Top", "TopRight", "Right", "Leader" })
+			{
+				Wire(slots, name + "Slot", Build(new GameObject(name + "Slot"), new string[0]).transform);
+				Wire(slots, name + "SlotInfo", new GameObject(name + "SlotInfo").AddComponent<CharacterSlotInfo>());
+			}
+			var uiRoot = Build(new GameObject("UI Root"), new[] { "TopmostCanvas/SkipArea", "Canvas" });
+
+			var paths = new List<string> { "Top/MoveBack/UISpriteNumber:AN", "Top/ScoreLayout/StarRate:R", "Top/ScoreLayout/ScoreSlider:R", "Top/ScoreLayout/Score:T",
+				"Top/TopDisable/Text:T", "Top/TopDisable/ItemImage:I", "Bottom/ItemLayOut/ItemDisablePanel", "Bottom/InGameButtons/MenuTouchDisabled:B",
+				"RemainMoveAlert:A", "MoveCountPlusEffect:A", "Bottom/ColorSelectPanel:A", "Bottom/ColorSelectPanel/Dummy", "Bottom/TextSkip",
+				"Bottom/SkillBack:IA", "Bottom/SkillBack/NoSkill:I", "Bottom/SkillBack/Button:IB", "Bottom/SkillBack/Button/SkillFillTop:AI", "Bottom/SkillBack/GlowEffect:I",
+				"Bottom/SkillBack/Button/GlowEffect2:I", "Bottom/SkillBack/GlowEffect3:I", "Bottom/SkillBack/TargetBack/Target:I", "Bottom/SkillBack/TargetBack/SkillImage:I" };
+			for (int i = 0; i < 6; i++)
+			{
+				paths.AddRange(new[] { $"Top/GoalBack/Item{i % 4}:IA", $"Top/GoalBack/Item{i % 4}/Item:I", $"Top/GoalBack/Item{i % 4}/ItemNum:T", $"Top/GoalBack/Item{i % 4}/Clear" });
+				paths.AddRange(new[] { $"Top/ScoreLayout/StarRate/StarRate{i % 3}:R", $"Top/ScoreLayout/StarRate/StarRate{i % 3}/ScoreImage", $"Bottom/ColorSelectPanel/Button{i}" });
+				paths.AddRange(new[] { $"Bottom/ItemLayOut/ItemToggle{i % 5}:G", $"Bottom/ItemLayOut/ItemToggle{i % 5}/EnableBackground:I", $"Bottom/ItemLayOut/ItemToggle{i % 5}/DisableImage",
+					$"Bottom/ItemLayOut/ItemToggle{i % 5}/EnableBackground/Label:T", $"Bottom/ItemLayOut/ItemToggle{i % 5}/EnableBackground/CircleParticle", $"Bottom/ItemLayOut/ItemToggle{i % 5}/EnableBackground/ItemImage:I" });
+			}
+			paths.AddRange(new[] { "Top/MoveBack/UISpriteNumber/Digit0:RI", "Top/MoveBack/UISpriteNumber/Digit1:RI", "Top/MoveBack/UISpriteNumber/Minus:RI" });
+			var screen = Build(new GameObject("UIGame"), paths.Distinct()).AddComponent<UIGame>();
+			screen.transform.SetParent(uiRoot.transform.Find("Canvas"));
+			var moves = screen.transform.Find("Top/MoveBack/UISpriteNumber").GetComponent<UISpriteNumber>();
+			moves.m_digitCount = 2;
+			moves.m_numberSprites = moves.m_alertNumberSprites = Enumerable.Range(0, 10).Select(x => new Sprite()).ToList();
+			Wire(screen, "m_imageIngameBackground", new GameObject("Background").AddComponent<UnityEngine.UI.Image>());
+			return screen;
+		}
+
+		[Fact]
+		public void ARandomTargetSkillHitsThePickedTileWrapperAndUnderlay()
+		{
+			TMonoSingleton<SpriteManager>.Create();
+			ClientDataManager.Instance.MaxPlayAbleStage = 99;
+			var screen = GameScreen();
+			screen.Initialize();
+			// Character 1002's leader skill removes up to 8 random targets; stage 7 holds three.
+			ClientDataManager.Instance.SetCharacters(new List<CharacterInfo> { new CharacterInfo { UID = "leader", DataID = 1002, Level = 1, SlotIndex = 1 } });
+			Play(7);
+			UIManager.Instance.AddUI(screen, UIType.kGame);
+			UIManager.Instance.Open(UIType.kGame);
+			var lightObject = At(1, 2);
+			var wrapper = Game.m_tileBoard.GetTileWrapperAt(0, 0);
+			var underlay = Game.m_tileBoard.GetTileUnderlayAt(1, 0);
+
+			ClientDataManager.Instance.GetCurrentCharacter().Skill.MatchProgress(TileKind.normal, TileColorInfo.none, 25);
+			Assert.True(Game.SkillProcess());
+			Assert.True(EngineHost.RunUntil(() => Game.Inputable));
+			Assert.DoesNotContain(lightObject, Game.m_tileBoard.m_tiles);
+			Assert.Null(Game.m_tileBoard.GetTileWrapperAt(0, 0));
+			Assert.False(wrapper.m_linkedGameObject.activeSelf);
+			Assert.Null(Game.m_tileBoard.GetTileUnderlayAt(1, 0));
+			Assert.False(underlay.m_linkedGameObject.activeSelf);
+		}
+
+		/// <summary>
+		/// Logs in to the server stand-in with stages 1 to 9 cleared and enters stage 10, a first
+		/// clear with a map reward that one touch wins, as the stage popup does before the game scene.
+		/// </summary>
+		private GameServer Server
+		{
+			get { return m_server ?? (m_server = new GameServer()); }
+		}
+
+		private UserLoginResultMessage EnterStage10()
+		{
+			var probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			Server.Start(port);
+			Environment.SetEnvironmentVariable("BP_HOST_MAP", "*.example=127.0.0.1:" + port);
+			NetworkConfig.SetRequestUrl(false);
+			ApplicationMain.Platform = DevicePlatformType.kAndroid;
+			ApplicationMain.ClientVersion = "1.0.3";
+			TMonoSingleton<UserManager>.Create();
+			TMonoSingleton<AchievementManager>.Create();
+			TMonoSingleton<StageMapManager>.Create();
+			TMonoSingleton<BPNetworkManager>.Create().initNetwork();
+			Assert.True(EngineHost.RunUntil(() => BPNetworkManager.Instance.IsLoggedIn));
+
+			var user = Server.Account.User;
+			user.LastClearStage = ClientDataManager.Instance.LastClearedStage = 9;
+			ClientDataManager.Instance.MaxPlayAbleStage = 10;
+			bool entered = false;
+			BPNetworkManager.Instance.SendStageEnter(10, PlayType.kNormal, null, () => entered = true, (request, error) => Assert.Fail(error), false);
+			Assert.True(EngineHost.RunUntil(() => entered));
+			Play(10);
+			return user;
+		}
+
+		[Fact]
+		public void AFirstClearGivesTheMapItsRewardAndTheResultScreenItsGold_AndKeepsTheServersStarScore()
+		{
+			TMonoSingleton<SpriteManager>.Create();
+			var uiRoot = Build(new GameObject("UI Root"), new[] { "Canvas", "CanvasOverUI/AlphaTouchDisabled" });
+			Wire(UIManager.Instance, "m_touchDisabledBack", uiRoot.transform.Find("CanvasOverUI/AlphaTouchDisabled").gameObject);
+			var paths = new List<string> { "ClearSet/ScoreLayout/TextScore:T", "ClearSet/Details/LeaderBonus/Text:T", "ClearSet/Details/Gold/Text:T" };
+			for (int i = 0; i < 6; i++)
+				paths.AddRange(new[] { $"FailSet/ResultGoal/Grid/Item{i % 4}:I", $"FailSet/ResultGoal/Grid/Item{i % 4}/Text:T", $"FailSet/ResultGoal/Grid/Item{i % 4}/Clear",
+					$"FailSet/ResultGoal/Grid/Item{i % 4}/Fail", $"ClearSet/Stars/Star{i % 3}", $"ClearSet/Details/CharacterStatus/CharacterSlot{i}:S" });
+			var result = Build(new GameObject("UIResultPopUp", typeof(Animator)), paths.Distinct()).AddComponent<UIResultPopUp>();
+			result.transform.SetParent(uiRoot.transform.Find("Canvas"));
+			Wire(result, "m_textStageLevelForClear", new GameObject("Level").AddComponent<TMPro.TextMeshProUGUI>());
+			foreach (var field in new[] { "m_buttonCancel", "m_tryAgainButtonGo", "m_ShareButtonGo", "m_adButton", "m_disabledAdButton", "m_adBoosterStartButton", "m_adStarRateMaxButtonGo" })
+				Wire(result, field, new GameObject(field));
+			result.Initialize();
+			result.gameObject.SetActive(false);
+			UIManager.Instance.AddUI(result, UIType.kPopUpResult);
+
+			var user = EnterStage10();
+			Touch(At(4, 0));
+			Assert.True(EngineHost.RunUntil(() => result.IsActive()));
+			var reward = StageMapManager.Instance.GetGiveNormalStageReward();
+			Assert.True(reward.Gold > 0);
+			Assert.Equal(string.Format("{0:N0}", reward.Gold), result.transform.Find("ClearSet/Details/Gold/Text").GetComponent<TMPro.TextMeshProUGUI>().text);
+			Assert.Equal(user.StarScore.Value, ClientDataManager.Instance.StarScore.Value);
+			Assert.Equal(Game.CurrentStarRate, ClientDataManager.Instance.StarScore.Value);
+		}
+
+		[Fact]
+		public void AClearThatPassesAFriendsScoreRanksUp()
+		{
+			Server.Account.FriendStageClearInfos["friend"] = new List<StageClearInfo> { new StageClearInfo { PlayType = PlayType.kNormal, Stage = 10, Score = 100 } };
+			EnterStage10();
+			Touch(At(4, 0));
+			Assert.True(EngineHost.RunUntil(() => ClientDataManager.Instance.IsRankingUp));
+			Assert.True(Game.CurrentScore > 100);
 		}
 	}
 }
