@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Xml;
 using BPClient.Logic;
 using BPCore.Data;
@@ -91,6 +92,7 @@ namespace BP.Tests
 			Assert.Equal(1, data.GachaStockDataStorage.GetGachaDataFromPool(101, new DateTime(2030, 1, 1)).gachaID);
 			Assert.Equal(5, data.GameConstantsDataStorage.GameConstantsData.MaxLife);
 			Assert.Equal(20, data.GradeDataStorage.GetGradeData(2).maxLevel);
+			Assert.All(data.GradeDataStorage.GradeDataDict.Values, grade => Assert.NotNull(data.CharacterLevelDataStorage.GetCharacterLevelData(grade.maxLevel)));
 			Assert.Equal(IAPBuyType.kDaily, data.IAPDataStorage.IAPDataDict[3].buy_type);
 			Assert.Equal(5, data.ItemInfoDataStorage.ItemInfoDataPack[1].UnlockStageNum);
 			Assert.Equal(3, data.MissionDataStorage.GetMissionData(1).goalCount);
@@ -103,6 +105,69 @@ namespace BP.Tests
 			Assert.Equal("stage_reward_gold", data.StageRewardDataStorage.StageRewardDataDict[5].mapIcon);
 			Assert.Equal(99, data.StoreStockDataStorage.StoreStockDataDict[4].reward.RewardAmount);
 			Assert.Equal(0.5f, data.TutorialDataStorage.TutorialDataPack[1].DisableTouchTime);
+		}
+
+		// The keys that the code names as literals, then those it builds from a literal and a value.
+		private static readonly IEnumerable<string> s_codeKeys = (
+			"character.name.1001 character.name.1002 character.name.1003 character.name.1004 character.name.1005 "
+			+ "character.name.1006 character.ui.gacha.slot.lack character.ui.leader.change character.ui.level.max "
+			+ "character.ui.sell.desc character.ui.slot.expand character.ui.slot.lack common.facebook.askheart "
+			+ "common.facebook.beatlevel common.facebook.rankinup common.facebook.sendheart common.game.title "
+			+ "common.notice.achievementcomplete common.notice.missioncomplete common.stage.bonus.notice common.stage.clear "
+			+ "common.stage.level.normal common.ui.close common.ui.gacha.title common.ui.noheartleft.full "
+			+ "common.ui.noheartleft.refilltime common.ui.ok common.ui.scorebonus common.ui.scorebonus.attribute.sum "
+			+ "common.ui.scorebonus.sum error.message.adnotready error.message.maintanance.info error.message.network1 "
+			+ "error.message.update error.message.update.02 error.message.update.button game.ui.addmovepopup.moveplustfive "
+			+ "game.ui.beatlevel.description game.ui.result.cleartitle main.ui.attendance.common.duration "
+			+ "main.ui.attendance.new main.ui.attendance.new.desc main.ui.attendance.new.duration main.ui.attendance.title "
+			+ "main.ui.attendance.title.day main.ui.buyitem.stockcountformat main.ui.buyitem.title main.ui.chapter "
+			+ "main.ui.dailyreward.getreward main.ui.dailyreward.resultmessage main.ui.friendinfo main.ui.rating "
+			+ "main.ui.rating.content main.ui.rating.rate main.ui.sidepanel.achievement main.ui.sidepanel.kittyworld "
+			+ "main.ui.sidepanel.mailbox main.ui.sidepanel.mailbox.weeklyranking.reward.contents main.ui.sidepanel.mission "
+			+ "main.ui.sidepanel.ranking main.ui.terms.alert main.ui.userinfo message.notice.level.max "
+			+ "message_clipboardcopied ranking.ui.description.end ranking.ui.description.nickname.limit.01 "
+			+ "ranking.ui.description.rank ranking.ui.description.time.remain ranking.ui.description.weekly.character "
+			+ "ranking.ui.error.nickname.impossible reward.cash reward.gold reward.life ui.characterbonus.none ui.mail.copy "
+			+ "ui.mail.expired ui.mail.receive ui.me ui.skill.none ui.unlockalert.description.1 ui.unlockchapter.toast "
+			+ "uimessage.purchase.success uimessage.purchase.title1 uipausepopup.message uipausepopup.quit").Split(' ')
+			.Concat(new[] { "bonus", "event", "ranking" }.Select(type => "common.stage.level." + type))
+			.Concat(Enumerable.Range(2, 6).Select(type => "common.ui.attribute." + type))
+			.Concat(Enumerable.Range(1, 12).Select(item => "reward.item." + item));
+
+		// The fields that the loaders read as string keys, by table.
+		private static readonly Dictionary<string, string[]> s_tableKeyFields = new Dictionary<string, string[]>
+		{
+			{ "AchievementTable", new[] { "name", "desc" } }, { "Attendance", new[] { "name" } }, { "Character", new[] { "name", "description" } },
+			{ "CharacterCollection", new[] { "title" } }, { "GachaStock", new[] { "description" } }, { "IAP", new[] { "title" } },
+			{ "ItemInfoData", new[] { "DescriptionID" } }, { "MissionTable", new[] { "name", "desc" } },
+			{ "SkillData", new[] { "description", "skillParamString" } }, { "StoreStock", new[] { "name", "description" } },
+			{ "TutorialData", new[] { "DescriptionID" } },
+		};
+
+		[Fact]
+		public void EveryLanguageHoldsEveryKeyWithItsPlaceholders()
+		{
+			StringBagStorage strings = createManager().StringBagStorage;
+			var keys = new HashSet<string>(s_codeKeys);
+			foreach (var table in s_tableKeyFields)
+			{
+				foreach (KeyValuePair<string, object> row in new PList(XmlReader.Create(Path.Combine(EngineHost.ResourcesPath, "LogicData", table.Key + ".xml"))))
+					keys.UnionWith(table.Value.Select(field => (string)((PList)row.Value)[field]).Where(key => key != string.Empty));
+			}
+
+			Func<string, string> placeholders = text => string.Concat(Regex.Matches(text, @"\{\d\}").Select(m => m.Value).OrderBy(p => p));
+			var english = keys.ToDictionary(key => key, key => placeholders(strings.GetString(key)));
+			var closeTexts = new HashSet<string>();
+			foreach (SupportLanguage language in Enum.GetValues(typeof(SupportLanguage)).Cast<SupportLanguage>().Skip(1))
+			{
+				strings.ChangeLanguage(language);
+				Assert.Equal(language, strings.CurrentLanguage);
+				Assert.All(keys, key => Assert.NotEqual("String Bag Key Not Found", strings.GetString(key)));
+				Assert.All(keys, key => Assert.Equal(english[key], placeholders(strings.GetString(key))));
+				closeTexts.Add(strings.GetString("common.ui.close"));
+			}
+			// Each language reads its own table.
+			Assert.Equal(10, closeTexts.Count);
 		}
 
 		[Fact]
