@@ -36,7 +36,6 @@ public class UILogin : UIBase
 	public override void Close()
 	{
 		gameObject.SetActive(false);
-		SendClosedEvent();
 	}
 
 	/// <summary>
