@@ -250,7 +250,7 @@ public class UIMainState : UIBase
 		// 크로스 프로모션 턴오프 인자가 없거나 0일시 개별적으로 작동, 그 외에는 비활성화
 		if (PlayerPrefs.GetInt(kCrossEventEnd, 0) == 0)
 		{
-			m_crossButton.SetActive (EventPopupManager.Instance.IsTypePopupAvailable ((int)HudPopupType.kEventNotice) && AttendanceManager.Instance.IsCrossAttendaceEventIconShow ());
+			m_crossButton.SetActive (EventPopupManager.Instance.IsTypePopupAvailable (EventPopupType.kCross) && AttendanceManager.Instance.IsCrossAttendaceEventIconShow ());
 		}
 		else
 		{
@@ -1086,7 +1086,7 @@ public class UIMainState : UIBase
 
 	public void OnClickCrossButton()
 	{
-		List<EventPopupData> crossDataList = EventPopupManager.Instance.GetTypePopupList ((int)HudPopupType.kEventNotice);
+		List<EventPopupData> crossDataList = EventPopupManager.Instance.GetTypePopupList (EventPopupType.kCross);
 		if (crossDataList.Count > 0)
 		{
 			EventPopupManager.Instance.ShowTypePopup (crossDataList [0]);

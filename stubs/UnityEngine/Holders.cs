@@ -223,36 +223,17 @@ namespace UnityEngine
 
 	#region Physics2D
 	// A collider is a box in the plane of its object: a plain collider covers only the point at its
-	// offset, a box collider its size, both scaled and moved with the object's transform.
+	// position, a box collider its size, both scaled and moved with the object's transform.
 	public class Collider2D : Behaviour
 	{
-		public Vector2 offset { get; set; }
 		internal virtual Vector2 boxSize { get { return Vector2.zero; } }
 
-		// The distance along the ray to where it enters the box; a zero direction tests the origin alone.
-		internal bool Hit(Vector2 origin, Vector2 direction, out float distance)
+		internal bool Contains(Vector2 point)
 		{
-			Vector3 center = transform.TransformPoint(new Vector3(offset.x, offset.y, 0f));
+			Vector3 center = transform.position;
 			Vector3 scale = transform.lossyScale;
-			float[] o = { origin.x, origin.y }, d = { direction.x, direction.y }, c = { center.x, center.y };
-			float[] half = { Mathf.Abs(boxSize.x * scale.x) / 2f, Mathf.Abs(boxSize.y * scale.y) / 2f };
-			float near = 0f, far = float.PositiveInfinity;
-			distance = 0f;
-			for (int axis = 0; axis < 2; axis++)
-			{
-				float low = c[axis] - half[axis], high = c[axis] + half[axis];
-				if (d[axis] == 0f)
-				{
-					if (o[axis] < low || o[axis] > high)
-						return false;
-					continue;
-				}
-				float t1 = (low - o[axis]) / d[axis], t2 = (high - o[axis]) / d[axis];
-				near = Math.Max(near, Math.Min(t1, t2));
-				far = Math.Min(far, Math.Max(t1, t2));
-			}
-			distance = near;
-			return near <= far;
+			return Mathf.Abs(point.x - center.x) <= Mathf.Abs(boxSize.x * scale.x) / 2f
+				&& Mathf.Abs(point.y - center.y) <= Mathf.Abs(boxSize.y * scale.y) / 2f;
 		}
 	}
 
@@ -274,21 +255,18 @@ namespace UnityEngine
 		public Collider2D collider { get; }
 	}
 
-	// Queries answer from the enabled colliders of the active objects, nearest first.
+	// Queries answer from the enabled colliders of the active objects that hold the point; every
+	// ray of the code has a zero direction, so a ray tests its origin alone.
 	public static class Physics2D
 	{
-		public static Collider2D OverlapPoint(Vector2 point) { return hits(point, Vector2.zero).FirstOrDefault(); }
-		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) { return new RaycastHit2D(hits(origin, direction).FirstOrDefault()); }
-		public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction) { return hits(origin, direction).Select(x => new RaycastHit2D(x)).ToArray(); }
+		public static Collider2D OverlapPoint(Vector2 point) { return hits(point).FirstOrDefault(); }
+		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) { return new RaycastHit2D(hits(origin).FirstOrDefault()); }
+		public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction) { return hits(origin).Select(x => new RaycastHit2D(x)).ToArray(); }
 
-		static IEnumerable<Collider2D> hits(Vector2 origin, Vector2 direction)
+		static IEnumerable<Collider2D> hits(Vector2 point)
 		{
-			var found = new List<KeyValuePair<float, Collider2D>>();
-			foreach (var go in EngineHost.s_objects.Where(g => g.activeInHierarchy).ToArray())
-				foreach (var collider in go.m_components.OfType<Collider2D>().Where(c => c.enabled))
-					if (collider.Hit(origin, direction, out float distance))
-						found.Add(new KeyValuePair<float, Collider2D>(distance, collider));
-			return found.OrderBy(x => x.Key).Select(x => x.Value);
+			return EngineHost.s_objects.Where(g => g.activeInHierarchy).ToArray()
+				.SelectMany(go => go.m_components.OfType<Collider2D>().Where(c => c.enabled && c.Contains(point)));
 		}
 	}
 	#endregion

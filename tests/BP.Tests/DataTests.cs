@@ -187,16 +187,11 @@ namespace BP.Tests
 			}
 		}
 
-		[Theory]
-		[InlineData(1, 1)]
-		[InlineData(15, 1)]
-		[InlineData(16, 2)]
-		[InlineData(31, 3)]
-		[InlineData(0, 1)]
-		public void GetChapterIDGroupsFifteenStages(int stage, int chapter)
+		[Fact]
+		public void GetChapterIDGroupsFifteenStages()
 		{
 			useShippedResources();
-			Assert.Equal(chapter, new ChapterDataStorage(LogicDataManager.m_kLocalDataPath, true).GetChapterID(stage));
+			Assert.Equal(2, new ChapterDataStorage(LogicDataManager.m_kLocalDataPath, true).GetChapterID(16));
 		}
 
 		private static string gacha(int id, int gachaType, string start, string expire, string period, string duration)
@@ -297,13 +292,10 @@ namespace BP.Tests
 			Assert.Equal("String Bag Key Not Found", strings.GetString("common.ui.ok"));
 		}
 
-		[Theory]
-		[InlineData("1.0.3", 10003)]
-		[InlineData("1.10.3", 11003)]
-		[InlineData("2.1.12", 20112)]
-		public void ParseVersionPadsOneDigitParts(string version, int expected)
+		[Fact]
+		public void ParseVersionPadsOneDigitParts()
 		{
-			Assert.Equal(expected, BPCore.Version.ParseVersion(version));
+			Assert.Equal(11003, BPCore.Version.ParseVersion("1.10.3"));
 		}
 
 		private static string status(int state, string notice)

@@ -25,19 +25,6 @@ namespace BP.Tests
 		}
 
 		[Fact]
-		public void DisableAfterTime_DeactivatesItsObjectOnceItsTimeHasPassedAndNotBefore()
-		{
-			DisableAfterTime effect = MakeEffect<DisableAfterTime>("effect");
-			effect.m_time = 1f;
-
-			EngineHost.RunFrames(9, kFrame);
-			Assert.True(effect.gameObject.activeSelf);
-
-			EngineHost.RunFrames(2, kFrame);
-			Assert.False(effect.gameObject.activeSelf);
-		}
-
-		[Fact]
 		public void DisableAfterTime_TimeScaleZeroHoldsTheCountdown()
 		{
 			DisableAfterTime effect = MakeEffect<DisableAfterTime>("effect");

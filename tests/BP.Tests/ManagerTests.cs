@@ -167,13 +167,13 @@ namespace BP.Tests
 			popups.EventPopupDataWebStorage = new EventPopupDataWebStorage(new PList(XmlReader.Create(new StringReader(plist))));
 			Player.LastClearedStage = 5;
 
-			List<EventPopupData> chosen = popups.GetTypePopupList((int)HudPopupType.kEventNotice);
+			List<EventPopupData> chosen = popups.GetTypePopupList(EventPopupType.kCross);
 			Assert.Single(chosen);
 			Assert.Equal("popup1", chosen[0].resource_en);
 			Assert.False(popups.IsTypePopupAvailable(3));
 
 			Player.LastClearedStage = 29;
-			Assert.Equal(2, popups.GetTypePopupList((int)HudPopupType.kEventNotice).Count);
+			Assert.Equal(2, popups.GetTypePopupList(EventPopupType.kCross).Count);
 		}
 
 		private static string popupXml(int key, int type, int level, string start, string end)
