@@ -82,6 +82,7 @@ public partial class GameManager : TMonoSingleton<GameManager>
 		TMonoSingleton<MissionManager>.Instance.ResetProgres();
 
 		InitializeStage(TMonoSingleton<StageManager>.Instance.CurrentStageType, TMonoSingleton<StageManager>.Instance.CurrentStageNum);
+		m_remainMovesForAnalytics = m_clearConditionChecker.RemainMoves;
 		m_gameState = GameState.Ready;
 	}
 
@@ -900,6 +901,7 @@ public partial class GameManager : TMonoSingleton<GameManager>
 	public void AddMove(int count)
 	{
 		m_clearConditionChecker.RemainMoves += count;
+		m_remainMovesForAnalytics = m_clearConditionChecker.RemainMoves;
 		var uiGame = TMonoSingleton<UIManager>.Instance.GetUI(UIType.kGame) as UIGame;
 		if (uiGame != null)
 			uiGame.UpdateMoveText();
@@ -940,10 +942,12 @@ public partial class GameManager : TMonoSingleton<GameManager>
 	}
 
 	/// <summary>
-	/// True when the moves ran out with goals left; the stage then ends as a game over.
+	/// Checked after each move, which keeps the moves left for the analytics. True when the moves
+	/// ran out with goals left; the stage then ends as a game over.
 	/// </summary>
 	protected bool CheckMissionFailed()
 	{
+		m_remainMovesForAnalytics = m_clearConditionChecker.RemainMoves;
 		if (m_clearConditionChecker.RemainMoves > 0 || m_clearConditionChecker.IsCleared())
 			return false;
 

@@ -196,6 +196,7 @@ public class TileBoard
 		{
 			kind = TileKind.special_bomb;
 		}
+		TMonoSingleton<MissionManager>.Instance.AddSpecialBlockCreationCount(kind, 1);
 		return CreateTile(kind, color, 0, selectedTile.m_row, selectedTile.m_column);
 	}
 

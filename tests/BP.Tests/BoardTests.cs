@@ -26,6 +26,7 @@ namespace BP.Tests
 		private static readonly string[] kBoard = { "AGWAF", "GWAGW", "WAGWA", "FGWAA", "FFAGW" };
 
 		private readonly string m_dir = Path.Combine(Path.GetTempPath(), "bp-board-" + Guid.NewGuid().ToString("N"));
+		private readonly string m_resources;
 		private GameServer m_server;
 
 		public BoardTests()
@@ -34,7 +35,7 @@ namespace BP.Tests
 			string dir = AppContext.BaseDirectory;
 			while (!Directory.Exists(Path.Combine(dir, "002_BPCore", "Resources")))
 				dir = Path.GetDirectoryName(dir);
-			EngineHost.ResourcesPath = Path.Combine(dir, "002_BPCore", "Resources");
+			EngineHost.ResourcesPath = m_resources = Path.Combine(dir, "002_BPCore", "Resources");
 			TMonoSingleton<LocalizationManager>.Create();
 			TMonoSingleton<LogicDataManager>.Create().LoadLogicData();
 
@@ -47,7 +48,7 @@ namespace BP.Tests
 				Stage(5, 20, 10, kBoard),
 				Stage(6, 5, 10, "FFWA"),
 				Stage(7, 20, 10, "FFA", "WAG"),
-				Stage(10, 3, 3, kBoard),
+				Stage(10, 3, 3, "AGWGA", "GWAGA", "WAGWA", "FGWAA", "FFAGW"),
 			};
 			// Belts: a loop at the top right and a straight run along the bottom, both turning right first.
 			foreach (var (row, column, direction) in new[] { (0, 2, TileDirectionInfo.right), (0, 3, TileDirectionInfo.down), (1, 3, TileDirectionInfo.left), (1, 2, TileDirectionInfo.up), (3, 0, TileDirectionInfo.right), (3, 1, TileDirectionInfo.right), (3, 2, TileDirectionInfo.right) })
@@ -456,6 +457,63 @@ namespace BP.Tests
 			Assert.Equal(134, Game.CurrentScore);
 		}
 
+		[Fact]
+		public void ACommentSentDuringPlayLogsTheMovesLeftThen()
+		{
+			var uiRoot = Build(new GameObject("UI Root"), new[] { "CanvasOverUI/UIComment/Input" });
+			var input = uiRoot.transform.Find("CanvasOverUI/UIComment/Input").gameObject.AddComponent<TMPro.TMP_InputField>();
+			Play(1);
+			Touch(At(4, 0));
+			input.text = "one move made";
+			new GameObject("UIGame").AddComponent<UIGame>().SendClickComment();
+			var events = (List<string>)typeof(Firebase.Analytics.FirebaseAnalytics).GetField("s_loggedEvents", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
+			Assert.Contains(events, x => x.StartsWith("stage_progress ") && x.Contains(" remain_moves=19 ") && x.EndsWith(" comment=one move made"));
+		}
+
+		[Fact]
+		public void Tutorial_StageOneStartsItsTutorialStepOnlyInANormalStageNotSeenBefore_AndTheSkipButtonEndsIt()
+		{
+			// Stage 1 as shipped, from the patch step.
+			File.Copy(Path.Combine(m_resources, "StageData.bytes"), Path.Combine(m_dir, "StageData.bytes"), true);
+			BundlePatch.RunLocal(m_dir);
+			StageManager.Instance.m_stageDataTextAsset = null;
+			StageManager.Instance.Initialize();
+			new GameObject("TutorialCamera");
+			TMonoSingleton<UserManager>.Create();
+			var uiRoot = Build(new GameObject("UI Root"), new[] { "Canvas", "CanvasOverUI/AlphaTouchDisabled" });
+			Wire(UIManager.Instance, "m_touchDisabledBack", uiRoot.transform.Find("CanvasOverUI/AlphaTouchDisabled").gameObject);
+			var tutorialScreen = Build(new GameObject("UITutorial"), new[] { "OverUI", "TextPanel/PanelBack/BgGroup/Text:T", "PopUpTouchDisableBackground:I", "AlphaTouchDisabled", "Arrow:R", "Finger:R" }).AddComponent<UITutorial>();
+			tutorialScreen.transform.SetParent(uiRoot.transform.Find("Canvas"));
+			tutorialScreen.Initialize();
+			UIManager.Instance.AddUI(tutorialScreen, UIType.kTutorial);
+			TutorialMananger tutorials = TMonoSingleton<TutorialMananger>.Create();
+			tutorials.InitTutorialCamera();
+
+			StageManager.Instance.SetCurrentStageNum(PlayType.kBonus, 1);
+			Assert.False(tutorials.CheckTutorial(1, Tutorial.CheckType.kGameStart));
+			StageManager.Instance.SetCurrentStageNum(PlayType.kNormal, 1);
+			Assert.False(tutorials.CheckTutorial(1, Tutorial.CheckType.kGameClear));
+			Assert.False(tutorials.CheckTutorial(2, Tutorial.CheckType.kGameStart));
+
+			// As the start goal popup does when it closes.
+			Game.LoadStartStage();
+			Assert.True(tutorials.CheckTutorial(1, Tutorial.CheckType.kGameStart));
+			Game.ChangeGameState(GameState.Tutorial);
+			tutorials.ShowTutorial(false);
+			Game.StageStart();
+			var step = new[] { Game.m_tileBoard.m_tiles[12], Game.m_tileBoard.m_tiles[13] };
+			Assert.Contains(step[1], Game.m_tileBoard.GetMatchedTiles(step[0]));
+			Assert.All(step, x => Assert.Equal(TutorialMananger.KtutorialLayerNumber, x.m_linkedGameObject.layer));
+
+			tutorials.SkipTutorial();
+			Assert.True(EngineHost.RunUntil(() => Game.Inputable && Game.GameState == GameState.Playing));
+			Assert.False(tutorials.IsShowingTutorial);
+			Assert.All(step, x => Assert.Equal(0, x.m_linkedGameObject.layer));
+			Touch(step[0]);
+			Assert.DoesNotContain(step[1], Game.m_tileBoard.m_tiles);
+			Assert.Equal(18, Game.m_clearConditionChecker.RemainMoves);
+		}
+
 		private static void Wire(object target, string field, object value)
 		{
 			target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(target, value);
@@ -556,7 +614,8 @@ namespace BP.Tests
 
 		/// <summary>
 		/// Logs in to the server stand-in with stages 1 to 9 cleared and enters stage 10, a first
-		/// clear with a map reward that one touch wins, as the stage popup does before the game scene.
+		/// clear with a map reward that one touch of the Fire group wins, as the stage popup does
+		/// before the game scene. Its five Wind tiles on the right make a special tile.
 		/// </summary>
 		private GameServer Server
 		{
@@ -610,8 +669,13 @@ namespace BP.Tests
 			UIManager.Instance.AddUI(result, UIType.kPopUpResult);
 
 			var user = EnterStage10();
+			user.MissionList.Add(new MissionInfo { MissionID = 4 });
+			Touch(At(3, 4));
+			Assert.True(At(3, 4).IsItem());
 			Touch(At(4, 0));
 			Assert.True(EngineHost.RunUntil(() => result.IsActive()));
+			// The Wind touch made one special tile, which the clear's play log counts for mission 4's created power blocks.
+			Assert.Equal(1, user.MissionList.Find(x => 4 == x.MissionID).Count);
 			var reward = StageMapManager.Instance.GetGiveNormalStageReward();
 			Assert.True(reward.Gold > 0);
 			Assert.Equal(string.Format("{0:N0}", reward.Gold), result.transform.Find("ClearSet/Details/Gold/Text").GetComponent<TMPro.TextMeshProUGUI>().text);

@@ -258,23 +258,5 @@ namespace BP.Tests
 			sound.PlayBGM(SoundType.BGMMap);
 			sound.PlayFX(SoundType.UIButtonTouched);
 		}
-
-		[Fact]
-		public void Tutorial_StageOneStartsItsTutorialStepOnlyInANormalStageNotSeenBefore()
-		{
-			new GameObject("TutorialCamera");
-			TMonoSingleton<UserManager>.Create();
-			withStageData("StageData", new[] { 1, 2 }, () => TMonoSingleton<StageManager>.Create());
-			StageManager.Instance.SetCurrentStageNum(PlayType.kNormal, 1);
-			TutorialMananger tutorials = TMonoSingleton<TutorialMananger>.Create();
-			tutorials.InitTutorialCamera();
-
-			Assert.True(tutorials.CheckTutorial(1, Tutorial.CheckType.kGameStart));
-			Assert.False(tutorials.CheckTutorial(1, Tutorial.CheckType.kGameClear));
-			Assert.False(tutorials.CheckTutorial(2, Tutorial.CheckType.kGameStart));
-
-			StageManager.Instance.SetCurrentStageNum(PlayType.kBonus, 1);
-			Assert.False(tutorials.CheckTutorial(1, Tutorial.CheckType.kGameStart));
-		}
 	}
 }
