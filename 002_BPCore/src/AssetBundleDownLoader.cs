@@ -49,10 +49,11 @@ public class AssetBundleDownLoader : TMonoSingleton<AssetBundleDownLoader>
 
     public void SetURL(string url, string url2)
     {
-		// The Android folder is appended on every platform, while GetPlatformName below picks the
-		// manifest file by the current platform.
-		url += androidPath + "/";
-		url2 += androidPath + "/";
+		// The iOS folder is appended on iOS and the Android folder on every other platform, while
+		// GetPlatformName below picks the manifest file by the current platform.
+		string platformPath = Application.platform == RuntimePlatform.IPhonePlayer ? iosPath : androidPath;
+		url += platformPath + "/";
+		url2 += platformPath + "/";
 
 		this.m_url = url;
 
@@ -67,8 +68,8 @@ public class AssetBundleDownLoader : TMonoSingleton<AssetBundleDownLoader>
         // 캐시 정리 후 테스트를 위해 랜덤 인자 강제 추가 중
         WWW www = new WWW(wwwUrl + "?p=" + UnityEngine.Random.Range(1, 100000000));
 
-        // A timeout or an error switches to the other URL and tries again with no limit;
-        // m_maxNumberOfTryOn is not checked.
+        // A timeout or an error switches to the other URL and tries again, up to
+        // m_maxNumberOfTryOn attempts.
         float timeout = (float)NetworkConfig.TimeOutAssetBundle.TotalSeconds;
 
         while (www.isDone == false)
@@ -91,6 +92,7 @@ public class AssetBundleDownLoader : TMonoSingleton<AssetBundleDownLoader>
         // The manifest bundle stays loaded in m_serverBundle, because the manifest is read from it
         // afterward.
         m_serverBundle = www.assetBundle;
+        m_currentNumberOfTryOn = 0;
         AssetBundleDownLoader.UseAssetBundle = true;
         www.Dispose();
 
@@ -120,6 +122,13 @@ public class AssetBundleDownLoader : TMonoSingleton<AssetBundleDownLoader>
 
     private void retryOtherURLCheckVersion(Action<bool> result)
     {
+        if (++m_currentNumberOfTryOn >= m_maxNumberOfTryOn)
+        {
+            m_currentNumberOfTryOn = 0;
+            result.Invoke(false);
+            return;
+        }
+
         m_url = m_url == m_firsturl ? m_secondurl : m_firsturl;
         StartCoroutine(CheckNewVersion(result));
     }

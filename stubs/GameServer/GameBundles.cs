@@ -12,15 +12,15 @@ namespace BPGameServer
 	public class GameBundles
 	{
 		/// <summary>
-		/// AssetBundleDownLoader.SetURL puts the bundles in this folder on every platform.
+		/// AssetBundleDownLoader.SetURL puts the bundles in this folder on every platform but iOS.
 		/// </summary>
 		public const string kFolder = "Android";
 
 		/// <summary>
-		/// The manifest bundle of each platform that a status file serves, named as AssetBundleDownLoader.GetPlatformName
-		/// names the platform.
+		/// The bundle folder and manifest bundle of each platform that a status file serves, named as
+		/// AssetBundleDownLoader.GetPlatformName names the platform.
 		/// </summary>
-		private static readonly string[] kManifestNames = { "Android", "iOS" };
+		private static readonly string[] kManifestNames = { kFolder, "iOS" };
 
 		private readonly Dictionary<string, byte[]> m_files = new Dictionary<string, byte[]>();
 
@@ -80,8 +80,8 @@ namespace BPGameServer
 		}
 
 		/// <summary>
-		/// The bundle file at a request path in the bundle folder of an address that a status file names
-		/// (assetBundle or assetBundle_china), or null.
+		/// The bundle file at a request path in a platform's bundle folder (the bundles and that platform's manifest) of an
+		/// address that a status file names (assetBundle or assetBundle_china), or null.
 		/// </summary>
 		public byte[] Find(string statusPath, string path)
 		{
@@ -96,8 +96,9 @@ namespace BPGameServer
 					{
 						object url;
 						byte[] data;
-						if (server.TryGetValue(key, out url) && Uri.TryCreate((string)url, UriKind.Absolute, out Uri uri)
-							&& path.StartsWith(uri.AbsolutePath + kFolder + "/") && m_files.TryGetValue(path.Substring(uri.AbsolutePath.Length + kFolder.Length + 1), out data))
+						if (server.TryGetValue(key, out url) && Uri.TryCreate((string)url, UriKind.Absolute, out Uri uri) && path.StartsWith(uri.AbsolutePath)
+							&& path.Substring(uri.AbsolutePath.Length).Split('/') is [var folder, var name] && kManifestNames.Contains(folder)
+							&& (name == folder || !kManifestNames.Contains(name)) && m_files.TryGetValue(name, out data))
 							return data;
 					}
 				}

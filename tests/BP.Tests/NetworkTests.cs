@@ -171,14 +171,30 @@ namespace BP.Tests
 			downloader.StartCoroutine(downloader.CheckNewVersion(x => newVersion = x));
 			Assert.True(EngineHost.RunUntil(() => newVersion.HasValue));
 			Assert.False(newVersion.Value);
+
+			// On iOS the manifest and the bundles come from the iOS folder.
+			EngineHost.Platform = RuntimePlatform.IPhonePlayer;
+			try
+			{
+				BundlePatch.Run();
+			}
+			finally
+			{
+				EngineHost.Platform = RuntimePlatform.Android;
+			}
+			Assert.True(AssetBundleDownLoader.UseAssetBundle);
 		}
 
 		[Fact]
-		public void Patch_AnUnreachableBundleAddressFallsBackToTheSecond()
+		public void Patch_AnUnreachableBundleAddressFallsBackToTheSecond_TwoEndThePatchWithoutBundles()
 		{
 			loadStatus("cdn.gameserver.example", "cdn.gameserver.invalid");
 			BundlePatch.Run();
 			Assert.NotNull(AssetBundleDownLoader.Instance.GetAsset<TextAsset>("stagedata", "StageData"));
+
+			loadStatus("gameserver.example/AssetBundle", "gameserver.invalid/AssetBundle");
+			BundlePatch.Run();
+			Assert.False(AssetBundleDownLoader.UseAssetBundle);
 		}
 
 		[Fact]
