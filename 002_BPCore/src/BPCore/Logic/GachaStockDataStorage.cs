@@ -59,7 +59,7 @@ namespace BPCore.Logic
             // sort older
             foreach (var item in m_gachaStockPool.Values)
             {
-                item.Sort((x, y) => (x.startDate > y.startDate) ? 0 : 1);
+                item.Sort((x, y) => y.startDate.CompareTo(x.startDate));
             }
         }
 
