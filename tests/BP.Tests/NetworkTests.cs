@@ -148,6 +148,13 @@ namespace BP.Tests
 			ServerStatus status = loadStatus("<string>1.0.0</string>\n\t\t\t\t<key>japanLive", "<string>1.1.0</string>\n\t\t\t\t<key>japanLive");
 			Assert.True(status.loaded);
 			Assert.False(status.CanPlay());
+
+			// The status block stands at the top level alone.
+			string xml = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "status", ServerStatus.kFileNameAOS));
+			int start = xml.IndexOf("\t\t\t<key>status</key>"), end = xml.IndexOf("\t\t\t<key>request</key>");
+			status = loadStatus(xml, xml.Remove(start, end - start).Insert(xml.IndexOf("\t<key>server</key>"), xml.Substring(start, end - start)));
+			Assert.True(status.loaded);
+			Assert.True(status.CanPlay());
 		}
 
 		[Fact]

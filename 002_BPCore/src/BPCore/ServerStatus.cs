@@ -276,9 +276,13 @@ public class ServerStatus
         NetworkConfig.AssetBundleDownloadSecondPath = serverConfig.assetBundle_china;
         NetworkConfig.EventPopUp = serverConfig.eventPopUp;
         
-        ClientDataManager.Instance.adTreasureChestDisableRegion = serverConfig.status.adTreasureChestDisableRegion;
-        ClientDataManager.Instance.adTreasureChestInappDays = serverConfig.status.adTreasureChestInappDays;
-        ClientDataManager.Instance.adInterstitialEnable = serverConfig.status.adInterstitialEnable;
+        ServerStatusData serverStatus = (null != serverConfig.status) ? serverConfig.status : networkConfig.status;
+        if (null != serverStatus)
+        {
+            ClientDataManager.Instance.adTreasureChestDisableRegion = serverStatus.adTreasureChestDisableRegion;
+            ClientDataManager.Instance.adTreasureChestInappDays = serverStatus.adTreasureChestInappDays;
+            ClientDataManager.Instance.adInterstitialEnable = serverStatus.adInterstitialEnable;
+        }
 
         if (null != UIManager.Instance)
         {
@@ -295,9 +299,10 @@ public class ServerStatus
             }
         }
 
-        BPClient.Logic.StringBagStorage.IsJapanLanguageEnabled = serverConfig.status.japanLive;
+        if (null != serverStatus)
+            BPClient.Logic.StringBagStorage.IsJapanLanguageEnabled = serverStatus.japanLive;
         
-        if (version < serverConfig.status.minClientVersion)
+        if (null != serverStatus && version < serverStatus.minClientVersion)
         {
             m_canPlay = false;
 
