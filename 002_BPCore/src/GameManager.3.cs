@@ -553,6 +553,13 @@ public partial class GameManager : TMonoSingleton<GameManager>
 		}
 
 		//기존 포탈 리스트가 있다면 제거 
+		foreach (var oldPortal in m_portalList)
+		{
+			if (oldPortal != null)
+			{
+				Destroy(oldPortal);
+			}
+		}
 		m_portalList.Clear();
 
 		// 포탈이 없을 경우 반환
