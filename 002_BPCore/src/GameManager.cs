@@ -163,14 +163,16 @@ public partial class GameManager : TMonoSingleton<GameManager>
 
     /// <summary>
     /// Drops start underlays that can be reached by walking from another start, so each chain is
-    /// moved only once. On a loop where every cell was added as a start, only the ones reached
-    /// first are dropped.
+    /// moved only once. On a loop, every start but the first one walked is dropped.
     /// </summary>
     private void VerificationConveyorBeltStartPosition()
     {
         List<TileUnderlay> duplicateList = new List<TileUnderlay>();
         foreach (var startUnderlay in m_conveyorBeltStartPosition)
         {
+            if (duplicateList.Contains(startUnderlay))
+                continue;
+
             // Checked flags are cleared for each start, so every walk is on its own.
             m_tileBoard.UncheckUnderlays();
             TileUnderlay underlay = startUnderlay;
@@ -178,8 +180,8 @@ public partial class GameManager : TMonoSingleton<GameManager>
             {
                 if (m_conveyorBeltStartPosition.Contains(underlay.m_nextUnderlay))
                 {
-                    duplicateList.Add(underlay.m_nextUnderlay);
-                    break;
+                    if (!duplicateList.Contains(underlay.m_nextUnderlay))
+                        duplicateList.Add(underlay.m_nextUnderlay);
                 }
                 underlay.m_alreadyChecked = true;
                 underlay = underlay.m_nextUnderlay;
