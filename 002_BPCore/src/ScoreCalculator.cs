@@ -99,8 +99,8 @@ public class ScoreCalculator : TMonoSingleton<ScoreCalculator>
 
     /// <summary>
     /// Reads and clears the broken-block count, so a second call without new breaks scores from
-    /// zero. One block gives 30; otherwise count*30 + (count-2)*60, e.g. 2 gives 60 and 4 gives
-    /// 120+120=240.
+    /// zero. No block gives 0 and one block 30; otherwise count*30 + (count-2)*60, e.g. 2 gives 60
+    /// and 4 gives 120+120=240.
     /// </summary>
     public int GetScore()
     {
@@ -109,9 +109,9 @@ public class ScoreCalculator : TMonoSingleton<ScoreCalculator>
         int ret = 0;
         m_additionalCount = 0;
 
-        if (count == 1)
+        if (count <= 1)
         {
-            ret = BONUS_FACTOR;
+            ret = count * BONUS_FACTOR;
         }
         else
         {
