@@ -73,6 +73,11 @@ public class ScreenManager : TMonoSingleton<ScreenManager>
             // all scene
             default:
                 {
+                    if (SceneType.kGame == SceneManager.Instance.CurrentScene)
+                    {
+                        UIManager.Instance.SetCanvasScaleOrientation(false);
+                    }
+
                     // iPhone 5s
                     if (aspectRatio > 1.78f)
                     {
