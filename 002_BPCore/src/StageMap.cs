@@ -131,9 +131,11 @@ public class StageMap : MonoBehaviour
         //스테이지 맵 엘리멘트 오브젝트들을 설정
         m_titleText.text = string.Format(LogicDataManager.Instance.StringBagStorage.GetString("main.ui.chapter"), stageMapIndex);
         gameObject.name = string.Format("StageMap{0}", stageMapIndex);
-        // If the chapter has no map data, dataInfo stays null and the reads that follow throw.
+        // If the chapter has no map data, the page is hidden.
         if (!LogicDataManager.Instance.StageMapDataStorage.StageMapDataPack.TryGetValue(stageMapIndex, out dataInfo))
         {
+            gameObject.SetActive(false);
+            return;
         }
         m_mapElements.localScale = !dataInfo.IsInverse ? Vector3.one : new Vector3(-1f, 1f, 1f);
 
