@@ -33,6 +33,8 @@ public class TileTouchAnimationManager : MonoBehaviour
 
         if ( !Input.GetMouseButton(0) )
         {
+            m_totalMouseOverTime = 0f;
+            prevCollider = null;
             ReleasePreviousTiles();
             return;
         }
