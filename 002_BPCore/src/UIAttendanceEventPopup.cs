@@ -112,6 +112,7 @@ public class UIAttendanceEventPopup : UIPopupBase
             AttendanceDayData aSpecialData = null;
             if(!m_attendanceData.dayData.TryGetValue(7, out aSpecialData))
             {
+                UIManager.Instance.TouchEnable();
                 return;
             }
 
