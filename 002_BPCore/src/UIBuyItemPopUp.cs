@@ -75,15 +75,17 @@ public class UIBuyItemPopUp : UIPopupBase
 			x.Value.reward.RewardId == rewardId &&
 			x.Value.amount == ((rType == BPProtocol.RewardType.kJam) ? 99 : 1)).Value;
 
-		// Jam exits before any text is filled in, so no multi-pack is looked up for it.
+		// No multi-pack is looked up for Jam.
 		if (rType == BPProtocol.RewardType.kJam)
 		{
-			return;
+			m_currentMultipleStockData = null;
 		}
-
-		m_currentMultipleStockData = LogicDataManager.Instance.StoreStockDataStorage.StoreStockDataDict.FirstOrDefault(x => x.Value.reward.RewardType == (int)rType &&
-			x.Value.reward.RewardId == rewardId &&
-			x.Value.amount == 5).Value;
+		else
+		{
+			m_currentMultipleStockData = LogicDataManager.Instance.StoreStockDataStorage.StoreStockDataDict.FirstOrDefault(x => x.Value.reward.RewardType == (int)rType &&
+				x.Value.reward.RewardId == rewardId &&
+				x.Value.amount == 5).Value;
+		}
 
 		// With no matching single stock the popup keeps whatever it showed before.
 		if (m_currentStockData == null)
@@ -105,14 +107,13 @@ public class UIBuyItemPopUp : UIPopupBase
 		// 가격
 		var price = m_currentStockData.priceValue;
 		m_textSingleStockPrice.text = price.ToString();
-		// Uses the 5-pack stock, so a reward with a single stock but no 5-pack stock cannot be
-		// shown here.
-		m_textMultipleStockPrice.text = m_currentMultipleStockData.priceValue.ToString();
+		// Uses the 5-pack stock; left empty when there is no 5-pack stock.
+		m_textMultipleStockPrice.text = m_currentMultipleStockData?.priceValue.ToString() ?? string.Empty;
 		// 싱글 금액 * 5 를 해서 가격 노출시킨다.(A 버튼에 해당하는 처리)
 		m_textMultipleStockPriceBeforeSale.text = (price * 5).ToString();
 
 		m_textSingleStockCount.text = string.Format(LogicDataManager.Instance.StringBagStorage.GetString("main.ui.buyitem.stockcountformat"), m_currentStockData.amount);
-		m_textMultipleStockCount.text = string.Format(LogicDataManager.Instance.StringBagStorage.GetString("main.ui.buyitem.stockcountformat"), m_currentMultipleStockData.amount);
+		m_textMultipleStockCount.text = string.Format(LogicDataManager.Instance.StringBagStorage.GetString("main.ui.buyitem.stockcountformat"), m_currentMultipleStockData?.amount);
 
 		if (rType == BPProtocol.RewardType.kItem)
 		{
