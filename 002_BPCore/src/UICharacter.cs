@@ -744,6 +744,8 @@ public class UICharacter : UIBase
 
     private void removeBlankCell()
     {
+        if (m_blankCharacterCellList.Count == 0)
+            return;
         var removeGo = m_blankCharacterCellList[m_blankCharacterCellList.Count - 1];
         m_blankCharacterCellList.Remove(removeGo);
         UnityEngine.Object.Destroy(removeGo);
