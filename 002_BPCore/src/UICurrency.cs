@@ -256,9 +256,10 @@ public class UICurrency : UIBase
     /// </summary>
     public void ReturnPreSetting()
     {
+        var isPreActive = m_isPreActive;
         SetPanelInfo(m_preAlignType);
         transform.SetParent(m_preTransformParent);
-        gameObject.SetActive(m_isPreActive);
+        gameObject.SetActive(isPreActive);
         transform.SetSiblingIndex(m_PreSiblingIndex);
     }
 
@@ -272,9 +273,10 @@ public class UICurrency : UIBase
 
     public void ReturnShopPreSetting()
     {
+        var isPreShopActive = m_isPreShopActive;
         SetPanelInfo(m_preShopAlignType, true);
         transform.SetParent(m_preShopTransformParent);
-        gameObject.SetActive(m_isPreShopActive);
+        gameObject.SetActive(isPreShopActive);
         transform.SetSiblingIndex(m_PreShopSiblingIndex);
     }
 
