@@ -67,7 +67,7 @@ public class UIEventRewardPopup : UIPopupBase
 
     /// <summary>
     /// Touch stays disabled for the whole reveal and is re-enabled only at the end. If the
-    /// character ID is not in the data, the early yield break leaves touch disabled.
+    /// character ID is not in the data, touch is re-enabled before the early yield break.
     /// </summary>
     public IEnumerator SetInfoRewardCharacter(int charID)
     {
@@ -75,7 +75,10 @@ public class UIEventRewardPopup : UIPopupBase
 
         CharacterData cData;
         if (!LogicDataManager.Instance.CharacterDataStorage.CharacterDataDict.TryGetValue(charID, out cData))
+        {
+            UIManager.Instance.TouchEnable();
             yield break;
+        }
 
         m_typeImage.sprite = SpriteManager.Instance.GetCharacterTypeIconSprite((CharacterType)cData.type);
 
