@@ -138,6 +138,10 @@ public class UIEventStage : UIBase
                     var popup = UIManager.Instance.Open(UIType.kEventRewardPopup) as UIEventRewardPopup;
                     popup.StartRewardCharacterCoroutine(characterID);
                 }
+                else
+                {
+                    UIManager.Instance.TouchEnable();
+                }
             }
             else
             {
