@@ -218,13 +218,14 @@ public class UIFriendInfo : UIPopupBase
 
             // Cells with no matching team member are given null so they show as empty for their
             // type.
-            if (characterDataList.Count <= index)
+            LCharacterData cellCharacter = characterDataList.Find((member) => (CharacterType)member.characterData.type == characterType);
+            if (cellCharacter == null)
             {
                 m_userDragonCells[index].Initialized(null, characterType);
             }
             else
             {
-                m_userDragonCells[index].Initialized(characterDataList[index], characterType);
+                m_userDragonCells[index].Initialized(cellCharacter, characterType);
             }
             characterType++;
         } // for (int index = 0; index < m_userDragonCells.Length; index++)
