@@ -842,7 +842,6 @@ public class UIMainState : UIBase
 				break;
 			case ToggleType.kAchievement:
 				m_textSidePanelTitle.text = LogicDataManager.Instance.StringBagStorage.GetString ("main.ui.sidepanel.achievement");	// '도전과제'
-				openRankPanel();
 				openAchievementPanel();
 				break;
 			}
