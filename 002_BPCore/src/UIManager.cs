@@ -321,11 +321,14 @@ public class UIManager : TMonoSingleton<UIManager>
 
     /// <summary>
     /// Drops the newest entry, then redisplays the entry below it with its stored screen type. With
-    /// one entry before the call, the list becomes empty and the indexer throws.
+    /// one entry before the call, the list becomes empty and nothing is redisplayed.
     /// </summary>
     private void closedEvent()
     {
-        m_uiHistoris.RemoveAt(m_uiHistoris.GetLastIndex());
+        if (m_uiHistoris.Count > 0)
+            m_uiHistoris.RemoveAt(m_uiHistoris.GetLastIndex());
+        if (m_uiHistoris.Count == 0)
+            return;
         m_uiHistoris[m_uiHistoris.GetLastIndex()].ui.Display(m_uiHistoris[m_uiHistoris.GetLastIndex()].uiTypeIndex);
     }
 
