@@ -138,6 +138,11 @@ public class UIRank : UIBase
 				m_currentRankList[i].gameObject.SetActive(true);
 			}
 
+			for (int i = scoreList.Count; i < m_currentRankList.Count; i++)
+			{
+				m_currentRankList[i].gameObject.SetActive(false);
+			}
+
 			// Scrolls so the player's row is in view, e.g. rank index 3 of 7 gives 3/6 = 0.5. With
 			// a single entry the divisor is zero.
 			StartCoroutine(setkScrollRectPosition((float)myRankNum / (float)(scoreList.Count - 1)));
