@@ -318,8 +318,8 @@ public class UIRankingUp : UIBase
         m_textLevel.text = string.Format(LogicDataManager.Instance.StringBagStorage.GetString("common.stage.level.normal"), stageNum);
 
 
-        // Reads fInfo.UID before the null check below, so a null fInfo throws here.
-        string userName = fInfo.UID;
+        // Reads fInfo.UID only when a friend is given.
+        string userName = fInfo != null ? fInfo.UID : null;
 
         if (fInfo != null)
         {
