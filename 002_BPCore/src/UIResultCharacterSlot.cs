@@ -80,7 +80,7 @@ public class UIResultCharacterSlot : MonoBehaviour {
         m_scoreGauge.rectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, 0f);
         // The gauge starts at zero and grows over 1 s to the character's share of the total score,
         // capped at 120. Float division keeps the fraction: 300 of 1200 gives 30.
-        m_scoreGauge.rectTransform.DOSizeDelta(new Vector2(Mathf.Min(maxScoreSliderWidth, maxScoreSliderWidth * score / totalScore), m_scoreGauge.rectTransform.sizeDelta.y), 1f);
+        m_scoreGauge.rectTransform.DOSizeDelta(new Vector2(totalScore != 0 ? Mathf.Min(maxScoreSliderWidth, maxScoreSliderWidth * score / totalScore) : 0f, m_scoreGauge.rectTransform.sizeDelta.y), 1f);
     }
 
     public void UpdateDragonStatus(Character character, BPProtocol.CharacterInfo updatedInfo) {
