@@ -91,6 +91,7 @@ public class UIStartGoalPopUp : UIPopupBase {
         UIGame gameUI = (UIGame)TMonoSingleton<UIManager>.Instance.GetUI(UIType.kGame);
         // Slot order follows the dictionary enumeration, the same order setGoalInfo used, so index
         // k maps to game goal icon k.
+        if (m_clearConditionDictionary != null)
         foreach (KeyValuePair<int, int> i in m_clearConditionDictionary)
         {
             //여기에서 이펙트를 생성하여 날림.
