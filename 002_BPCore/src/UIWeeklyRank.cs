@@ -119,6 +119,8 @@ public class UIWeeklyRank : UIBase
         }
 
         var rData = PelbeLor.Library.TMonoSingleton<LogicDataManager>.Instance.RankingMapDataStorage.GetSeasonData(BPCore.Data.TimeUtility.ServerBaseUtcNow);
+        if (rData == null)
+            return;
         m_textWeeklyCharacter.color = PelbeLor.Library.TMonoSingleton<SpriteManager>.Instance.GetCharacterThemeColor((BPCore.Logic.CharacterType)rData.bonusCharacter);
 
         // The sprite arrays start at bonus character 2, so value 2 maps to element 0. The value

@@ -20,6 +20,8 @@ public class UIWeeklyRewardPanel : MonoBehaviour
     public void Iniitalize()
     {
         RankingMapData rankingMapData = LogicDataManager.Instance.RankingMapDataStorage.GetSeasonData(TimeUtility.ServerBaseUtcNow);
+        if (rankingMapData == null)
+            return;
         RankingRewardData rankingRewardData = LogicDataManager.Instance.RankingRewardDataStorage.RankingRewardDataDict[rankingMapData.rankingRewardID];
 
         m_rewardIcons = new Image[m_kRankRewardMax];
