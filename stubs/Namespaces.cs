@@ -3,7 +3,6 @@ namespace AppsFlyerSDK { internal static class NamespaceAnchor { } }
 namespace Cyan { internal static class NamespaceAnchor { } }
 namespace DanielLochner.Assets.SimpleScrollSnap { internal static class NamespaceAnchor { } }
 namespace Definitions { internal static class NamespaceAnchor { } }
-namespace FBfacebook.Unity { internal static class NamespaceAnchor { } }
 namespace MGT { internal static class NamespaceAnchor { } }
 namespace Packet { internal static class NamespaceAnchor { } }
 namespace PlayerData { internal static class NamespaceAnchor { } }

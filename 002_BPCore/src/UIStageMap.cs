@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using BPProtocol;
 using UnityEngine.UI;
 using BPCore.Logic;
-using FBfacebook.Unity;
+using Facebook.Unity;
 using BPUnity;
 using Cyan;
 using BPClient.Logic;
