@@ -21,7 +21,7 @@ namespace BP.Tests
 		private static string findRepoRoot()
 		{
 			string dir = AppContext.BaseDirectory;
-			while (!Directory.Exists(Path.Combine(dir, "002_BPCore", "Resources")))
+			while (!Directory.Exists(Path.Combine(dir, "BPCore", "Resources")))
 			{
 				dir = Path.GetDirectoryName(dir);
 			}
@@ -30,7 +30,7 @@ namespace BP.Tests
 
 		private static void useShippedResources()
 		{
-			EngineHost.ResourcesPath = Path.Combine(s_repoRoot, "002_BPCore", "Resources");
+			EngineHost.ResourcesPath = Path.Combine(s_repoRoot, "BPCore", "Resources");
 		}
 
 		private static LogicDataManager createManager()

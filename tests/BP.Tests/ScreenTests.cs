@@ -20,9 +20,9 @@ namespace BP.Tests
 		{
 			EngineHost.Reset();
 			string dir = AppContext.BaseDirectory;
-			while (!Directory.Exists(Path.Combine(dir, "002_BPCore", "Resources")))
+			while (!Directory.Exists(Path.Combine(dir, "BPCore", "Resources")))
 				dir = Path.GetDirectoryName(dir);
-			EngineHost.ResourcesPath = Path.Combine(dir, "002_BPCore", "Resources");
+			EngineHost.ResourcesPath = Path.Combine(dir, "BPCore", "Resources");
 
 			TMonoSingleton<LocalizationManager>.Create();
 			TMonoSingleton<LogicDataManager>.Create().LoadLogicData();

@@ -14,11 +14,11 @@ namespace BP.Tests
 		public void ApplicationMainCreatesTheManagersReadsTheVersionWaitsOnTheSplashThenChangesToLogin()
 		{
 			string root = System.AppContext.BaseDirectory;
-			while (!Directory.Exists(Path.Combine(root, "002_BPCore")))
+			while (!Directory.Exists(Path.Combine(root, "BPCore")))
 				root = Path.GetDirectoryName(root);
 			EngineHost.Reset();
-			EngineHost.ResourcesPath = Path.Combine(root, "002_BPCore", "Resources");
-			EngineHost.StreamingAssetsPath = Path.Combine(root, "002_BPCore", "StreamingAssets");
+			EngineHost.ResourcesPath = Path.Combine(root, "BPCore", "Resources");
+			EngineHost.StreamingAssetsPath = Path.Combine(root, "BPCore", "StreamingAssets");
 			EngineHost.Platform = RuntimePlatform.LinuxPlayer;
 			ApplicationMain.ClientVersion = null;
 			List<string> exceptions = new List<string>();
