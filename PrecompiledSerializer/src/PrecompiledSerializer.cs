@@ -23,9 +23,8 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 			// reader before any nested read, so reference tracking can resolve it.
 			if (obj == null)
 			{
-				BPProtocol.UserLoginResultMessage created = new BPProtocol.UserLoginResultMessage();
-				ProtoReader.NoteObject((object)created, reader);
-				obj = created;
+				obj = new BPProtocol.UserLoginResultMessage();
+				ProtoReader.NoteObject(obj, reader);
 			}
 
 			switch (field)
@@ -82,7 +81,7 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 					while (reader.TryReadFieldHeader(fieldNumber));
 					// The property is assigned only when a new list had to be created. Otherwise
 					// the existing list was filled in place.
-					if ((object)original != (object)list)
+					if (original != list)
 					{
 						obj.ItemInfos = list;
 					}
@@ -149,7 +148,7 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 						list.Add(item);
 					}
 					while (reader.TryReadFieldHeader(fieldNumber));
-					if ((object)original != (object)list)
+					if (original != list)
 					{
 						obj.CharacterInfos = list;
 					}
@@ -200,7 +199,7 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 						list.Add(item);
 					}
 					while (reader.TryReadFieldHeader(fieldNumber));
-					if ((object)original != (object)list)
+					if (original != list)
 					{
 						obj.StageClearInfos = list;
 					}
@@ -267,7 +266,7 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 						list.Add(item);
 					}
 					while (reader.TryReadFieldHeader(fieldNumber));
-					if ((object)original != (object)list)
+					if (original != list)
 					{
 						obj.DailyRewardList = list;
 					}
@@ -291,7 +290,7 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 						list.Add(item);
 					}
 					while (reader.TryReadFieldHeader(fieldNumber));
-					if ((object)original != (object)list)
+					if (original != list)
 					{
 						obj.DecoList = list;
 					}
@@ -319,7 +318,7 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 						list.Add(item);
 					}
 					while (reader.TryReadFieldHeader(fieldNumber));
-					if ((object)original != (object)list)
+					if (original != list)
 					{
 						obj.MissionList = list;
 					}
@@ -347,7 +346,7 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 						list.Add(item);
 					}
 					while (reader.TryReadFieldHeader(fieldNumber));
-					if ((object)original != (object)list)
+					if (original != list)
 					{
 						obj.AchievementList = list;
 					}
@@ -379,7 +378,7 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 						list.Add(item);
 					}
 					while (reader.TryReadFieldHeader(fieldNumber));
-					if ((object)original != (object)list)
+					if (original != list)
 					{
 						obj.IAPCountInfo = list;
 					}
@@ -411,7 +410,7 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 						list.Add(item);
 					}
 					while (reader.TryReadFieldHeader(fieldNumber));
-					if ((object)original != (object)list)
+					if (original != list)
 					{
 						obj.AttendanceList = list;
 					}
@@ -435,7 +434,7 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 						list.Add(item);
 					}
 					while (reader.TryReadFieldHeader(fieldNumber));
-					if ((object)original != (object)list)
+					if (original != list)
 					{
 						obj.PlatformMessageSendList = list;
 					}
@@ -459,7 +458,7 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 						list.Add(item);
 					}
 					while (reader.TryReadFieldHeader(fieldNumber));
-					if ((object)original != (object)list)
+					if (original != list)
 					{
 						obj.PlatformInviteList = list;
 					}
@@ -523,7 +522,7 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 						list.Add(item);
 					}
 					while (reader.TryReadFieldHeader(fieldNumber));
-					if ((object)original != (object)list)
+					if (original != list)
 					{
 						obj.ADRequestInfoList = list;
 					}
@@ -561,7 +560,7 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 						}
 						ProtoReader.EndSubItem(token, reader);
 					}
-					if ((object)original != (object)list)
+					if (original != list)
 					{
 						obj.StageStarADList = list;
 					}
@@ -594,7 +593,7 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 						}
 						ProtoReader.EndSubItem(token, reader);
 					}
-					if ((object)original != (object)list)
+					if (original != list)
 					{
 						obj.ChapterRewardReceivedList = list;
 					}
@@ -613,9 +612,8 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 		// always get an object, never null.
 		if (obj == null)
 		{
-			BPProtocol.UserLoginResultMessage created = new BPProtocol.UserLoginResultMessage();
-			ProtoReader.NoteObject((object)created, reader);
-			obj = created;
+			obj = new BPProtocol.UserLoginResultMessage();
+			ProtoReader.NoteObject(obj, reader);
 		}
 
 		return obj;
@@ -667,45 +665,44 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 	/// </summary>
 	private static BPProtocol.UserReloginRequestMessage Read(BPProtocol.UserReloginRequestMessage obj, ProtoReader reader)
 	{
-		int val;
+		int field;
 
-		while ((val = reader.ReadFieldHeader()) > 0)
+		while ((field = reader.ReadFieldHeader()) > 0)
 		{
-			string val2;
+			string value;
 
 			if (obj == null)
 			{
-				BPProtocol.UserReloginRequestMessage val3 = new BPProtocol.UserReloginRequestMessage();
-				ProtoReader.NoteObject((object)val3, reader);
-				obj = val3;
+				obj = new BPProtocol.UserReloginRequestMessage();
+				ProtoReader.NoteObject(obj, reader);
 			}
 
-			switch (val)
+			switch (field)
 			{
 				case 1:
-					val2 = reader.ReadString();
+					value = reader.ReadString();
 
-					if (val2 != null)
+					if (value != null)
 					{
-						obj.ID = val2;
+						obj.ID = value;
 					}
 					break;
 				
 				case 2:
-					val2 = reader.ReadString();
+					value = reader.ReadString();
 
-					if (val2 != null)
+					if (value != null)
 					{
-						obj.Password = val2;
+						obj.Password = value;
 					}
 					break;
 				
 				case 3:
-					val2 = reader.ReadString();
+					value = reader.ReadString();
 
-					if (val2 != null)
+					if (value != null)
 					{
-						obj.LastSessionKey = val2;
+						obj.LastSessionKey = value;
 					}
 					break;
 
@@ -717,9 +714,8 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 		if (obj == null)
 		{
-			BPProtocol.UserReloginRequestMessage val4 = new BPProtocol.UserReloginRequestMessage();
-			ProtoReader.NoteObject((object)val4, reader);
-			obj = val4;
+			obj = new BPProtocol.UserReloginRequestMessage();
+			ProtoReader.NoteObject(obj, reader);
 		}
 
 		return obj;
