@@ -18,7 +18,7 @@ public class EffectManager : PelbeLor.Library.TMonoSingleton<EffectManager>
 	/// </summary>
 	public override void Initialize()
 	{
-		GameObject effectBoxObject = GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/EffectBox")) as GameObject;
+		GameObject effectBoxObject = GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/EffectBox"));
 		effectBoxObject.transform.SetParent(this.transform);
 
 		m_effectBox = effectBoxObject.GetComponent<EffectBox>();
@@ -128,7 +128,7 @@ public class EffectManager : PelbeLor.Library.TMonoSingleton<EffectManager>
 			return null;
 		}
 
-		GameObject newObject = GameObject.Instantiate(prefab) as GameObject;
+		GameObject newObject = GameObject.Instantiate(prefab);
 		// Parenting to the pool container keeps the new instance findable by the loop above once
 		// it is deactivated.
 		newObject.transform.SetParent(effect);

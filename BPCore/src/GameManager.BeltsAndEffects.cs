@@ -370,7 +370,7 @@ public partial class GameManager : TMonoSingleton<GameManager>
 			if (t.m_kind != TileKind.ConveyorBeltPortal)
 				continue;
 			
-			var clone = (GameObject)Object.Instantiate(Resources.Load<GameObject>("Prefabs/ConveyorBeltPortal"));
+			var clone = Object.Instantiate(Resources.Load<GameObject>("Prefabs/ConveyorBeltPortal"));
 			clone.transform.SetParent(m_conveyorBeltPortals.transform, false);
 			clone.transform.localPosition = TileUtility.RowColumnToPosition(CurrentStageRow, CurrentStageColumn, CurrentStageWidth, CurrentStageHeight, t.m_row, t.m_column);
 			

@@ -168,7 +168,7 @@ public class StageMap : MonoBehaviour
             // Names with no matching resource are skipped.
             if (Resources.Load<GameObject>("Prefabs/Objects/" + dataInfo.ObjectPrefabList[i]) == null) continue;
 
-            GameObject go = GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/Objects/" + dataInfo.ObjectPrefabList[i])) as GameObject;
+            GameObject go = GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/Objects/" + dataInfo.ObjectPrefabList[i]));
             go.transform.SetParent(m_objectPrefabsTrans, false);
         }
 

@@ -64,7 +64,7 @@ public class TopCharacterSlot : MonoBehaviour
             if (SpriteManager.Instance == null)
                 SpriteManager.Create();
 
-            GameObject player1Prefab = Resources.Load<GameObject>("CharacterData/Prefabs/SpineCharacter/" + prefabName) as GameObject;
+            GameObject player1Prefab = Resources.Load<GameObject>("CharacterData/Prefabs/SpineCharacter/" + prefabName);
             GameObject player1 = Instantiate(player1Prefab);
 
             var v1 = player1.GetComponentInChildren<Spine.Unity.SkeletonAnimation>();

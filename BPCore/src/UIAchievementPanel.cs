@@ -26,7 +26,7 @@ public class UIAchievementPanel : MonoBehaviour
         m_createdAchievementItem.Clear();
         foreach (UIAchievementItemData data in AchievementManager.Instance.AchievementItemDataList)
         {
-            UIAchievementItem go = Instantiate(m_achievementItemPrefab) as UIAchievementItem;
+            UIAchievementItem go = Instantiate(m_achievementItemPrefab);
             go.transform.SetParent(m_contents, false);
             m_createdAchievementItem.Add(go);
             go.Setup(data);
@@ -61,7 +61,7 @@ public class UIAchievementPanel : MonoBehaviour
                 for (int i = 0; i < modelLength - listLength; i++)
                 {
                     // New rows are left without Setup here; the loop below supplies their data.
-                    UIAchievementItem go = Instantiate(m_achievementItemPrefab) as UIAchievementItem;
+                    UIAchievementItem go = Instantiate(m_achievementItemPrefab);
                     go.transform.SetParent(m_contents, false);
                     m_createdAchievementItem.Add(go);
                 }

@@ -401,7 +401,7 @@ public class UIStageMap : UIBase
 
 		if(!m_mapUserCharIconDict.TryGetValue(tIconKey, out tIcon))
 		{
-			GameObject tObj		= (GameObject)GameObject.Instantiate(ResourceManager.Instance.Load<GameObject>("Prefabs/MapUserCharIcon"));
+			GameObject tObj		= GameObject.Instantiate(ResourceManager.Instance.Load<GameObject>("Prefabs/MapUserCharIcon"));
 			tObj.transform.SetParent(m_stageMapPivot);
 			tObj.transform.localScale = Vector3.one;
 			tObj.SetActive(false);
@@ -458,7 +458,7 @@ public class UIStageMap : UIBase
 
 		if(!m_mapStageRewardIconDict.TryGetValue(clearStageNum+1, out tIcon))
 		{
-			GameObject tObj		= (GameObject)GameObject.Instantiate(ResourceManager.Instance.Load<GameObject>("Prefabs/MapStageRewardIcon"));
+			GameObject tObj		= GameObject.Instantiate(ResourceManager.Instance.Load<GameObject>("Prefabs/MapStageRewardIcon"));
 			tObj.transform.SetParent(m_stageMapPivot);
 			tObj.transform.localScale = Vector3.one;
 			tObj.SetActive(false);
