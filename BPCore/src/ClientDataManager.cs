@@ -480,7 +480,7 @@ public class ClientDataManager : TMonoSingleton<ClientDataManager>
 
     public void UpdateUnlockChapter()
     {
-        MaxUnlockChapter = Math.Min((MaxPlayAbleStage - 1) / 15 + 1, StageManager.Instance.MapMaxIndex);
+        MaxUnlockChapter = Math.Min((MaxPlayAbleStage - 1) / StageMapManager.kStageMaxValue + 1, StageManager.Instance.MapMaxIndex);
     }
 
     /// <summary>

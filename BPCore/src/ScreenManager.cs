@@ -83,7 +83,7 @@ public class ScreenManager : TMonoSingleton<ScreenManager>
                     {
                         cameraDefaultSize = cameraDefaultSize * aspectRatio / 1.7786f;
 
-                        UIManager.Instance.SetReferenceResolution(750 * aspectRatio);
+                        UIManager.Instance.SetReferenceResolution(UIManager.kWidthScreen * aspectRatio);
                     }
                 }
                 break;

@@ -629,7 +629,7 @@ public class UIMainState : UIBase
                     // Stages are split into blocks of 15, matching the per-map layout in
                     // getIconPosition. When the platform UID is missing from FriendsInfoDict,
                     // TryGetValue leaves userInfo at its default.
-                    createUserIcon(getIconPosition(currentStage / 15, currentStage % 15) , false, userInfo.texture);
+                    createUserIcon(getIconPosition(currentStage / StageMapManager.kStageMaxValue, currentStage % StageMapManager.kStageMaxValue) , false, userInfo.texture);
                 }
 			}
 		}
@@ -657,7 +657,7 @@ public class UIMainState : UIBase
 		}
 
 		int currentClearStage = getCurrentLastClearedStage (ClientDataManager.Instance.LastClearedStage);
-		createUserIcon (getIconPosition (currentClearStage / 15, currentClearStage % 15), true, tempTexture);
+		createUserIcon (getIconPosition (currentClearStage / StageMapManager.kStageMaxValue, currentClearStage % StageMapManager.kStageMaxValue), true, tempTexture);
 	}
 
 	private int getCurrentLastClearedStage (int lastClearedStage)
@@ -676,7 +676,7 @@ public class UIMainState : UIBase
         // For example, stage 37 gives mapIndex 2 and stagenum 7, so y = 644 + 150.27 = 794.27. The
         // result is clamped to at least m_kMinWorldMapIconY, which keeps stage 0 icons from
         // sitting at y = 0.
-        float y = Mathf.Max(UIMainState.m_kMinWorldMapIconY, mapIndex * 322f + ((float)stagenum / 15f) * 322f);
+        float y = Mathf.Max(UIMainState.m_kMinWorldMapIconY, mapIndex * 322f + ((float)stagenum / StageMapManager.kStageMaxValue) * 322f);
         return new Vector2(0f, y);
 	}
 

@@ -214,7 +214,7 @@ public class UIResultPopUp : UIPopupBase
                     PelbeLor.Library.TMonoSingleton<ClientDataManager>.Instance.UpdateUnlockChapter();
                     // The second flag is true when the cleared stage number leaves 9 modulo 15.
                     // For example, 9, 24 and 39 all set it, while 15 does not.
-                    PelbeLor.Library.TMonoSingleton<StageMapManager>.Instance.SetFirstClearLoad(true, PelbeLor.Library.TMonoSingleton<ClientDataManager>.Instance.LastClearedStage % 15 == 9);
+                    PelbeLor.Library.TMonoSingleton<StageMapManager>.Instance.SetFirstClearLoad(true, PelbeLor.Library.TMonoSingleton<ClientDataManager>.Instance.LastClearedStage % StageMapManager.kStageMaxValue == 9);
                 }
 
                 if (pType == PlayType.kEvent)

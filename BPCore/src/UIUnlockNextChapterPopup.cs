@@ -29,7 +29,7 @@ public class UIUnlockNextChapterPopup : UIPopupBase {
         base.Open();
         
         // Fifteen stages make one chapter; for example LastClearedStage 30 gives chapter 2.
-        int chapterLevel = ClientDataManager.Instance.LastClearedStage / 15;
+        int chapterLevel = ClientDataManager.Instance.LastClearedStage / StageMapManager.kStageMaxValue;
         ChapterData chapterData = TMonoSingleton<LogicDataManager>.Instance.ChapterDataStorage.GetChapterData(chapterLevel);
         
         m_textDescprtion.text = string.Format( TMonoSingleton<LogicDataManager>.Instance.StringBagStorage.GetString("ui.unlockalert.description.1"), chapterData.unlock_star);

@@ -38,15 +38,15 @@ public class UIWorldMapItem : MonoBehaviour {
         BPClient.Logic.StageMapData stageMapData = TMonoSingleton<LogicDataManager>.Instance.StageMapDataStorage.StageMapDataPack[mapIndex];
         ChapterData chapterData = TMonoSingleton<LogicDataManager>.Instance.ChapterDataStorage.GetChapterData(mapIndex);
         m_stageMapIconImage.sprite = UISprites.GetWorldMapIcon(stageMapData);
-        m_textTotalStageNum.text = (mapIndex * 15).ToString();
+        m_textTotalStageNum.text = (mapIndex * StageMapManager.kStageMaxValue).ToString();
         m_textmapName.text = string.Format(TMonoSingleton<LogicDataManager>.Instance.StringBagStorage.GetString("main.ui.chapter"), mapIndex);
         m_textCurrentStarValue.text = string.Format("{0}", ClientDataManager.Instance.GetChapterTotalStar(mapIndex));
         m_textNeedStarValue.text = string.Format("/{0}", chapterData.unlock_star);
         // For mapIndex 2 this shows Lv.16~30.
-        m_textChapterLevel.text = string.Format("Lv.{0}~{1}", 15 * (mapIndex - 1) + 1, 15 * (mapIndex));
+        m_textChapterLevel.text = string.Format("Lv.{0}~{1}", StageMapManager.kStageMaxValue * (mapIndex - 1) + 1, StageMapManager.kStageMaxValue * (mapIndex));
 
         // The chapter the player is in now; for example LastClearedStage 20 gives 2.
-        int nextStageMapLevel = ClientDataManager.Instance.LastClearedStage / 15 + 1;
+        int nextStageMapLevel = ClientDataManager.Instance.LastClearedStage / StageMapManager.kStageMaxValue + 1;
         m_roadFillImage.fillAmount = 0;
 
         if (m_stageMapIndex < nextStageMapLevel)
@@ -57,7 +57,7 @@ public class UIWorldMapItem : MonoBehaviour {
         {
             // Part-filled road for the current chapter; with LastClearedStage 20 and chapter 2,
             // (20 - 15) / 15 is about 0.33.
-            m_roadFillImage.fillAmount = (float)(ClientDataManager.Instance.LastClearedStage - 15 * (m_stageMapIndex - 1)) / 15.0f;
+            m_roadFillImage.fillAmount = (float)(ClientDataManager.Instance.LastClearedStage - StageMapManager.kStageMaxValue * (m_stageMapIndex - 1)) / StageMapManager.kStageMaxValue;
         }
 
         // Clamped to 1 so extra stars do not stretch the bar past m_kStarBarMax. A zero
@@ -74,7 +74,7 @@ public class UIWorldMapItem : MonoBehaviour {
     /// </summary>
     public float getUserPosY(int stageNum)
     {
-        return (((float)stageNum) / 15.0f) * m_roadBackTrans.sizeDelta.y + m_roadBackTrans.position.y;
+        return (((float)stageNum) / StageMapManager.kStageMaxValue) * m_roadBackTrans.sizeDelta.y + m_roadBackTrans.position.y;
     }   
 
     public void OnClickMapIcon()

@@ -61,7 +61,7 @@ namespace BPCore.Logic
 		public int GetChapterID(int currentStageNum)
 		{
 			
-			return (currentStageNum - 1)/15 +1;
+			return (currentStageNum - 1)/StageMapManager.kStageMaxValue +1;
 		}
 	}
 

@@ -71,7 +71,7 @@ namespace BPCore.Logic
         public int GetGradeID(int currentStageNum)
         {
             // 아직 진행하기 전에 체크하기때문에 +1을 처리함
-            return (currentStageNum - 1) / 15 + 1;
+            return (currentStageNum - 1) / StageMapManager.kStageMaxValue + 1;
         }
         #endregion
     }
