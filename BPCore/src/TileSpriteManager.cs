@@ -483,6 +483,16 @@ public class TileSpriteManager : TMonoSingleton<TileSpriteManager> {
     m_baseSpriteDictionary.Add( GetSpriteKey( TileKind.BigMultilayeredObject, TileColorInfo.Ground, 0 ), BigMultilayeredObjectPurin );
     m_baseSpriteDictionary.Add( GetSpriteKey( TileKind.BigMultilayeredObject, TileColorInfo.Light, 0 ), BigMultilayeredObjectKitty );
 
+    // The same pictures make the multi-tile table that GetMultiTileSprite reads.
+    m_multiTileSpriteDictionary.Add( GetSpriteKey( TileKind.BigMultilayeredObject, TileColorInfo.none, 0 ), BigMultilayeredObject );
+    m_multiTileSpriteDictionary.Add( GetSpriteKey( TileKind.BigMultilayeredObject, TileColorInfo.random, 0 ), BigMultilayeredObjectRandom );
+    m_multiTileSpriteDictionary.Add( GetSpriteKey( TileKind.BigMultilayeredObject, TileColorInfo.Fire, 0 ), BigMultilayeredObjectMyMelody );
+    m_multiTileSpriteDictionary.Add( GetSpriteKey( TileKind.BigMultilayeredObject, TileColorInfo.Wind, 0 ), BigMultilayeredObjectKeroppi );
+    m_multiTileSpriteDictionary.Add( GetSpriteKey( TileKind.BigMultilayeredObject, TileColorInfo.Water, 0 ), BigMultilayeredObjectTuxedoSam );
+    m_multiTileSpriteDictionary.Add( GetSpriteKey( TileKind.BigMultilayeredObject, TileColorInfo.Dark, 0 ), BigMultilayeredObjectXO );
+    m_multiTileSpriteDictionary.Add( GetSpriteKey( TileKind.BigMultilayeredObject, TileColorInfo.Ground, 0 ), BigMultilayeredObjectPurin );
+    m_multiTileSpriteDictionary.Add( GetSpriteKey( TileKind.BigMultilayeredObject, TileColorInfo.Light, 0 ), BigMultilayeredObjectKitty );
+
     // Registered under TileKind.IceMaker, which is the kind GetBaseSprite strips colour from.
     m_baseSpriteDictionary.Add( GetSpriteKey( TileKind.IceMaker, TileColorInfo.none, 0 ), IceGenerator );
 

@@ -279,6 +279,8 @@ public class UICharacterGachaPopup : UIPopupBase
         }
 
         m_textOneMoreCurrencyValueBeforeSale.text = gData.priceValue.ToString();
+        m_textOneMoreCurrencyValue.text = gData.priceValue.ToString();
+        SetOneMoreButton((IngameItemType)gData.couponID);
 
         // The shortcut to the character screen is shown only when the popup is opened from the
         // main scene.
@@ -372,7 +374,7 @@ public class UICharacterGachaPopup : UIPopupBase
             m_currentGachaData.priceValue) == true)
         {
             OnClickCancelResult();
-            TMonoSingleton<BPNetworkManager>.Instance.TryGachaCharacter(m_currentGachaData, false, true, false);
+            TMonoSingleton<BPNetworkManager>.Instance.TryGachaCharacter(m_currentGachaData, false, false, false);
         }
         else
         {

@@ -45,7 +45,9 @@ public class UIGame : UIBase
     private TextMeshProUGUI[] m_textInGameItemCount;
     private GameObject[] m_paintColorButtons;
     private GameObject[] m_checkParticles;
+    [SerializeField]
     private Animator m_characterBonusNotification;
+    [SerializeField]
     private TextMeshProUGUI m_characterBonusNotiPercentage;
 
     private bool m_isOnColorPaint;

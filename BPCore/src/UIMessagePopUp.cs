@@ -195,8 +195,8 @@ public class UIMessagePopUp : UIPopupBase
 		}
 		else
 		{
-			m_actionXbutton();
             Close();
+			m_actionXbutton();
         }
 	}
 

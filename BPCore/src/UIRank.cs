@@ -143,9 +143,9 @@ public class UIRank : UIBase
 				m_currentRankList[i].gameObject.SetActive(false);
 			}
 
-			// Scrolls so the player's row is in view, e.g. rank index 3 of 7 gives 3/6 = 0.5. With
-			// a single entry the divisor is zero.
-			StartCoroutine(setkScrollRectPosition((float)myRankNum / (float)(scoreList.Count - 1)));
+			// Scrolls so the player's row is in view, e.g. rank index 3 of 7 gives 3/6 = 0.5. A
+			// single entry stays at the start.
+			StartCoroutine(setkScrollRectPosition(scoreList.Count > 1 ? (float)myRankNum / (float)(scoreList.Count - 1) : 0f));
 		}
 
 		m_loadingImage.SetActive(false);

@@ -288,7 +288,7 @@ namespace BPProtocol
 
     kPostReceiveInvalidData                   = 5001,
     kPostReceiveNotExists                     = 5002,
-    kPostReceiveExpired                       = 5002,
+    kPostReceiveExpired                       = 5003,
 
     /// <summary>
     /// kRewardGiveFailed is placed at 6201, away from the 6001 to 6004 checks. The checks reject

@@ -324,6 +324,11 @@ namespace BP.Tests
 			Assert.True(checker.AddMatchedTileResult(cells.ToList()));
 			Assert.Equal(1, checker.m_clearCondition.m_clearConditionDictionary.Values.Single());
 			Assert.Equal(2, goals.m_clearConditionDictionary.Values.Single());
+
+			var sprites = new GameObject("TileSprites").AddComponent<TileSpriteManager>();
+			sprites.BigMultilayeredObjectMyMelody = new Sprite();
+			sprites.Initialize();
+			Assert.Same(sprites.BigMultilayeredObjectMyMelody, sprites.GetMultiTileSprite(TileKind.BigMultilayeredObject, TileColorInfo.Fire));
 		}
 
 		[Fact]

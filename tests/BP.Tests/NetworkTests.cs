@@ -97,6 +97,12 @@ namespace BP.Tests
 			get { return (request, error) => Assert.Fail(request + " " + error); }
 		}
 
+		private static void wire(object target, params (string field, object value)[] fields)
+		{
+			foreach (var (field, value) in fields)
+				target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
+		}
+
 		private Character drawCharacter()
 		{
 			serverUser.Cash = 100;
@@ -282,6 +288,14 @@ namespace BP.Tests
 			Assert.Equal(1, drawn.m_level);
 			Assert.True(data.IsNewGachaCharacter(drawn.m_uid));
 			Assert.Equal(70, data.Cash);
+
+			// One more from the character gacha popup's result draws one again, at the single price.
+			TMonoSingleton<SoundManager>.Create();
+			var popup = new GameObject("UICharacterGachaPopup").AddComponent<UICharacterGachaPopup>();
+			wire(popup, ("m_reusltPanel", new GameObject("ResultPanel")), ("m_currentGachaData", LogicDataManager.Instance.GachaStockDataStorage.GetGachaDataFromPool(303, BPCore.Data.TimeUtility.ServerBaseUtcNow)));
+			popup.OnClickOneMoreGacha();
+			Assert.True(EngineHost.RunUntil(() => data.m_characters.Count == 3));
+			Assert.Equal(40, data.Cash);
 		}
 
 		[Fact]
@@ -413,6 +427,30 @@ namespace BP.Tests
 			run(done => network.GetChapterRewardMessage(1, reward => done()));
 			Assert.True(data.GetChapterReward(1));
 			Assert.Equal(15, data.Cash);
+		}
+
+		[Fact]
+		public void StageScoreList_ThePlayerAloneStandsAtTheStartOfTheRankList()
+		{
+			login();
+			TMonoSingleton<SpriteManager>.Create();
+			TMonoSingleton<SPASSNSManager>.Create();
+			// The rank panel as the scene holds it, with one row of the rank user prefab.
+			var row = new GameObject("UIRankUser").AddComponent<UIRankUser>();
+			wire(row, ("m_userImage", row.gameObject.AddComponent<UnityEngine.UI.RawImage>()), ("m_textUserName", row.gameObject.AddComponent<UnityEngine.UI.Text>()),
+				("m_textUserRank", new GameObject("Rank").AddComponent<TMPro.TextMeshProUGUI>()), ("m_textUserScore", new GameObject("Score").AddComponent<TMPro.TextMeshProUGUI>()),
+				("m_rankingMedalSprites", new Sprite[4]), ("m_rankMedalImage", new GameObject("Medal").AddComponent<UnityEngine.UI.Image>()), ("m_profileRound", new GameObject("Round").AddComponent<UnityEngine.UI.Image>()));
+			row.gameObject.SetActive(false);
+			var rank = new GameObject("UIRank").AddComponent<UIRank>();
+			var scroll = new GameObject("RankScrollRect").AddComponent<UnityEngine.UI.ScrollRect>();
+			scroll.horizontalNormalizedPosition = 1f;
+			wire(rank, ("m_currentRankList", new List<UIRankUser> { row }), ("m_rankScrollRect", scroll), ("m_loadingImage", new GameObject("ImgLoading")));
+			UIManager.Instance.AddUI(rank, UIType.kRank);
+
+			data.SetStageScoreList(1);
+			Assert.True(EngineHost.RunUntil(() => row.gameObject.activeSelf));
+			EngineHost.Frame();
+			Assert.Equal(0f, scroll.horizontalNormalizedPosition);
 		}
 
 		[Fact]

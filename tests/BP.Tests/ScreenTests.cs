@@ -155,5 +155,32 @@ namespace BP.Tests
 
 			Assert.Equal("account-7", GUIUtility.systemCopyBuffer);
 		}
+
+		[Fact]
+		public void MessagePopUp_AnXButtonCallbackThatShowsANewMessageLeavesItOpenToInput()
+		{
+			// The message popup and the touch blocker as the scene holds them.
+			GameObject go = child(new GameObject("UI Root").transform, "CanvasPopUp/UIMessagePopUp");
+			wire(UIManager.Instance, "m_touchDisabledBack", child(go.transform.parent, "AlphaTouchDisabled"));
+			UIMessagePopUp popup = go.AddComponent<UIMessagePopUp>();
+			wire(popup, "m_animator", go.AddComponent<Animator>());
+			foreach (string name in new[] { "m_buttonOk", "m_buttonCancel", "m_buttonNo", "m_xButtonGo", "m_disabledBack" })
+				wire(popup, name, child(go.transform, name));
+			foreach (string name in new[] { "m_textOk", "m_textCancel", "m_textNo", "m_title", "m_message" })
+				wire(popup, name, child(go.transform, name).AddComponent<TextMeshProUGUI>());
+			UIManager.Instance.AddUI(popup, UIType.kMessagePopUp);
+
+			bool secondOk = false;
+			UIManager.Instance.Open(UIType.kMessagePopUp);
+			popup.SetMassegePopUp(message: "first", actionXButton: () =>
+			{
+				UIManager.Instance.Open(UIType.kMessagePopUp);
+				popup.SetMassegePopUp(message: "second", actionOk: () => secondOk = true);
+			});
+			popup.OnclickXbutton();
+			popup.OnClickOk();
+
+			Assert.True(secondOk);
+		}
 	}
 }
